@@ -1,0 +1,47 @@
+using UnityEngine;
+
+/// <summary>
+/// Plain enemy with no behaviour beyond B1NPC; the Fire hooks are empty overrides.
+/// </summary>
+public class B1NPC_Normal : B1NPC
+{
+    // Use this for initialization
+    protected override void Awake ()
+    {
+        base.Awake ();
+    }
+
+    // Use this for initialization
+    protected override void OnEnable ()
+    {
+        base.OnEnable ();
+    }
+
+    // Update is called once per frame
+    protected override void Update ()
+    {
+        base.Update ();
+    }
+    public override void Cache ()
+    {
+        base.Cache ();
+    }
+
+    public override void Initialize ()
+    {
+        base.Initialize ();
+    }
+
+    public override void Release (B1Object pureObj)
+    {
+        base.Release (pureObj);
+    }
+    public override void PrevFire ()
+    {
+
+    }
+    public override void PostFire (GameObject bullet)
+    {
+
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class B1UIPopupdailyModeDayTabIdentity : MonoBehaviour
+{
+	public dfControl TabFG;
+	public dfSprite TabIcon;
+	public dfLabel TabLabel;
+}
