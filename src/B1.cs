@@ -210,7 +210,12 @@ public static class B1CollisionHelper
 	}
 }
 
-public class B1UISlotController : MonoBehaviour
+/// <summary>
+/// The battle screen's button bar: one skill slot per hero of the team (slot n follows the hero
+/// deployed at n; its button, or Z/X/C, casts that hero's active skill), the walking-move button,
+/// the tag cool time and the SP gauge.
+/// </summary>
+public class B1GameUISlotController : MonoBehaviour
 {
 	[SerializeField]
 	private dfControl TagCoolTimeImg;
@@ -219,7 +224,9 @@ public class B1UISlotController : MonoBehaviour
 	[SerializeField]
 	private dfControl SkillSlot;
 	[SerializeField]
-	private float SkillCoolTime;
+	private dfControl SkillSlot2;
+	[SerializeField]
+	private dfControl SkillSlot3;
 	[SerializeField]
 	private dfControl SP_Start;		// 1캔만 배치해 두고, 설정된 MaxSp 갯수만큼 복제됨 
 	[SerializeField]
@@ -236,15 +243,16 @@ public class B1UISlotController : MonoBehaviour
 	internal struct SkillSlotInfo
 	{
 		public GameObject Obj;
+		public dfControl Button;
 		public dfSprite Icon;
 		public dfSprite CoolTime;
 		public dfLabel NeedSP;
+		public B1UIEventFloatValue CoolTimeValue;
+		public ulong PlayerID;
 	};
 
 	private bool IsPossibleUseSlotAction = false;
-	private B1UIEventFloatValue SkillCoolTimeValue = null;
-	private SkillSlotInfo SkillSlotObj;
-	private float SkillRemainCoolTime = 0f;
+	internal SkillSlotInfo[] SkillSlots = new SkillSlotInfo[3];
 	private B1UIEventFloatValue TagCoolTimeValue = null;
 	private float TagRemainCoolTime = 0f;
 	private ulong LeaderIDOnGameStart = 0;
@@ -304,11 +312,6 @@ public class B1UISlotController : MonoBehaviour
 
 	public void SetupSlotUI()
 	{
-        if (SkillSlot != null)
-        {
-			SkillCoolTimeValue = SkillSlot.GetComponentInChildren<B1UIEventFloatValue>();
-		}
-
 		if (TagCoolTimeImg != null)
 		{
             TagCoolTimeValue = TagCoolTimeImg.GetSafeComponent<B1UIEventFloatValue>();
@@ -340,43 +343,60 @@ public class B1UISlotController : MonoBehaviour
 	{
 	}
 
+	/// <summary>
+	/// Binds slot n to the hero deployed at n (its skill icon, cool time overlay and SP label, by
+	/// the tags of the slot's children). A slot with no hero is hidden.
+	/// </summary>
 	void SetupSkillSlot()
 	{
-		if (SkillSlot == null)
+		dfControl[] slotControls = { SkillSlot, SkillSlot2, SkillSlot3 };
+
+		for (int i = 0; i < SkillSlots.Length; ++i)
 		{
-			return;
-		}
+			SkillSlotInfo slot = new SkillSlotInfo();
+			dfControl control = slotControls[i];
+			B1Player Player = B1ObjectManager.Instance.getPlayer(i);
+			slot.PlayerID = (null == Player) ? 0 : Player.GameID;
 
-		SkillSlotObj = new SkillSlotInfo();
-		SkillSlotObj.Obj = SkillSlot.gameObject;
-
-		B1Player Player = B1ObjectManager.Instance.getLeader();
-		if (null == Player)
-		{
-			return;
-		}
-
-		for (int iter = 0; iter < SkillSlot.transform.childCount; iter++)
-		{
-			Transform ObjChild = SkillSlot.transform.GetChild(iter);
-			if (null == ObjChild)
+			if (control != null)
 			{
-				continue;
+				slot.Obj = control.gameObject;
+				slot.Button = control;
+				slot.CoolTimeValue = control.GetComponentInChildren<B1UIEventFloatValue>();
+
+				for (int iter = 0; iter < control.transform.childCount; iter++)
+				{
+					Transform ObjChild = control.transform.GetChild(iter);
+					if (null == ObjChild)
+					{
+						continue;
+					}
+
+					if (string.Equals(ObjChild.tag, "sprite1"))
+					{
+						slot.Icon = B1ObjectHelper.GetSafeComponent<dfSprite>(ObjChild);
+						if (null != Player && null != slot.Icon)
+						{
+							slot.Icon.SpriteName = Player.ActiveSkill.SkillIconName;
+						}
+					}
+					else if (string.Equals(ObjChild.tag, "sprite4"))
+					{
+						slot.CoolTime = B1ObjectHelper.GetSafeComponent<dfSprite>(ObjChild);
+					}
+					else if (string.Equals(ObjChild.tag, "label1"))
+					{
+						slot.NeedSP = B1ObjectHelper.GetSafeComponent<dfLabel>(ObjChild);
+					}
+				}
+
+				if (null == Player)
+				{
+					slot.Obj.SetActive(false);
+				}
 			}
 
-			if (string.Equals(ObjChild.tag, "sprite1"))
-			{
-				SkillSlotObj.Icon = B1ObjectHelper.GetSafeComponent<dfSprite>(ObjChild);
-				SkillSlotObj.Icon.SpriteName = Player.ActiveSkill.SkillIconName;
-			}
-			else if (string.Equals(ObjChild.tag, "sprite4"))
-			{
-				SkillSlotObj.CoolTime = B1ObjectHelper.GetSafeComponent<dfSprite>(ObjChild);
-			}
-			else if (string.Equals(ObjChild.tag, "label1"))
-			{
-				SkillSlotObj.NeedSP = B1ObjectHelper.GetSafeComponent<dfLabel>(ObjChild);
-			}
+			SkillSlots[i] = slot;
 		}
 	}
 
@@ -407,57 +427,65 @@ public class B1UISlotController : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Shows each hero's skill state on its slot: the overlay and gauge follow the recharge, and a
+	/// slot whose skill is active or whose hero is down stays shown as fully on cooldown.
+	/// </summary>
 	void UpdateSkillSlot()
 	{
-		B1Player Player = B1ObjectManager.Instance.getLeader();
-		if (null == Player)
+		for (int i = 0; i < SkillSlots.Length; ++i)
 		{
-			return;
-		}
-
-		if (null == SkillSlotObj.Obj)
-		{
-			return;
-		}
-
-		if (null != SkillCoolTimeValue)
-		{
-			SkillRemainCoolTime = Mathf.Max(SkillRemainCoolTime - Time.deltaTime, 0f);
-			if (Player.IsDestroy)
+			SkillSlotInfo slot = SkillSlots[i];
+			if (null == slot.Obj)
 			{
-				// A destroyed leader keeps the skill slot shown as fully on cooldown, whatever
-				// time remains.
-				SkillCoolTimeValue.fValue = 1;
+				continue;
 			}
-			else
-			{
-				SkillCoolTimeValue.fValue = Mathf.Clamp(SkillRemainCoolTime / SkillCoolTime, 0f, 1f);
-			}
-		}
 
-		SkillSlotObj.Icon.Show();
-		SkillSlotObj.Icon.SpriteName = Player.ActiveSkill.SkillIconName;
-		if (Player.IsDestroy)
-		{
-			SkillSlotObj.CoolTime.Show();
-		}
-		else
-		{
+			B1Player Player = B1ObjectManager.Instance.getObject(slot.PlayerID) as B1Player;
+			if (null == Player)
+			{
+				continue;
+			}
+
+			B1PlayerActiveSkill skill = Player.ActiveSkill;
+			bool blocked = Player.IsDestroy || skill.skillActivating;
 			// Treating anything at or below epsilon as zero hides the overlay once the countdown
 			// has reached zero.
-			if (SkillRemainCoolTime <= float.Epsilon)
-			{
-				SkillSlotObj.CoolTime.Hide();
-			}
-			else
-			{
-				SkillSlotObj.CoolTime.Show();
-			}
-		}
+			bool ready = !blocked && skill.rechargeRemainTime <= float.Epsilon;
 
-		B1GlobalHelper.SetText(SkillSlotObj.NeedSP, Player.ActiveSkill.SkillSP.ToString());
-		// NeedSP is enabled only when enough whole stacks are available.
-		B1GlobalHelper.SetEnable(SkillSlotObj.NeedSP, CurrentSP >= Player.ActiveSkill.SkillSP); 
+			if (null != slot.CoolTimeValue)
+			{
+				if (blocked)
+				{
+					slot.CoolTimeValue.fValue = 1;
+				}
+				else
+				{
+					slot.CoolTimeValue.fValue = (skill.CoolTimeSec > 0f) ? Mathf.Clamp(skill.rechargeRemainTime / skill.CoolTimeSec, 0f, 1f) : 0f;
+				}
+			}
+
+			if (null != slot.Icon)
+			{
+				slot.Icon.Show();
+				slot.Icon.SpriteName = skill.SkillIconName;
+			}
+
+			if (null != slot.CoolTime)
+			{
+				if (ready)
+				{
+					slot.CoolTime.Hide();
+				}
+				else
+				{
+					slot.CoolTime.Show();
+				}
+			}
+
+			B1GlobalHelper.SetText(slot.NeedSP, skill.SkillSP.ToString());
+			B1GlobalHelper.SetEnable(slot.NeedSP, ready);
+		}
 	}
 
 	void UpdateTag()
@@ -498,30 +526,40 @@ public class B1UISlotController : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Casts the active skill of the hero bound to slot nIndex, if that hero is up and the skill is
+	/// neither running nor recharging (B1Player.UseActiveSkill starts its cool time).
+	/// </summary>
 	public void TryUseActiveSkill(int nIndex)
 	{
 		if (!IsPossibleUseSlotAction)
 			return;
 
-		if (nIndex < 0)
+		if (nIndex < 0 || nIndex >= SkillSlots.Length)
 			return;
 
-		B1Player player = B1ObjectManager.Instance.getLeader();
+		B1Player player = B1ObjectManager.Instance.getObject(SkillSlots[nIndex].PlayerID) as B1Player;
+		if (null == player || player.IsDestroy)
+			return;
 
-		// player is assumed non-null here, since there is no leader check, unlike the update
-		// paths.
-		bool CanUseSkill = (player.ActiveSkill.SkillSP <= CurrentSP);
-		if(true == CanUseSkill)
+		if (player.UseActiveSkill())
 		{
-			if(true == player.DoActiveSkill())
-			{
-				// SkillSP is counted in stacks, so it is scaled to raw SP before the negative
-				// delta is applied. SP is spent only if the skill actually fires.
-				FillSP = -(player.ActiveSkill.SkillSP * SPperStack);
-				SkillRemainCoolTime = SkillCoolTime;
-				UpdateSkillSlot ();
-			}
+			UpdateSkillSlot();
 		}
+	}
+
+	/// <summary>
+	/// The walking-move button (or the S / V key) pressed and released: switches the move
+	/// controller's walking move (the tighter formation) on and off.
+	/// </summary>
+	public void OnWalkingMoveButonDown()
+	{
+		B1ObjectHelper.gMoveController.EnableWalkingMove(true);
+	}
+
+	public void OnWalkingMoveButonUp()
+	{
+		B1ObjectHelper.gMoveController.EnableWalkingMove(false);
 	}
 
 	public void TryTag(int nIndex)
@@ -593,10 +631,7 @@ public class B1UISlotController : MonoBehaviour
 
 	void Update()
 	{
-		if (SkillSlot != null)
-		{
-			UpdateSkillSlot();
-		}
+		UpdateSkillSlot();
 		if (TagCoolTimeImg != null)
 		{
 			UpdateTag();
@@ -880,6 +915,32 @@ public class B1Destroy_Range : B1DestroyBase
 			Target.Skel.skeleton.A = Mathf.Max((time / despawnTime), 0f);
 		}
 		B1ObjectManager.Instance.ReleaseObject(Target);
+	}
+}
+
+public class B1Destroy_TimeOver : B1DestroyBase
+{
+	public float DestroyTime;
+
+	IEnumerator DestroyTimeOver(float duration)
+	{
+		yield return new WaitForSeconds(duration);
+		if (null != CallbackDestroy)
+		{
+			CallbackDestroy(this);
+		}
+		B1ObjectManager.Instance.ReleaseObject(gameObject);
+	}
+
+	public void Initialize()
+	{
+		// Each call starts the count again from DestroyTime. An inactive object can't run the
+		// coroutine, so nothing is scheduled for it.
+		StopCoroutine("DestroyTimeOver");
+		if (gameObject.activeInHierarchy)
+		{
+			StartCoroutine("DestroyTimeOver", DestroyTime);
+		}
 	}
 }
 

@@ -58,7 +58,7 @@ public class B1AnimationController : MonoBehaviour
 	/// <summary>
 	/// Expects track 0 to be set after setting AnimationName; a null track would throw here.
 	/// </summary>
-	public void playAnimation(String animName, bool loop, float animationSpeed = 1f)
+	public void playAnimation(String animName, bool loop = true, float animationSpeed = 1f)
 	{
 		if (skel)
 		{
@@ -74,7 +74,7 @@ public class B1AnimationController : MonoBehaviour
 	/// Empty names are ignored. Non-looping clips schedule a restore after duration / speed
 	/// seconds, for example a 2 s clip at speed 2 waits 1 s.
 	/// </summary>
-	public void changeAnimation(String animName, String returnAnimName, float animationSpeed, bool loop)
+	public void changeAnimation(String animName, String returnAnimName, float animationSpeed, bool loop = false)
     {
         if (string.IsNullOrEmpty(animName))
             return;

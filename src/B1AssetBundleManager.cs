@@ -60,7 +60,7 @@ public class B1AssetBundleManager
     /// Loads a bundle from a local file path. A path that is already cached reports Success without
     /// loading it again.
     /// </summary>
-    public IEnumerator downloadAssetBundle(string loadUrl, CallbackGameResultCode callback = null)
+    public IEnumerator downloadAssetBundle(string loadUrl, B1GameClient.CallbackGameResultCode callback = null)
     {
         if (dictAssetBundleRefs.ContainsKey(loadUrl))
         {
@@ -109,7 +109,7 @@ public class B1AssetBundleManager
     /// Downloads bytes from url and writes them to the local path derived from localPath's file
     /// name without extension. An existing file is truncated and overwritten.
     /// </summary>
-    public IEnumerator downloadAssetBundleAndSaveLocalPath(string url, string localPath, CallbackGameResultCode callback = null)
+    public IEnumerator downloadAssetBundleAndSaveLocalPath(string url, string localPath, B1GameClient.CallbackGameResultCode callback = null)
     {
         using (WWW www = new WWW(url))
         {
@@ -207,5 +207,11 @@ public class B1AssetBundleManager
         }
 
         return null;
+    }
+
+    // Prefab form: its callers take the result as a GameObject.
+    public UnityEngine.Object GetObject(B1Enums.RESOURCEPATH resPath, String objName)
+    {
+        return GetObject(resPath, objName, typeof(GameObject));
     }
 }

@@ -721,7 +721,7 @@ public class B1CharacterData
             // same item are not summed. Each stack counts at most once. Example: needs A×5 and
             // B×2, with stacks A×6 and B×2, gives a count of 2, so the alert is on.
             int enoughItemSlotCount = 0;
-            B1ItemInventoryManager itemInven = B1GameClient.Instance.ItemInven;
+            B1ItemInvenData itemInven = B1GameClient.Instance.ItemInven;
             for (int i = 0; i < itemInven.GetItemCount(); ++i)
             {
                 B1ItemData item = itemInven.GetItem(i);
@@ -779,7 +779,7 @@ public class B1CharacterData
             int gradeTotalItemExp = 0;
             int enchantResourceItemType = B1DataNodeHelper.GetCharacterTableEnchantResourceItemType(GetTableId());
 
-            B1ItemInventoryManager itemInven = B1GameClient.Instance.ItemInven;
+            B1ItemInvenData itemInven = B1GameClient.Instance.ItemInven;
             for (int i = 0; i < itemInven.GetItemCount(); ++i)
             {
                 B1ItemData item = itemInven.GetItem(i);

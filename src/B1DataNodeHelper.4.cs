@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using B1Data;
 
 
 public static partial class B1DataNodeHelper

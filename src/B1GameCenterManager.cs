@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using SA.Common.Models;
-using SA.Foundation.Patterns;
 
 /// <summary>
 /// Singleton that wraps Game Center sign-in, achievements, leaderboards and iCloud game saves. Each

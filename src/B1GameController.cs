@@ -590,7 +590,7 @@ public class B1GameController : MonoBehaviour
         {
             B1GlobalHelper.SetVisible(this.Blind, false);
             B1GlobalHelper.SetActive(this.Loading, false);
-            if (result == B1GameResultCode.OK)
+            if (result == B1GameResultCode.Success)
             {
                 this.GoToLobbyScene();
             }
@@ -813,7 +813,7 @@ public class B1GameController : MonoBehaviour
     {
         B1GlobalHelper.SetVisible(this.Blind, false);
         B1GlobalHelper.SetActive(this.Loading, false);
-        if (result == B1GameResultCode.OK)
+        if (result == B1GameResultCode.Success)
         {
             B1SceneDataBridge.Instance.advModeRewardItemList = rewardItems;
             this.isEndRule = true;
@@ -928,7 +928,7 @@ public class B1GameController : MonoBehaviour
             {
                 B1GlobalHelper.SetVisible(this.Blind, false);
                 B1GlobalHelper.SetActive(this.Loading, false);
-                if (result == B1GameResultCode.OK)
+                if (result == B1GameResultCode.Success)
                 {
                     B1SceneDataBridge.Instance.advModeRewardItemList = rewardItems;
                     this.isEndRule = true;
@@ -963,7 +963,7 @@ public class B1GameController : MonoBehaviour
             {
                 B1GlobalHelper.SetVisible(this.Blind, false);
                 B1GlobalHelper.SetActive(this.Loading, false);
-                if (result == B1GameResultCode.OK)
+                if (result == B1GameResultCode.Success)
                 {
                     B1SceneDataBridge.Instance.advModeRewardItemList = rewardItems;
                     this.isEndRule = true;
@@ -999,7 +999,7 @@ public class B1GameController : MonoBehaviour
         {
             B1GlobalHelper.SetVisible(this.Blind, false);
             B1GlobalHelper.SetActive(this.Loading, false);
-            if (result == B1GameResultCode.OK)
+            if (result == B1GameResultCode.Success)
             {
                 B1SceneDataBridge.Instance.advModeRewardItemList = rewardItems;
                 this.isEndRule = true;

@@ -852,7 +852,7 @@ public class B1GameResultController : MonoBehaviour
 			// lobby can point at it.
 			if (stageZeroOpen) {
 				MonoSingleton<B1GameClient>.Instance.TryAdventureModeStageStart(areaIndex, difficultyIndex, stageIndex, B1SceneDataBridge.Instance.autoSkillCheckStarted, result => {
-					if (result == B1GameResultCode.None) {
+					if (result == B1GameResultCode.Success) {
 						bool goldBuffEnabled = MonoSingleton<B1GameClient>.Instance.Player.GetGoldBuffEnabled();
 						B1SceneDataBridge.Instance.autoBattleEnabled = B1ObjectHelper.gMoveController.GetAutoBattle();
 						B1SceneDataBridge.Instance.DataToGameAdventureMode(areaIndex, difficultyIndex, stageIndex, B1SceneDataBridge.Instance.autoSkillCheckStarted, B1SceneDataBridge.Instance.autoReplayStarted, B1SceneDataBridge.Instance.autoBattleEnabled, goldBuffEnabled);
@@ -909,7 +909,7 @@ public class B1GameResultController : MonoBehaviour
 				}
 			}
 			MonoSingleton<B1GameClient>.Instance.TryAdventureModeStageStart((int)B1SceneDataBridge.Instance.startAreaIndex, (int)B1SceneDataBridge.Instance.startStageLevelDifficultyIndex, (int)B1SceneDataBridge.Instance.startStageIndex, B1SceneDataBridge.Instance.autoSkillCheckStarted, result => {
-				if (result == B1GameResultCode.None) {
+				if (result == B1GameResultCode.Success) {
 					bool goldBuffEnabled = MonoSingleton<B1GameClient>.Instance.Player.GetGoldBuffEnabled();
 					bool autoBattleEnabled = B1ObjectHelper.gMoveController.GetAutoBattle();
 					B1SceneDataBridge.Instance.DataToGameAdventureMode((int)B1SceneDataBridge.Instance.startAreaIndex, (int)B1SceneDataBridge.Instance.startStageLevelDifficultyIndex, (int)B1SceneDataBridge.Instance.startStageIndex, B1SceneDataBridge.Instance.autoSkillCheckStarted, B1SceneDataBridge.Instance.autoReplayStarted, autoBattleEnabled, goldBuffEnabled);
@@ -940,7 +940,7 @@ public class B1GameResultController : MonoBehaviour
 				}
 			}
 			MonoSingleton<B1GameClient>.Instance.TryInfinityModeStageStart(B1SceneDataBridge.Instance.autoSkillCheckStarted, result => {
-				if (result == B1GameResultCode.None) {
+				if (result == B1GameResultCode.Success) {
 					bool goldBuffEnabled = MonoSingleton<B1GameClient>.Instance.Player.GetGoldBuffEnabled();
 					B1SceneDataBridge.Instance.autoBattleEnabled = B1ObjectHelper.gMoveController.GetAutoBattle();
 					B1SceneDataBridge.Instance.DataToGameInfinityMode(B1SceneDataBridge.Instance.autoSkillCheckStarted, B1SceneDataBridge.Instance.autoReplayStarted, B1SceneDataBridge.Instance.autoBattleEnabled, goldBuffEnabled);
@@ -962,7 +962,7 @@ public class B1GameResultController : MonoBehaviour
 			});
 		} else if (B1SceneDataBridge.Instance.startGameMode == B1Enums.GameMode.GAMEMODE_DAILY) {
 			MonoSingleton<B1GameClient>.Instance.TryDailyModeStageStart(B1SceneDataBridge.Instance.dailyModeDayOfWeek, B1SceneDataBridge.Instance.dailyModeDifficultyStageIndex, result => {
-				if (result == B1GameResultCode.None) {
+				if (result == B1GameResultCode.Success) {
 					bool goldBuffEnabled = MonoSingleton<B1GameClient>.Instance.Player.GetGoldBuffEnabled();
 					B1SceneDataBridge.Instance.autoBattleEnabled = B1ObjectHelper.gMoveController.GetAutoBattle();
 					B1SceneDataBridge.Instance.DataToGameDailyMode(B1SceneDataBridge.Instance.dailyModeDayOfWeek, B1SceneDataBridge.Instance.dailyModeDifficultyStageIndex, B1SceneDataBridge.Instance.autoBattleEnabled, goldBuffEnabled);

@@ -188,28 +188,28 @@ public class B1GameScore : MonoBehaviour
     // B1Object에서 공격정보 받아서 데미지 누적시키는 함수들.
     public void AddDamageTotal(B1Object attackerObj, B1Object targetObj, int damage, bool isSkillDamage = false)
     {
-        if (false == targetObj.getIsNPC())
+        if (false == targetObj.IsNPC())
             return;
 
         B1NPC target = (B1NPC)targetObj;
-        if (true == target.isBoss())
+        if (true == target.IsBoss())
         {
-            if (true == attackerObj.isMainChar())
+            if (true == attackerObj.IsPlayer())
             {
                 if (true == isSkillDamage)
-                    AddBossSkillDamageTotal((int)attackerObj.charPosIndex, damage);
+                    AddBossSkillDamageTotal(((B1Player)attackerObj).DeployIndex, damage);
                 else
-                    AddBossDamageTotal((int)attackerObj.charPosIndex, damage);
+                    AddBossDamageTotal(((B1Player)attackerObj).DeployIndex, damage);
             }
         }
         else
         {
-            if (true == attackerObj.isMainChar())
+            if (true == attackerObj.IsPlayer())
             {
                 if (true == isSkillDamage)
-                    AddMonsterSkillDamageTotal((int)attackerObj.charPosIndex, damage);
+                    AddMonsterSkillDamageTotal(((B1Player)attackerObj).DeployIndex, damage);
                 else
-                    AddMonsterDamageTotal((int)attackerObj.charPosIndex, damage);
+                    AddMonsterDamageTotal(((B1Player)attackerObj).DeployIndex, damage);
             }
         }
     }

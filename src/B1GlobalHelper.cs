@@ -1,4 +1,3 @@
-using ArabicSupport;
 using I2.Loc;
 using System;
 using System.Collections.Generic;

@@ -82,7 +82,7 @@ public class B1LobbyGacha : B1LobbyBase
             B1LobbyManager.Instance.PopupEventBlock(false);
             B1LobbyManager.Instance.LoadingActive(false);
 
-            if (result == B1GameResultCode.GameServerCode_Success)
+            if (result == B1GameResultCode.Success)
             {
                 MonoSingleton<B1GameClient>.Instance.Gacha.UpdateTime(timeNowUtc);
             }
@@ -299,7 +299,7 @@ public class B1LobbyGacha : B1LobbyBase
         MonoSingleton<B1GameClient>.Instance.TryGacha(_lastGachaTableId, false, (B1GameResultCode result, List<B1ItemData> gachaItems) =>
         {
             B1LobbyManager.Instance.LoadingActive(false);
-            if (result == B1GameResultCode.GameServerCode_Success)
+            if (result == B1GameResultCode.Success)
             {
                 if ( TrytoGachaObj == null)
                 {

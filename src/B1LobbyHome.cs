@@ -556,7 +556,7 @@ public class B1LobbyHome : B1LobbyBase
                 B1LobbyManager.Instance.EventBlock(false);
                 B1LobbyManager.Instance.PopupEventBlock(false);
 
-                if (result == B1GameResultCode.SUCCESS)
+                if (result == B1GameResultCode.Success)
                 {
                     RecursiveProcessTutorial();
                 }
@@ -702,7 +702,7 @@ public class B1LobbyHome : B1LobbyBase
 		else
 		{
 			// 해금 메세지를 불러온다.
-			int messageTableId = B1GameClient.Instance.Player.GetGameModeOpenDescLinkId();
+			uint messageTableId = B1GameClient.Instance.Player.GetGameModeOpenDescLinkId();
 			string msg = B1DataNodeHelper.GetSystemMessage(messageTableId);
 
 			_identity.InfinityModeOpenPanel.IsVisible = true;
@@ -725,7 +725,7 @@ public class B1LobbyHome : B1LobbyBase
 		else
 		{
 			// 해금 메세지를 불러온다.
-			int messageTableId = B1GameClient.Instance.Player.GetGameModeOpenDescLinkId();
+			uint messageTableId = B1GameClient.Instance.Player.GetGameModeOpenDescLinkId();
 			string msg = B1DataNodeHelper.GetSystemMessage(messageTableId);
 
 			_identity.ConquestModeOpenPanel.IsVisible = true;
@@ -743,7 +743,7 @@ public class B1LobbyHome : B1LobbyBase
 		else
 		{
 			// 해금 메세지를 불러온다.
-			int messageTableId = B1GameClient.Instance.Player.GetGameModeOpenDescLinkId();
+			uint messageTableId = B1GameClient.Instance.Player.GetGameModeOpenDescLinkId();
 			string msg = B1DataNodeHelper.GetSystemMessage(messageTableId);
 
 			_identity.DailyModeOpenPanel.IsVisible = true;
@@ -1187,7 +1187,7 @@ public class B1LobbyHome : B1LobbyBase
 						{
 							B1LobbyManager.Instance.PopupTopEventBlock(false);
 
-							if (result == B1GameResultCode.SUCCESS)
+							if (result == B1GameResultCode.Success)
 							{
 								UpdateUIAutoSkillBuff();
 								B1LobbyManager.Instance.ClosePopup("Popup_AdsSelect");
@@ -1224,7 +1224,7 @@ public class B1LobbyHome : B1LobbyBase
 			{
 				B1LobbyManager.Instance.PopupTopEventBlock(false);
 
-				if (result == B1GameResultCode.SUCCESS)
+				if (result == B1GameResultCode.Success)
 				{
 					UpdateUIAutoSkillBuff();
 					B1LobbyManager.Instance.ClosePopup("Popup_AdsSelect");
@@ -1278,7 +1278,7 @@ public class B1LobbyHome : B1LobbyBase
 						{
 							B1LobbyManager.Instance.PopupTopEventBlock(false);
 
-							if (result == B1GameResultCode.SUCCESS)
+							if (result == B1GameResultCode.Success)
 							{
 								UpdateUIAutoSkillBuff();
 								B1LobbyManager.Instance.ClosePopup("Popup_AdsSelect");
@@ -1313,7 +1313,7 @@ public class B1LobbyHome : B1LobbyBase
 			{
 				B1LobbyManager.Instance.PopupTopEventBlock(false);
 
-				if (result == B1GameResultCode.SUCCESS)
+				if (result == B1GameResultCode.Success)
 				{
 					UpdateUIAutoSkillBuff();
 					B1LobbyManager.Instance.ClosePopup("Popup_AdsSelect");

@@ -707,9 +707,9 @@ public class B1LobbyManager : MonoBehaviour
         {
             // _UIRootObjects is indexed by EUIRootSortingOrder. The array must keep the popup-top,
             // popup and lobby-part roots at those positions.
-            _popupTopGUIManager = _UIRootObjects[(int)Enums.EUIRootSortingOrder.ePopupTop].GetComponent<dfGUIManager>();
-            _popupGUIManager = _UIRootObjects[(int)Enums.EUIRootSortingOrder.ePopup].GetComponent<dfGUIManager>();
-            _lobbyPartGUIManager = _UIRootObjects[(int)Enums.EUIRootSortingOrder.eLobbyPart].GetComponent<dfGUIManager>();
+            _popupTopGUIManager = _UIRootObjects[(int)B1Enums.EUIRootSortingOrder.ePopupTop].GetComponent<dfGUIManager>();
+            _popupGUIManager = _UIRootObjects[(int)B1Enums.EUIRootSortingOrder.ePopup].GetComponent<dfGUIManager>();
+            _lobbyPartGUIManager = _UIRootObjects[(int)B1Enums.EUIRootSortingOrder.eLobbyPart].GetComponent<dfGUIManager>();
 
             for(int i = 0; i < _UIRootObjects.Length; ++i)
             {

@@ -1,17 +1,11 @@
-using App;
-using B1ObjectSerialization;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using SA.Common.Pattern;
 using UnityEngine;
 using UnityEngine.Analytics;
-using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using UnityEngine.Purchasing;
-using dfEffect;
-using LitJson;
 
 /// <summary>
 /// Start-screen controller: sets up the client, then either resumes a save (time check, then lobby
@@ -313,7 +307,7 @@ public class B1Login : MonoBehaviour
 
 			// Both error branches show the same notice; NetworkError is not yet handled
 			// differently.
-			if (result == B1GameResultCode.None)
+			if (result == B1GameResultCode.Success)
 			{
 				GotoLobbyScene();
 			}
@@ -579,7 +573,7 @@ public class B1Login : MonoBehaviour
 	/// </summary>
 	private void DownloadedVersion(B1GameResultCode result)
 	{
-		if (result == B1GameResultCode.None)
+		if (result == B1GameResultCode.Success)
 		{
 			GlobalStaticObject.Instance.StartCoroutine(B1AssetBundleManager.Instance.downloadAssetBundle(AssetBundleURL.Instance.VersionLocalPath, SetVersion));
 		}
@@ -591,7 +585,7 @@ public class B1Login : MonoBehaviour
 
 	private void SetVersion(B1GameResultCode result)
 	{
-		if (result == B1GameResultCode.None)
+		if (result == B1GameResultCode.Success)
 		{
 			UnityEngine.Object assetObj = B1AssetBundleManager.Instance.GetObject(B1Enums.RESOURCEPATH.PATH_VERSION, "versionInfo", typeof(TextAsset));
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using B1ActionScriptBridge;
 using B1Enums;
 
 public class B1NPC : B1CharacterBase

@@ -1,4 +1,3 @@
-using LitJson;
 
 public class B1NanooCouponCheckResponseBody : B1IResponseBody
 {

@@ -412,7 +412,7 @@ class B1ObjectManager
             if (kvp.Value.IsDestroy) continue;
             if (!kvp.Value.IsEnter) continue;
             if (!kvp.Value.IsVisible) continue;
-            if (kvp.Value.GetTargetOrder() == B1Enums.AutoTargetOrder.UnTargetable) continue;
+            if (kvp.Value.GetTargetOrder() == B1Object.AutoTargetOrder.ATO_NonTarget) continue;
 
             float posY = kvp.Value.GetCachedTransform().position.y;
             if (posY < limitBackward) continue;

@@ -1,4 +1,3 @@
-using ArabicSupport;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -822,7 +822,7 @@ public class B1PopupAdventureModeStageSelect : B1PopupBase
 																	, _currentAdventureDifficultyIndex
 																	, rewardIndex
 																	, delegate( B1GameResultCode result, List< KeyValuePair< B1ItemData, int> > rewardItemList ) {
-																if( result == B1GameResultCode.RESULT_SUCCESS )
+																if( result == B1GameResultCode.Success )
 																{
 																	B1PopupItemList popup = B1LobbyManager.Instance.GetPopup( "Popup_ItemList" ) as B1PopupItemList ;
 																	

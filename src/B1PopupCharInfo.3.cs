@@ -471,7 +471,7 @@ public partial class B1PopupCharInfo : B1PopupBase
                     {
                         GameObject effectPrefab = B1LobbyManager.Instance._Enchant_Effect;
                         if (effectPrefab != null)
-                            _enchantEffectObject1 = Instantiate(B1LobbyManager.Instance._Enchant_Effect);
+                            _enchantEffectObject1 = Object.Instantiate(B1LobbyManager.Instance._Enchant_Effect);
                     }
 
                     if (_enchantEffectObject1 != null)
@@ -552,7 +552,7 @@ public partial class B1PopupCharInfo : B1PopupBase
         {
             GameObject effectPrefab = B1LobbyManager.Instance.EnchantSuccessEffect;
             if (effectPrefab != null)
-                _enchantEffectObject2 = Instantiate(B1LobbyManager.Instance.EnchantSuccessEffect);
+                _enchantEffectObject2 = Object.Instantiate(B1LobbyManager.Instance.EnchantSuccessEffect);
         }
 
         if (_enchantEffectObject2 != null)

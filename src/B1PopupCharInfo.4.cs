@@ -1,14 +1,8 @@
-using BansheeGz.BGDatabase;
-using Boomlagoon.JSON;
-using ExitGames.Client.Photon;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.Networking;
 using UnityEngine.Purchasing;
-using UnityEngine.UI;
 
 public partial class B1PopupCharInfo : B1PopupBase
 {
@@ -259,7 +253,7 @@ public partial class B1PopupCharInfo : B1PopupBase
         B1LobbyManager.Instance.PopupEventBlock(true);
         MonoSingleton<B1GameClient>.Instance.TryItemExtract(_curSelectedExtractItem, _curSelectedItemExtractTypeGold, (B1GameResultCode result) =>
         {
-            if (result == B1GameResultCode.OK)
+            if (result == B1GameResultCode.Success)
             {
                 // The effect object is created once and reused for later extracts.
                 if (_enchantEffectObject1 == null)
@@ -320,7 +314,7 @@ public partial class B1PopupCharInfo : B1PopupBase
             _enchantEffectObject1.SetActive(false);
 
         MonoSingleton<B1GameClient>.Instance.ItemInven.NeedRefreshItemUpgradeNotice();
-        MonoSingleton<B1GameClient>.Instance.CharInven.NeedRefreshUpgradeNotice();
+        MonoSingleton<B1GameClient>.Instance.CharInven.NeedRefreshUpgradeNotice(true, true);
         B1LobbyManager.Instance.UpdateUILobby();
         SetNeedUpdateUIInventory(true);
         UpdateUI();

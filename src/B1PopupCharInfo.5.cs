@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using B1Analytics;
 
 public partial class B1PopupCharInfo : B1PopupBase
 {
@@ -565,7 +564,7 @@ public partial class B1PopupCharInfo : B1PopupBase
         // fires, not when the request is sent.
         MonoSingleton<B1GameClient>.Instance.TryRequestItemEvolve(_evolveItem, _evolveResourceItemList, (result) =>
         {
-            if (result == B1GameResultCode.NONE)
+            if (result == B1GameResultCode.Success)
             {
                 // The character's stats only need recomputing when the evolved item is equipped by
                 // the current character.
@@ -651,7 +650,7 @@ public partial class B1PopupCharInfo : B1PopupBase
                     {
                         B1LobbyManager.Instance.PopupEventBlock(false);
                         B1LobbyManager.Instance.LoadingActive(false);
-                        if (result == B1GameResultCode.NONE)
+                        if (result == B1GameResultCode.Success)
                         {
                             // Assumes SelectedCharacter has a B1LobbyPlayer, since the result of
                             // GetSafeComponent is used without a null check.
@@ -762,7 +761,7 @@ public partial class B1PopupCharInfo : B1PopupBase
             {
                 B1LobbyManager.Instance.PopupEventBlock(false);
                 B1LobbyManager.Instance.LoadingActive(false);
-                if (result == B1GameResultCode.NONE)
+                if (result == B1GameResultCode.Success)
                 {
                     if (B1LobbyManager.Instance.SelectedCharacter != null)
                     {
@@ -797,7 +796,7 @@ public partial class B1PopupCharInfo : B1PopupBase
         {
             B1LobbyManager.Instance.PopupEventBlock(false);
             B1LobbyManager.Instance.LoadingActive(false);
-            if (result == B1GameResultCode.NONE)
+            if (result == B1GameResultCode.Success)
             {
                 if (B1LobbyManager.Instance.SelectedCharacter != null)
                 {
@@ -854,7 +853,7 @@ public partial class B1PopupCharInfo : B1PopupBase
                         {
                             B1LobbyManager.Instance.PopupEventBlock(false);
                             B1LobbyManager.Instance.LoadingActive(false);
-                            if (result == B1GameResultCode.NONE)
+                            if (result == B1GameResultCode.Success)
                             {
                                 B1ObjectHelper.GetSafeComponent<B1LobbyPlayer>(B1LobbyManager.Instance.SelectedCharacter).UpdateStatus(true);
                                 curSelectCharacterData.SetNeedUpdateItemUpgradeNotice(true);

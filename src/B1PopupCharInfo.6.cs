@@ -145,7 +145,7 @@ public void RequestPlayerTeamSetting()
             B1LobbyManager.Instance.PopupEventBlock(false);
             B1LobbyManager.Instance.LoadingActive(false);
 
-            if (result == B1GameResultCode.GSUCCESS)
+            if (result == B1GameResultCode.Success)
             {
                 SetNeedUpdateUIChar(true);
                 UpdateUI();
@@ -205,7 +205,7 @@ public void RequestItemInvenExtendAsync()
         B1LobbyManager.Instance.PopupEventBlock(false);
         B1LobbyManager.Instance.LoadingActive(false);
 
-        if (result == B1GameResultCode.GSUCCESS)
+        if (result == B1GameResultCode.Success)
         {
             SetNeedUpdateUIInventory(true);
             UpdateUI();
@@ -648,7 +648,7 @@ public void OnClickItemLevelUp()
     }
     MonoSingleton<B1GameClient>.Instance.TryItemLevelUp(_curSelectedLevelUpPopupDestItem, B1GlobalStaticValue.TempItemList, delegate (B1GameResultCode result)
     {
-        if (result == B1GameResultCode.GSUCCESS)
+        if (result == B1GameResultCode.Success)
         {
             // The hero's status is recalculated only when the levelled item is equipped on this
             // hero.

@@ -415,7 +415,7 @@ public partial class B1PopupCharInfo : B1PopupBase
                  delegate (B1GameResultCode result)
                  {
                      // 강화 성공
-                     if (result == B1GameResultCode.SUCCESS)
+                     if (result == B1GameResultCode.Success)
                      {
                          if (_enchantEffectObject1 == null)
                          {
@@ -605,5 +605,221 @@ public partial class B1PopupCharInfo : B1PopupBase
             SetNeedUpdateUIChar(true);
             UpdateUI();
         }
+    }
+
+    /// <summary>
+    /// Toggles one inventory slot in or out of the level-up material list. Only items of the
+    /// hero's level-up resource type are accepted, and only below the max level.
+    /// </summary>
+    public void SelectCharLevelUpPopupResourceItemSlot(B1UIInvenIdentity selectedInvenSlotIdentity)
+    {
+        if (_curSelectedLevelUpCharacterData == null)
+            return;
+
+        var neededResourceItemType = B1DataNodeHelper.GetCharacterTableLevelUpResourceItemType(_curSelectedLevelUpCharacterData.GetTableId());
+        var selectedItemData = selectedInvenSlotIdentity.GetItem();
+        if (selectedItemData == null)
+            return;
+        if (neededResourceItemType != selectedItemData.GetItemType())
+            return;
+
+        if (_curSelectedLevelUpCharacterData.IsMaxLevel())
+        {
+            B1LobbyManager.Instance.OpenPopupNoticeOkOnly(B1DataNodeHelper.GetSystemMessage(812), B1DataNodeHelper.GetSystemMessage(7808), B1DataNodeHelper.GetSystemMessage(103));
+            return;
+        }
+
+        // A second tap on a chosen item takes it out again.
+        if (_charLevelUpResourceItemList.Remove(selectedItemData))
+        {
+            selectedItemData.SetSelected(false);
+            selectedInvenSlotIdentity.SetSelected(false);
+        }
+        else
+        {
+            // Capacity is the number of slot panels. When full, a new pick is ignored.
+            if (_charLevelUpResourceItemList.Count >= _popupCharInfoIendity.PopupCharLevelUpIdentity.ResourceItemSlotPanelList.Length)
+                return;
+
+            selectedItemData.SetSelected(true);
+            selectedInvenSlotIdentity.SetSelected(true);
+            _charLevelUpResourceItemList.Add(selectedItemData);
+        }
+        SetNeedUpdateUICharLevelUpPopup(true);
+        UpdateUICharLevelUpPopup();
+    }
+
+    /// <summary>
+    /// Shows the chosen materials, the level and exp the hero would reach with them (Power1 is a
+    /// material's exp, as in TryRequestCharLevelUp) and their gold cost (their use prices).
+    /// </summary>
+    public void UpdateUICharLevelUpPopup()
+    {
+        if (!GetNeedUpdateUICharLevelUpPopup())
+            return;
+
+        SetNeedUpdateUICharLevelUpPopup(false);
+
+        if (_curSelectedLevelUpCharacterData == null)
+            return;
+
+        var identity = _popupCharInfoIendity.PopupCharLevelUpIdentity;
+
+        int addExp = 0;
+        int needGoldCount = 0;
+        for (int i = 0; i < _charLevelUpResourceItemList.Count; ++i)
+        {
+            addExp += _charLevelUpResourceItemList[i].GetPower1();
+            needGoldCount += _charLevelUpResourceItemList[i].GetUsePrice();
+        }
+
+        // The level is climbed row by row as B1CharacterData.LevelUp does, without changing the
+        // hero.
+        uint statusTableId = B1DataNodeHelper.GetCharacterTableStatusTableID(_curSelectedLevelUpCharacterData.GetTableId());
+        int curLevel = _curSelectedLevelUpCharacterData.GetLevel();
+        int maxLevel = _curSelectedLevelUpCharacterData.GetMaxLevel();
+        int curExp = _curSelectedLevelUpCharacterData.GetExp();
+        int curNeedExp = B1DataNodeHelper.GetCharacterStatusTableNeedExp(B1DataNodeHelper.GetCharacterStatusTableCharLevelNode(statusTableId, Mathf.Max(curLevel, 1)));
+        int nextLevel = curLevel;
+        int nextExp = curExp + addExp;
+        int nextNeedExp = curNeedExp;
+        while (nextLevel < maxLevel)
+        {
+            nextNeedExp = B1DataNodeHelper.GetCharacterStatusTableNeedExp(B1DataNodeHelper.GetCharacterStatusTableCharLevelNode(statusTableId, Mathf.Max(nextLevel, 1)));
+            if (nextNeedExp <= 0 || nextExp < nextNeedExp)
+                break;
+            nextExp -= nextNeedExp;
+            ++nextLevel;
+        }
+
+        if (addExp > 0 && nextLevel > curLevel)
+            identity.LevelLabel.Text = B1StringHelper.StrBuilder.Append("Lv.").Append(curLevel).Append("   [sprite Icon_Arrow_Right]  ").Append("Lv.").Append(nextLevel).ToString();
+        else
+            identity.LevelLabel.Text = B1StringHelper.StrBuilder.Append("Lv.").Append(curLevel).ToString();
+
+        if (nextLevel >= maxLevel)
+        {
+            identity.ExpBarCurrent.Value = (nextLevel > curLevel || curNeedExp <= 0) ? 0.0f : 1.0f;
+            identity.ExpBarNext.Value = 1.0f;
+            identity.ExpBarLabel.Text = "MAX";
+        }
+        else
+        {
+            // The current bar shows the hero's own exp only while the level stays the same.
+            identity.ExpBarCurrent.Value = (nextLevel > curLevel || nextNeedExp <= 0) ? 0.0f : Mathf.Clamp01((float)curExp / nextNeedExp);
+            identity.ExpBarNext.Value = nextNeedExp <= 0 ? 0.0f : Mathf.Clamp01((float)nextExp / nextNeedExp);
+            identity.ExpBarLabel.Text = B1StringHelper.StrBuilder.Append(nextExp).Append("/").Append(nextNeedExp).ToString();
+        }
+
+        // Slot identities are made from the slot template the first time, as in the hero enchant
+        // popup.
+        if (identity.ResourceItemIdentityList == null || identity.ResourceItemIdentityList.Length != identity.ResourceItemSlotPanelList.Length)
+            identity.ResourceItemIdentityList = new B1UIInvenIdentity[identity.ResourceItemSlotPanelList.Length];
+
+        for (int i = 0; i < identity.ResourceItemSlotPanelList.Length; ++i)
+        {
+            B1UIInvenIdentity invenIdentiy = identity.ResourceItemIdentityList[i];
+            if (invenIdentiy == null)
+            {
+                dfControl slotParentPanel = identity.ResourceItemSlotPanelList[i];
+                if (slotParentPanel.Controls.Count <= 0)
+                {
+                    dfControl itemControl = slotParentPanel.AddPrefab(identity.ResourceItemSlotControl.gameObject);
+                    invenIdentiy = itemControl.GetComponent<B1UIInvenIdentity>();
+                    invenIdentiy.transform.position = slotParentPanel.transform.position;
+                }
+                else
+                {
+                    invenIdentiy = slotParentPanel.Controls[0].GetComponent<B1UIInvenIdentity>();
+                }
+                identity.ResourceItemIdentityList[i] = invenIdentiy;
+            }
+
+            B1ItemData invenData = null;
+            if (i < _charLevelUpResourceItemList.Count)
+                invenData = _charLevelUpResourceItemList[i];
+
+            invenIdentiy.ParentControl.IsVisible = (invenData != null);
+            if (invenData != null)
+                invenIdentiy.UpdateUI(invenData, uint.MaxValue, false, false, false, true);
+        }
+
+        identity.GoldLabel.Text = needGoldCount.ToString();
+    }
+
+    public void OnClickCharLevelUp()
+    {
+        if (_curSelectedLevelUpCharacterData == null)
+            return;
+
+        B1LobbyManager.Instance.PopupEventBlock(true);
+
+        MonoSingleton<B1GameClient>.Instance.TryRequestCharLevelUp(_curSelectedLevelUpCharacterData, _charLevelUpResourceItemList, delegate (B1GameResultCode result)
+        {
+            B1LobbyManager.Instance.PopupEventBlock(false);
+            if (result == B1GameResultCode.Success)
+            {
+                // The materials were used up, so the list is emptied; on failure it is kept for a
+                // retry.
+                _charLevelUpResourceItemList.Clear();
+
+                if (B1LobbyManager.Instance.SelectedCharacter != null)
+                    B1ObjectHelper.GetSafeComponent<B1LobbyPlayer>(B1LobbyManager.Instance.SelectedCharacter).UpdateStatus();
+
+                B1LobbyManager.Instance.UpdateUILobby();
+                SetNeedUpdateUIInventory(true);
+                SetNeedUpdateUIChar(true);
+                SetNeedUpdateUIDetailInfo(true);
+                SetNeedUpdateUISkill(true);
+                UpdateUI();
+
+                SetNeedUpdateUICharLevelUpPopup(true);
+                UpdateUICharLevelUpPopup();
+
+                UpdateQuestProgress();
+                MonoSingleton<B1SoundManager>.Instance.PlaySound("Levelup");
+            }
+            else if (result == B1GameResultCode.NetworkError)
+            {
+                B1LobbyManager.Instance.OpenPopupNotice(result, OnClickCharLevelUp);
+            }
+            else
+            {
+                B1LobbyManager.Instance.OpenPopupNotice(result, null);
+            }
+        });
+    }
+
+    /// <summary>
+    /// True while one of the popups opened inside the character info popup is showing.
+    /// </summary>
+    public bool AnyPopupOpened()
+    {
+        return (_popupCharInfoIendity.PopupItemIdentity != null && _popupCharInfoIendity.PopupItemIdentity.gameObject.activeSelf)
+            || (_popupCharInfoIendity.PopupItemEvolveIdentity != null && _popupCharInfoIendity.PopupItemEvolveIdentity.gameObject.activeSelf)
+            || (_popupCharInfoIendity.PopupItemComposeIdentity != null && _popupCharInfoIendity.PopupItemComposeIdentity.gameObject.activeSelf)
+            || (_popupCharInfoIendity.PopupItemExtractIdentity != null && _popupCharInfoIendity.PopupItemExtractIdentity.gameObject.activeSelf)
+            || (_popupCharInfoIendity.PopupItemLevelUpIdentity != null && _popupCharInfoIendity.PopupItemLevelUpIdentity.gameObject.activeSelf)
+            || (_popupCharInfoIendity.PopupItemEnchantIdentity != null && _popupCharInfoIendity.PopupItemEnchantIdentity.gameObject.activeSelf)
+            || (_popupCharInfoIendity.PopupCharLevelUpIdentity != null && _popupCharInfoIendity.PopupCharLevelUpIdentity.gameObject.activeSelf)
+            || (_popupCharInfoIendity.PopupCharEnchantIdentity != null && _popupCharInfoIendity.PopupCharEnchantIdentity.gameObject.activeSelf)
+            || (_popupCharInfoIendity.PopupCharEvolveIdentity != null && _popupCharInfoIendity.PopupCharEvolveIdentity.gameObject.activeSelf);
+    }
+
+    /// <summary>
+    /// Closes every popup opened inside the character info popup. The item popups that reopen
+    /// the item info on closing go first, the item info last.
+    /// </summary>
+    public void CloseAllPopup()
+    {
+        CloseItemEnchantPopup();
+        CloseItemLevelUpPopup();
+        CloseItemEvolvePopup();
+        CloseItemComposePopup();
+        CloseItemExtractPopup();
+        CloseCharLevelUpPopup();
+        CloseCharEnchantPopup();
+        CloseCharEvolvePopup();
+        CloseItemInfoCenter(true);
     }
 }

@@ -4,6 +4,44 @@ using UnityEngine;
 
 public partial class B1PopupCharInfo : B1PopupBase
 {
+    public enum InvenState
+    {
+        IS_Normal,
+        IS_ItemEvolve,
+        IS_ItemCompose,
+        IS_ItemExtract,
+        IS_ItemLevelUp,
+        IS_ItemEnchant,
+        IS_CharLevelUp,
+        IS_CharEnchant,
+        IS_CharEvolve,
+    }
+    public enum InvenCategory
+    {
+        IC_EquipmentAllItem,
+        IC_EquipmentOnlyItem,
+        IC_ResourceItem,
+    }
+    public enum BottomCategory
+    {
+        BC_Inventory,
+        BC_DetailInfo,
+        BC_Skill,
+    }
+    public enum ItemSort
+    {
+        ITEM_SORT_PRIMARY_LEVEL_DESC,
+    }
+    enum AbilityCategory
+    {
+    }
+    enum ItemShowFlag
+    {
+    }
+    enum ItemOrderFlag
+    {
+    }
+
     private bool _needUpdateUIChar = true;
     private B1CharacterData _curCharData;
     private B1UIPopupCharInfoIdentity _popupCharInfoIendity;

@@ -1,4 +1,3 @@
-using B1Network;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -230,7 +229,7 @@ public class B1PopupCharPosition : B1PopupBase
         {
             B1LobbyManager.Instance.PopupEventBlock(false);
             B1LobbyManager.Instance.LoadingActive(false);
-            if (result == B1GameResultCode.First)
+            if (result == B1GameResultCode.Success)
             {
                 B1LobbyManager.Instance.ClosePopup("Popup_CharPosition", false);
                 B1LobbyManager.Instance.PlayCharacter();

@@ -877,7 +877,7 @@ public class B1PopupConquestModeGameReady : B1PopupBase
 		{
 			B1LobbyManager.Instance.PopupTopEventBlock(false);
 			B1LobbyManager.Instance.LoadingActive(false);
-			if (result == B1GameResultCode.SUCCESS)
+			if (result == B1GameResultCode.Success)
 			{
 				// After success the block and loader are turned back on, so they cover the scene
 				// change. The coroutine releases them just before loading.
@@ -962,7 +962,7 @@ public class B1PopupConquestModeGameReady : B1PopupBase
 		{
 			B1LobbyManager.Instance.PopupTopEventBlock(false);
 			B1LobbyManager.Instance.LoadingActive(false);
-			if (result == B1GameResultCode.SUCCESS)
+			if (result == B1GameResultCode.Success)
 			{
 				UpdateUI();
 
@@ -1080,7 +1080,7 @@ public class B1PopupConquestModeGameReady : B1PopupBase
 		{
 			B1LobbyManager.Instance.PopupTopEventBlock(false);
 			B1LobbyManager.Instance.LoadingActive(false);
-			if (result == B1GameResultCode.SUCCESS)
+			if (result == B1GameResultCode.Success)
 			{
 				UpdateUIParty();
 				MonoSingleton<B1SoundManager>.Instance.PlaySound("Levelup");
@@ -1225,7 +1225,7 @@ public class B1PopupConquestModeGameReady : B1PopupBase
 		{
 			B1LobbyManager.Instance.PopupTopEventBlock(false);
 			B1LobbyManager.Instance.LoadingActive(false);
-			if (result == B1GameResultCode.SUCCESS)
+			if (result == B1GameResultCode.Success)
 			{
 				UpdateUIParty();
 
@@ -1262,7 +1262,7 @@ public class B1PopupConquestModeGameReady : B1PopupBase
 		{
 			B1LobbyManager.Instance.PopupTopEventBlock(false);
 			B1LobbyManager.Instance.LoadingActive(false);
-			if (result == B1GameResultCode.SUCCESS)
+			if (result == B1GameResultCode.Success)
 			{
 				UpdateUIParty();
 
@@ -1319,7 +1319,7 @@ public class B1PopupConquestModeGameReady : B1PopupBase
 		{
 			B1LobbyManager.Instance.PopupTopEventBlock(false);
 			B1LobbyManager.Instance.LoadingActive(false);
-			if (result == B1GameResultCode.SUCCESS)
+			if (result == B1GameResultCode.Success)
 			{
 				UpdateUIHPPotion();
 
@@ -1377,7 +1377,7 @@ public class B1PopupConquestModeGameReady : B1PopupBase
 		{
 			B1LobbyManager.Instance.PopupTopEventBlock(false);
 			B1LobbyManager.Instance.LoadingActive(false);
-			if (result == B1GameResultCode.SUCCESS)
+			if (result == B1GameResultCode.Success)
 			{
 				UpdateUIHPPotion();
 
@@ -1430,7 +1430,7 @@ public class B1PopupConquestModeGameReady : B1PopupBase
 		{
 			B1LobbyManager.Instance.PopupTopEventBlock(false);
 			B1LobbyManager.Instance.LoadingActive(false);
-			if (result == B1GameResultCode.SUCCESS)
+			if (result == B1GameResultCode.Success)
 			{
 				UpdateUI();
 				B1LobbyManager.Instance.UpdateUILobby();

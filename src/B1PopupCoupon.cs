@@ -238,7 +238,7 @@ public class B1PopupCoupon : B1PopupBase
 				B1LobbyManager.Instance.PopupEventBlock(false);
 				B1LobbyManager.Instance.LoadingActive(false);
 			
-				if(response.ResultCode == B1GameResultCode.OK)
+				if(response.ResultCode == B1GameResultCode.Success)
 				{
 					B1NanooCouponCheckResponseBody resultData		= response.ResultData as B1NanooCouponCheckResponseBody;
 					if(resultData.Result == "SUCCESS")

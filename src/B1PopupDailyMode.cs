@@ -177,7 +177,7 @@ public class B1PopupDailyMode : B1PopupBase
             B1LobbyManager.Instance.PopupTopEventBlock(false);
             B1LobbyManager.Instance.LoadingActive(false);
 
-            if (result == B1GameResultCode.SUCCESS)
+            if (result == B1GameResultCode.Success)
             {
                 B1LobbyManager.Instance.LoadingScreen.LoadingStart();
 
@@ -310,7 +310,7 @@ public class B1PopupDailyMode : B1PopupBase
             B1LobbyManager.Instance.PopupTopEventBlock(false);
             B1LobbyManager.Instance.LoadingActive(false);
 
-            if (result == B1GameResultCode.SUCCESS)
+            if (result == B1GameResultCode.Success)
             {
                 UpdateUI();
             }
@@ -405,7 +405,7 @@ public class B1PopupDailyMode : B1PopupBase
             B1LobbyManager.Instance.PopupTopEventBlock(false);
             B1LobbyManager.Instance.LoadingActive(false);
 
-            if (result == B1GameResultCode.SUCCESS)
+            if (result == B1GameResultCode.Success)
             {
                 UpdateUI();
                 B1LobbyManager.Instance.UpdateUILobby();

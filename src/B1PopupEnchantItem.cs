@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEx;
 
 public class B1PopupEnchantItem : B1PopupBase
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using BuffSkillTable;
-using BuffStateTable;
 
 //=====================================================================================
 // Summary		: 게임 종료 팝업.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ArabicSupport;
 using UnityEngine.Purchasing;
 
 public class B1PopupNotice : B1PopupBase

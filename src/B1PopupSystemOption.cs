@@ -11,6 +11,14 @@ public class B1PopupSystemOption : B1PopupBase
 {
 	B1UIPopupSystemOptionIdentity _systemOptionIdentity;
 
+	// Tab index held in _currentTabIndex; it starts at 0, the game info tab.
+	enum SystemOptionPageType
+	{
+		GameInfo = 0,
+		Control = 1,
+		Option = 2,
+	}
+
 	int _currentTabIndex;
 
 	//---------------------------------------------------------------------------------
@@ -63,14 +71,14 @@ public class B1PopupSystemOption : B1PopupBase
 		// Exactly one of the two control type checks is shown. A control type that is neither
 		// VIRTUAL_PAD nor TOUCH leaves both hidden.
 		_systemOptionIdentity.ControlTypeVirtualPadCheck.IsVisible =
-			(MonoSingleton<B1OptionManager>.Instance.GetControlType() == (int)B1OptionManager.ControlType.VIRTUAL_PAD);
+			(MonoSingleton<B1OptionManager>.Instance.GetControlType() == (int)B1PlayerMoveController.ControlType.CT_VirtualPad);
 		_systemOptionIdentity.ControlTypeTouchCheck.IsVisible =
-			(MonoSingleton<B1OptionManager>.Instance.GetControlType() == (int)B1OptionManager.ControlType.TOUCH);
+			(MonoSingleton<B1OptionManager>.Instance.GetControlType() == (int)B1PlayerMoveController.ControlType.CT_TouchPos_Relative);
 
 		// When the control type is not the virtual pad, blind overlays cover the joystick fix and
 		// pad size settings. Their stored values are still drawn underneath.
 		_systemOptionIdentity.VirtualPadFixBlind.IsVisible =
-			(MonoSingleton<B1OptionManager>.Instance.GetControlType() != (int)B1OptionManager.ControlType.VIRTUAL_PAD);
+			(MonoSingleton<B1OptionManager>.Instance.GetControlType() != (int)B1PlayerMoveController.ControlType.CT_VirtualPad);
 		_systemOptionIdentity.VirtualPadFixOn.IsVisible =
 			MonoSingleton<B1OptionManager>.Instance.GetJoystickPositionFix();
 		_systemOptionIdentity.VirtualPadFixOff.IsVisible =
@@ -81,7 +89,7 @@ public class B1PopupSystemOption : B1PopupBase
 		_systemOptionIdentity.VirtualPadSizeSlider.Value = MonoSingleton<B1OptionManager>.Instance.GetVirtualPadSizeValue();
 		_systemOptionIdentity.VirtualPadSizeBlind.IsVisible =
 			(MonoSingleton<B1OptionManager>.Instance.GetControlType() !=
-			(int)B1OptionManager.ControlType.VIRTUAL_PAD);
+			(int)B1PlayerMoveController.ControlType.CT_VirtualPad);
 
 		_systemOptionIdentity.SkillButtonPositionRightCheck.IsVisible = MonoSingleton<B1OptionManager>.Instance.GetSkillButtonRight();
 		_systemOptionIdentity.SkillButtonPositionLeftCheck.IsVisible = !MonoSingleton<B1OptionManager>.Instance.GetSkillButtonRight();
@@ -245,14 +253,14 @@ public class B1PopupSystemOption : B1PopupBase
 	public void OnClickControlTypeVirtualPadOnCheck()
 	{
 		MonoSingleton<B1OptionManager>.Instance.SetControlType(
-			(int)B1OptionManager.ControlType.VIRTUAL_PAD);
+			(int)B1PlayerMoveController.ControlType.CT_VirtualPad);
 		UpdateUIControlPanel();
 	}
 
 	public void OnClickControlTypeTouchOnCheck()
 	{
 		MonoSingleton<B1OptionManager>.Instance.SetControlType(
-			(int)B1OptionManager.ControlType.TOUCH);
+			(int)B1PlayerMoveController.ControlType.CT_TouchPos_Relative);
 		UpdateUIControlPanel();
 	}
 

@@ -2,7 +2,6 @@ using System;
 using System.Security;
 
 using UnityEngine;
-using UnityEngine.Events;
 
 using LitJson;
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using ISN;
 using SA.Common.Data;
 using SA.Common.Pattern;
 using UnityEngine;

@@ -78,7 +78,7 @@ public class B1ResourceCacheManager
     /// <summary>
     /// 로딩해서 캐싱. 
     /// </summary>
-    public bool Load(string ObjectName, B1Enums.RESOURCEPATH resPath, bool IsPersistant, int ObjectCount = -1)
+    public bool Load(string ObjectName, B1Enums.RESOURCEPATH resPath, bool IsPersistant = false, int ObjectCount = -1)
     {
         // Each name is cached only once; a later Load for the same name returns false without
         // changing the pool size.

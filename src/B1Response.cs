@@ -12,9 +12,9 @@ public class B1Response
 	{
 		JsonData jdatRes = JsonMapper.ToObject(json);
 		B1IResponseBody resultData = null;
-		// The body is parsed even for error codes, but the loader runs only on NONE; otherwise
+		// The body is parsed even for error codes, but the loader runs only on Success; otherwise
 		// ResultData stays null.
-		if (resultCode == B1GameResultCode.NONE)
+		if (resultCode == B1GameResultCode.Success)
 		{
 			resultData = loader(jdatRes);
 		}

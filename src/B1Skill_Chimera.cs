@@ -1,14 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using CodeStage.AntiCheat.ObscuredTypes;
-
-[Serializable]
-public class SkillChimeraInfo
-{
-    public int Frame;
-    public int Angle;
-}
 
 /// <summary>
 /// Fires one Bullet per FireTiming entry, each after its own frame delay and rotated about the

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DarkTonic.MasterAudio;
 
 /// <summary>
 /// Gravity well that waits _startAtkTimeSec, then deals _atkCount hits spread over

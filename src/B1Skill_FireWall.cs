@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using CodeStage.AntiCheat.ObscuredTypes;
 using System.Collections.Generic;
 
 /// <summary>
@@ -78,7 +77,7 @@ public class B1Skill_FireWall : B1ObjectStatus
             if (obj.IsNPC() == false)
                 continue;
 
-            if (obj.GetTargetOrder() == B1Enums.TargetOrder.None)
+            if (obj.GetTargetOrder() == B1Object.AutoTargetOrder.ATO_NonTarget)
                 continue;
 
             Vector3 pos = obj.GetCachedTransform().position;

@@ -1485,7 +1485,7 @@ public static class B1TutorialHelper
         yield return null;
 
         B1UILobbyGachaIdentity lobbyGachaIdentity = B1ObjectHelper.GetSafeComponent<B1UILobbyGachaIdentity>(B1LobbyManager.Instance.GetPanel("Gacha"));
-        B1UILobbyGachaSlotIdentity gachaSlotIdentity = lobbyGachaIdentity.GetGachaSlot(1);
+        B1UIGachaIdentity gachaSlotIdentity = lobbyGachaIdentity.GetGachaSlot(1);
         dfEventBinding eventBinding = EnableClickEvent(gachaSlotIdentity.BuyBtn, B1LobbyManager.Instance.TutorialBlockScreenControl_LobbyScenePopup);
         B1LobbyManager.Instance.TutorialIdentity.CurrentTouchEventNotify = ProcessTutorialID7_Step2_End;
         B1LobbyManager.Instance.TutorialIdentity.Arrow_BottomDir.IsVisible = true;
@@ -2316,7 +2316,7 @@ public static class B1TutorialHelper
             B1LobbyManager.Instance.EventBlock(false);
             B1LobbyManager.Instance.PopupEventBlock(false);
 
-            if (result == B1GameResultCode.OK)
+            if (result == B1GameResultCode.Success)
             {
                 if (_completedStoryCallback != null)
                 {

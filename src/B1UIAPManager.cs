@@ -435,7 +435,7 @@ public class B1UIAPManager : MonoSingleton<B1UIAPManager>, IStoreListener
                             B1ItemData itemData = MonoSingleton<B1GameClient>.Instance.ItemInven.GetStackableItemByTableId(itemTableId);
                             if (itemData == null)
                             {
-                                long itemRandomId = MonoSingleton<B1GameClient>.Instance.GameData.GetFixedRandomData();
+                                var itemRandomId = MonoSingleton<B1GameClient>.Instance.GameData.GetFixedRandomData();
                                 itemData = new B1ItemData(itemTableId, itemRandomId);
                                 MonoSingleton<B1GameClient>.Instance.ItemInven.AddItem(itemData, true);
                             }
@@ -445,7 +445,7 @@ public class B1UIAPManager : MonoSingleton<B1UIAPManager>, IStoreListener
                         {
                             for (int j = 0; j < itemCount; j++)
                             {
-                                long itemRandomId = MonoSingleton<B1GameClient>.Instance.GameData.GetFixedRandomData();
+                                var itemRandomId = MonoSingleton<B1GameClient>.Instance.GameData.GetFixedRandomData();
                                 B1ItemData itemData = new B1ItemData(itemTableId, itemRandomId);
                                 MonoSingleton<B1GameClient>.Instance.ItemInven.AddItem(itemData, true);
                             }

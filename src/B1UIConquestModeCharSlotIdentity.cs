@@ -77,7 +77,7 @@ public class B1UIConquestModeCharSlotIdentity : MonoBehaviour
 		MonoSingleton<B1GameClient>.Instance.ConquestMode.GetCharacterRevivalState(utcTimeNow, charTableId, out dead, out deadEndUtcTime, out revivalAvailable);
 		if (dead) {
 			long remainSec = B1GlobalHelper.GetRemainTimeSec(utcTimeNow, deadEndUtcTime);
-			string remainTimeStr = remainSec.SecondsToTimeString();
+			string remainTimeStr = B1GlobalHelper.SecondsToTimeString(remainSec);
 			HPLabel.Text = remainTimeStr;
 			HPProgress.Value = 0.0f;
 		}

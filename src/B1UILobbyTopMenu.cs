@@ -1,5 +1,4 @@
 using UnityEngine;
-using B1Network;
 
 /// <summary>
 /// Maps an item grade number to its display text.

@@ -1,6 +1,3 @@
-using ServerConstant;
-using ServerCore;
-using ServerShared;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,0 +1,6 @@
+namespace B1Enums
+{
+	public enum AIPATTERNTYPE
+	{
+	}
+}

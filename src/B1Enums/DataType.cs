@@ -1,0 +1,32 @@
+namespace B1Enums
+{
+	/// <summary>
+	/// Type of a table column. A vector column is the base type OR-ed with DATA_VECTOR
+	/// (B1DataNodeTypeManager.AttributeType), so DATA_VECTOR is a bit above all base values.
+	/// </summary>
+	public enum DataType
+	{
+		DATA_NONE = 0,
+		DATA_INT16 = 1,
+		DATA_INT32 = 2,
+		DATA_INT64 = 3,
+		DATA_U16 = 4,
+		DATA_U32 = 5,
+		DATA_U64 = 6,
+		DATA_FLOAT = 7,
+		DATA_BOOL = 8,
+		DATA_STRING = 9,
+
+		DATA_VECTOR = 0x100,
+
+		DATA_INT16_VECTOR = DATA_INT16 | DATA_VECTOR,
+		DATA_INT32_VECTOR = DATA_INT32 | DATA_VECTOR,
+		DATA_INT64_VECTOR = DATA_INT64 | DATA_VECTOR,
+		DATA_U16_VECTOR = DATA_U16 | DATA_VECTOR,
+		DATA_U32_VECTOR = DATA_U32 | DATA_VECTOR,
+		DATA_U64_VECTOR = DATA_U64 | DATA_VECTOR,
+		DATA_FLOAT_VECTOR = DATA_FLOAT | DATA_VECTOR,
+		DATA_BOOL_VECTOR = DATA_BOOL | DATA_VECTOR,
+		DATA_STRING_VECTOR = DATA_STRING | DATA_VECTOR,
+	}
+}

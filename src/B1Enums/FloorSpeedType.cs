@@ -1,0 +1,8 @@
+namespace B1Enums
+{
+	public enum FloorSpeedType
+	{
+		FST_NONE = 0,
+		FST_FAST,
+	}
+}

@@ -1,0 +1,12 @@
+namespace B1Enums
+{
+	public enum GameMode
+	{
+		GAMEMODE_NONE = 0,
+		GAMEMODE_ADVENTURE,
+		GAMEMODE_INFINITY,
+		GAMEMODE_CONQUEST,
+		GAMEMODE_DAILY,
+		GAMEMODE_TUTORIAL,
+	}
+}

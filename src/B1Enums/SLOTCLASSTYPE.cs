@@ -1,0 +1,7 @@
+namespace B1Enums
+{
+	public enum SLOTCLASSTYPE
+	{
+		SCT_NONE = 0,
+	}
+}

@@ -1,0 +1,11 @@
+namespace B1Enums
+{
+	public enum SoundType
+	{
+		SOUND_BGM_LOOP,
+		SOUND_BGM_ONCE,
+		SOUND_EFFECT,
+		SOUND_EFFECTONCE,
+		SOUND_EFFECTLOOP,
+	}
+}

@@ -1,0 +1,7 @@
+namespace B1Enums
+{
+	public enum TouchType
+	{
+		TT_Left = 0,
+	}
+}

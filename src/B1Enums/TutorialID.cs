@@ -1,0 +1,10 @@
+namespace B1Enums
+{
+	/// <summary>
+	/// Tutorial table id.
+	/// </summary>
+	public enum TutorialID
+	{
+		MAIN = 1,
+	}
+}

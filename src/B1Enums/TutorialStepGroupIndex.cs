@@ -1,0 +1,7 @@
+namespace B1Enums
+{
+	public enum TutorialStepGroupIndex
+	{
+		INGAME = 0,
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class B1UILobbyTeamIdentity : MonoBehaviour
+{
+	public dfScrollPanel ScrollPanel;
+}

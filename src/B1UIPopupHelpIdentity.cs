@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class B1UIPopupHelpIdentity : MonoBehaviour
+{
+	public dfLabel DescLabel;
+}

@@ -1,0 +1,11 @@
+// Stand-in for Unity IAP (UnityEngine.Purchasing.InitializationFailureReason): why the store could
+// not start.
+namespace UnityEngine.Purchasing
+{
+	public enum InitializationFailureReason
+	{
+		PurchasingUnavailable,
+		NoProductsAvailable,
+		AppNotKnown
+	}
+}

@@ -1,0 +1,8 @@
+// Stand-in for Unity IAP (UnityEngine.Purchasing.ProductType): the kind of a product.
+namespace UnityEngine.Purchasing
+{
+	public enum ProductType
+	{
+		Consumable
+	}
+}

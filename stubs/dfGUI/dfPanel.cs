@@ -1,0 +1,11 @@
+// Stand-in for the dfGUI UI library: dfPanel keeps its background sprite and colour.
+using UnityEngine;
+
+public class dfPanel : dfControl
+{
+	[SerializeField] protected string backgroundSprite;
+	[SerializeField] protected Color32 backgroundColor = new Color32(255, 255, 255, 255);
+
+	public string BackgroundSprite { get { return backgroundSprite; } set { backgroundSprite = value; } }
+	public Color32 BackgroundColor { get { return backgroundColor; } set { backgroundColor = value; } }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the dfGUI UI library: dfTweenState.
+public enum dfTweenState
+{
+	Stopped,
+	Started,
+	Playing
+}
