@@ -15,7 +15,7 @@ public class B1AttackData
 	public float Range;
 	public float PlayBackSpeed = 1.0f;
 	public float PushForce;
-	public float PushForceRatio;
+	public float PushForceRatio = 100.0f;
 
 	// Share of this attack among the owner's attacks.
 	public ushort Ratio;

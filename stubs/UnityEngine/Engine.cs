@@ -58,6 +58,9 @@ namespace UnityEngine
 
 		public static bool QuitRequested => Engine.quitRequested;
 
+		/// <summary>The name of the scene loaded last.</summary>
+		public static string ActiveScene => Engine.activeScene;
+
 		/// <summary>Live scene roots (DontDestroyOnLoad ones too), in creation order.</summary>
 		public static IEnumerable<GameObject> RootObjects
 		{
