@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>
@@ -14,8 +15,21 @@ public static class GameRun
 		string dir = Path.Combine(Path.GetTempPath(), "b1test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("B1_DATA", dir);
+		EngineHost.ResourcesPath = Path.GetFullPath(Path.Combine(TestsFolder(), "..", "..", "src", "Resources"));
 		HostScenes.Setup();
 		Restart();
+		return dir;
+	}
+
+	/// <summary>A new player who has played the prologue, the lobby tutorials and the stories, in the lobby.</summary>
+	public static string LobbyPlayer()
+	{
+		string dir = NewPlayer();
+		Client.Load();
+		foreach (uint id in new uint[] { 1, 2, 3, 4, 5, 6, 7, 9 }) Client.TryTutorialComplete(id, result => { });
+		foreach (uint id in new uint[] { 1, 2, 3 }) Client.TryStoryComplete(id, result => { });
+		Restart();
+		RunUntilScene("LobbyScene", 10f);
 		return dir;
 	}
 
@@ -48,6 +62,8 @@ public static class GameRun
 	}
 
 	public static string Screen() => dfGUIDump.Render();
+
+	static string TestsFolder([CallerFilePath] string path = "") => Path.GetDirectoryName(path);
 
 	public static B1GameClient Client => MonoSingleton<B1GameClient>.Instance;
 }
