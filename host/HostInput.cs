@@ -1,5 +1,6 @@
 // One input line: `Type.Method [args]` taps the control bound to that handler (the method of the
-// first live component of that type, or of the object at `@Path`), `key NAME`, `touch X Y`,
+// first live component of that type, or of the object at `@Path`; a control at `@Path` without one
+// is passed to the first live one's method), `key NAME`, `touch X Y`,
 // `drag X Y`, `release`, `wait SECONDS`, `screen`.
 using System;
 using System.Globalization;
@@ -57,14 +58,18 @@ public static class HostInput
 		Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null)
 			?? throw new ArgumentException("no type " + typeName);
 		var args = words.Skip(1).ToList();
-		Component target;
+		Component target = null;
+		dfControl control = null;
 		if (args.Count > 0 && args[0].StartsWith("@"))
 		{
+			// The control at the path is tapped; its handler is on that object, or else (a binding
+			// to another object) on the first live component of the type.
 			GameObject go = GameObject.Find(args[0].Substring(1)) ?? throw new ArgumentException("no object " + args[0]);
-			target = go.GetComponent(type) ?? throw new ArgumentException(args[0] + " has no " + typeName);
+			control = go.GetComponent<dfControl>();
+			target = go.GetComponent(type);
 			args.RemoveAt(0);
 		}
-		else
+		if (target == null)
 		{
 			target = UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault() as Component
 				?? throw new ArgumentException("no live " + typeName);
@@ -73,7 +78,7 @@ public static class HostInput
 			.Where(m => m.Name == methodName)
 			.OrderBy(m => Math.Abs(m.GetParameters().Count(p => !IsControlArg(p.ParameterType)) - args.Count))
 			.FirstOrDefault() ?? throw new ArgumentException("no method " + words[0]);
-		dfControl control = target.GetComponent<dfControl>();
+		if (control == null) control = target.GetComponent<dfControl>();
 		int next = 0;
 		object[] values = method.GetParameters().Select(p =>
 		{

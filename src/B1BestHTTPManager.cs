@@ -10,7 +10,7 @@ using UnityEngine;
 
 /// <summary>
 /// Posts JSON requests to the game's web APIs with .NET's HttpClient. The request runs on a worker
-/// task that only stores its answer; a coroutine of this component waits for it frame by frame and
+/// task that only stores its answer; a coroutine of this component takes it on the next frame and
 /// builds the B1Response and calls the callback on the main thread.
 /// </summary>
 public class B1BestHTTPManager : MonoSingleton<B1BestHTTPManager>
@@ -90,10 +90,10 @@ public class B1BestHTTPManager : MonoSingleton<B1BestHTTPManager>
 
 	private IEnumerator WaitResponse(Task<HttpResult> task, B1Response.dataLoader loader, Callback callback)
 	{
-		while (!task.IsCompleted)
-		{
-			yield return null;
-		}
+		// The answer is taken on the next frame whatever the wall clock says (the frame loop keeps
+		// its own time): the frame waits here for the worker, at most the client's timeout.
+		yield return null;
+		task.Wait();
 
 		HttpResult result = task.Result;
 		B1Response response;

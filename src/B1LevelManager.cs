@@ -156,12 +156,12 @@ public class B1LevelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Loads the tutorial level by the name stored on the scene bridge, even when not logged in,
+    /// Loads the tutorial level by the name set on this component, even when not logged in,
     /// and fills the team HP with no damage carried over.
     /// </summary>
     public void StartTutorialModeStage()
     {
-        Object levelPrefab = B1AssetBundleManager.Instance.GetObject(B1Enums.RESOURCEPATH.PATH_LEVEL, B1SceneDataBridge.Instance.tutorialStageName, typeof(Object));
+        Object levelPrefab = B1AssetBundleManager.Instance.GetObject(B1Enums.RESOURCEPATH.PATH_LEVEL, this.tutorialStageLevelFrefabName, typeof(Object));
 
         // Level Ins
         this._levelRoot = null;

@@ -42,13 +42,16 @@ public static class B1LobbyHelper
 	}
 
 	/// <summary>
-	/// Table ids of the owned heroes in inventory order; one shared list, refilled on each read.
+	/// Table ids of every hero in CharacterTable, owned or not (the lobby keeps a model of each, and
+	/// the team section shows them all); one shared list, refilled on each read.
 	/// </summary>
 	public static List<uint> ItemCharacters
 	{
 		get
 		{
-			B1GameClient.Instance.CharInven.GetCharacterAllTableIds(_itemCharacters);
+			_itemCharacters.Clear();
+			for (uint id = 1, count = (uint)B1DataNodeHelper.GetCharacterIDCount(); id <= count; ++id)
+				_itemCharacters.Add(id);
 			return _itemCharacters;
 		}
 	}

@@ -227,9 +227,8 @@ public void OnClickItemEvolveResourceEanrningBtn()
     if (_evolveItem == null)
         return;
 
-    B1PopupItemEarningList itemEarningList = B1LobbyManager.Instance.GetPopup("Popup_ItemEarningList") as B1PopupItemEarningList;
-    itemEarningList.SetItemTableId(_evolveItem.GetTableId());
-    B1LobbyManager.Instance.OpenPopup("Popup_ItemEarningList");
+    // The earning list panel is loaded on first use, as for an enchant material slot.
+    SelectItemEnchantPopupResourceItemSlot(_evolveItem.GetTableId());
 }
 
 public void OnClickCharInfoMoveRight()

@@ -36,6 +36,7 @@ public class B1PopupLanguage : B1PopupBase
 			for (int i = 0; i < _languages.Count; ++i)
 			{
 				dfControl button = _identity.LanguageListPanel.AddPrefab(_identity.LanguageButton.gameObject);
+				button.name = _languages[i];
 				button.IsVisible = true;
 				_languageButtons.Add(button);
 			}

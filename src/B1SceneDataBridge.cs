@@ -27,9 +27,6 @@ public class B1SceneDataBridge
 	public int dailyModeDayOfWeek;
 	public int dailyModeDifficultyStageIndex;
 
-	// Level prefab of the prologue battle (GAMEMODE_NONE); no lobby path sets it.
-	public string tutorialStageName = string.Empty;
-
 	public bool autoSkillCheckStarted;
 	public bool autoReplayStarted;
 	public bool autoBattleEnabled;

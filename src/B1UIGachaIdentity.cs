@@ -1,7 +1,7 @@
 /// <summary>
 /// 뽑기 시 뜨는 팝업들
 /// </summary>
-public class B1UIGachaIdentity : UnityEngine.MonoBehaviour
+public class B1UIGachaIdentity : UnityEngine.MonoBehaviour, IDFVirtualScrollingTile
 {
     public dfLabel DescLabel;
     public dfSprite PriceTypeIcon;
@@ -25,9 +25,27 @@ public class B1UIGachaIdentity : UnityEngine.MonoBehaviour
     public bool GetCurrentFree() { return _currentFree; }
     public uint GetGachaTableId() { return _gachaTableId; }
 
+    public int VirtualScrollItemIndex { get; set; }
+    public dfControl GetDfPanel() { return GetComponent<dfControl>(); }
+    public void OnScrollPanelItemVirtualize(object backingListItem)
+    {
+        UpdateUI((uint)backingListItem);
+    }
+
     public void UpdateUI (uint tableID)
     {
-        
+        _gachaTableId = tableID;
+        B1DataNode gachaTable = B1DataNodeHelper.GetGachaTableNode(tableID);
+        DescLabel.Text = B1DataNodeHelper.GetGachaTableTitle(gachaTable);
+        PriceLabel.Text = B1DataNodeHelper.GetGachaTablePrice(gachaTable).ToString();
+        int priceType = B1DataNodeHelper.GetGachaTablePriceType(gachaTable);
+        PriceTypeIcon.SpriteName = priceType == (int)PriceType.CashPoint ? "icon_key" : priceType == (int)PriceType.Gold ? "icon_gold" : "";
+    }
+
+    public void OnClickBuy()
+    {
+        B1LobbyGacha lobbyGacha = B1LobbyManager.Instance.GetLobby("Gacha") as B1LobbyGacha;
+        lobbyGacha.OnClickBuy(_gachaTableId);
     }
 
     public void Update()

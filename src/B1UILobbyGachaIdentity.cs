@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The gacha section. Its slots (B1UIGachaIdentity) are made in GachaSlotScrollPanel from the
-/// gacha table ids.
+/// gacha table ids; a slot's buy button is bound to its own B1UIGachaIdentity.OnClickBuy.
 /// </summary>
 public class B1UILobbyGachaIdentity : MonoBehaviour
 {
@@ -25,19 +25,6 @@ public class B1UILobbyGachaIdentity : MonoBehaviour
 			++index;
 		}
 		return null;
-	}
-
-	/// <summary>
-	/// The buy button of a slot: buys the gacha of the slot it belongs to.
-	/// </summary>
-	public void OnClickBuy(dfControl control, dfMouseEventArgs mouseEvent)
-	{
-		B1UIGachaIdentity gachaSlot = control.GetComponentInParent<B1UIGachaIdentity>();
-		if (gachaSlot == null)
-			return;
-
-		B1LobbyGacha lobbyGacha = B1LobbyManager.Instance.GetLobby("Gacha") as B1LobbyGacha;
-		lobbyGacha.OnClickBuy(gachaSlot.GetGachaTableId());
 	}
 
 	public void OnClickAgainGacha()

@@ -53,4 +53,15 @@ public class B1UIPopupCharInfoHeroIdentity : MonoBehaviour
 		B1PopupCharInfo popupCharInfo = B1LobbyManager.Instance.GetPopup("Popup_CharInfo") as B1PopupCharInfo;
 		popupCharInfo.OnClickTeamExit();
 	}
+
+	// TeamJoinButton and TeamPosChangeButton open the team position popup.
+	public void OnClickTeamJoin()
+	{
+		B1LobbyManager.Instance.OpenPopupCharPosition(true);
+	}
+
+	public void OnClickTeamPosChange()
+	{
+		B1LobbyManager.Instance.OpenPopupCharPosition(false);
+	}
 }

@@ -18,4 +18,11 @@ public class B1UIPopupCharInfoSkillIdentity : MonoBehaviour
 	{
 		SkillDetailDescPanel.IsVisible = false;
 	}
+
+	// SkillPointPlusIcon opens the skill point recharge (ads or cash).
+	public void OnClickSkillPoint()
+	{
+		B1PopupCharInfo popupCharInfo = B1LobbyManager.Instance.GetPopup("Popup_CharInfo") as B1PopupCharInfo;
+		popupCharInfo.OnClickSkillPoint();
+	}
 }

@@ -20,6 +20,20 @@ public class B1UIPopupItemEnchantIdentity : MonoBehaviour
 	public dfControl ItemEnchantBtn;
 	public dfControl CloseBtn;
 
+	/// <summary>
+	/// A material slot panel (ResourceItemSlotControlList) was tapped: opens where that material is
+	/// earned.
+	/// </summary>
+	public void OnClickResourceItemSlot(dfControl control, dfMouseEventArgs mouseEvent)
+	{
+		B1UIEnchantResourceItemSlotIdentity slot = control.GetComponentInChildren<B1UIEnchantResourceItemSlotIdentity>();
+		if (slot == null)
+			return;
+
+		B1PopupCharInfo popupCharInfo = B1LobbyManager.Instance.GetPopup("Popup_CharInfo") as B1PopupCharInfo;
+		popupCharInfo.SelectItemEnchantPopupResourceItemSlot(slot.GetTableId());
+	}
+
 	public void OnClickItemEnchant()
 	{
 		B1PopupCharInfo popupCharInfo = B1LobbyManager.Instance.GetPopup("Popup_CharInfo") as B1PopupCharInfo;

@@ -2,8 +2,9 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// One entry of the item list popup. The list item is a table id with a count; the Set*Base
-/// methods pick how the entry is laid out.
+/// One entry of the item list popup. The Set*Base methods pick how the list item is read: an item
+/// table id with a count, a shop table id with the index into its ItemIDList/ItemCountList, or a
+/// quest table id with the index of its quest group (shown by its reward title).
 /// </summary>
 public class B1UIPopupItemListSlotIdentity : MonoBehaviour, IDFVirtualScrollingTile
 {
@@ -14,6 +15,8 @@ public class B1UIPopupItemListSlotIdentity : MonoBehaviour, IDFVirtualScrollingT
 
 	dfControl panel;
 	[SerializeField] bool _showName = false;
+	[SerializeField] bool _shopItemList = false;
+	[SerializeField] bool _questReward = false;
 
 	void Awake()
 	{
@@ -33,6 +36,24 @@ public class B1UIPopupItemListSlotIdentity : MonoBehaviour, IDFVirtualScrollingT
 		uint itemTableId = dataObject.Key;
 		int itemCount = dataObject.Value;
 
+		if (_questReward)
+		{
+			B1DataNode questGroupNode = B1DataNodeHelper.GetQuestTableQuestGroupNode(dataObject.Key, dataObject.Value);
+			RarityBG.IsVisible = false;
+			Icon.IsVisible = false;
+			CountLabel.IsVisible = false;
+			NameLabel.IsVisible = true;
+			NameLabel.Text = B1DataNodeHelper.GetQuestTableRewardTitle(questGroupNode);
+			return;
+		}
+
+		if (_shopItemList)
+		{
+			B1DataNode shopNode = B1DataNodeHelper.GetShopNode(dataObject.Key);
+			itemTableId = B1DataNodeHelper.GetShopTableItemIDList(shopNode)[dataObject.Value];
+			itemCount = B1DataNodeHelper.GetShopTableItemCountList(shopNode)[dataObject.Value];
+		}
+
 		B1DataNode itemNode = B1DataNodeHelper.GetItemNode(itemTableId);
 		B1GlobalHelper.SetImage(RarityBG, B1LobbyManager.Instance.ItemRarityBGName(B1DataNodeHelper.GetItemTableRarity(itemNode)));
 		B1GlobalHelper.SetImage(Icon, B1DataNodeHelper.GetItemIconName(itemTableId));
@@ -48,15 +69,21 @@ public class B1UIPopupItemListSlotIdentity : MonoBehaviour, IDFVirtualScrollingT
 	public void SetItemTableIdAndCountBase()
 	{
 		_showName = false;
+		_shopItemList = false;
+		_questReward = false;
 	}
 
 	public void SetShopItemListBase()
 	{
 		_showName = true;
+		_shopItemList = true;
+		_questReward = false;
 	}
 
 	public void SetQuestRewardBase()
 	{
 		_showName = true;
+		_shopItemList = false;
+		_questReward = true;
 	}
 }

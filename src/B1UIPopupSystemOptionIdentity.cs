@@ -198,6 +198,12 @@ public class B1UIPopupSystemOptionIdentity : MonoBehaviour
 		popupSystemOption.OnClickLanguage();
 	}
 
+	public void OnClickSave()
+	{
+		B1PopupSystemOption popupSystemOption = B1LobbyManager.Instance.GetPopup("Popup_Option") as B1PopupSystemOption;
+		popupSystemOption.OnClickSave();
+	}
+
 	public void OnClickLoad()
 	{
 		B1PopupSystemOption popupSystemOption = B1LobbyManager.Instance.GetPopup("Popup_Option") as B1PopupSystemOption;

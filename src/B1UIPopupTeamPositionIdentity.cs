@@ -42,4 +42,11 @@ public class B1UIPopupTeamPositionIdentity : MonoBehaviour
 		B1PopupCharPosition popupCharPosition = B1LobbyManager.Instance.GetPopup("Popup_CharPosition") as B1PopupCharPosition;
 		popupCharPosition.OnClickSwitchRight();
 	}
+
+	// OKButton sends the team.
+	public void OnClickOK()
+	{
+		B1PopupCharPosition popupCharPosition = B1LobbyManager.Instance.GetPopup("Popup_CharPosition") as B1PopupCharPosition;
+		popupCharPosition.SetMember();
+	}
 }

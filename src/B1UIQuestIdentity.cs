@@ -44,7 +44,11 @@ public class B1UIQuestIdentity : MonoBehaviour, IDFVirtualScrollingTile
 		DescLabel.Text = B1DataNodeHelper.GetQuestTableRewardDesc(questGroupNode);
 		ProgressBar.Value = goalValue > 0 ? Mathf.Clamp01((float)value / goalValue) : 1.0f;
 		ProgressLabel.Text = B1StringHelper.StrBuilder.Append(Mathf.Min(value, goalValue)).Append("/").Append(goalValue).ToString();
-		CompleteBtn.IsVisible = value >= goalValue;
+		// A quest with open hours (SubValue..SubValue2, local) is listed until its end hour and
+		// claimable from its start hour, as B1LobbyQuest.RefreshUI decides.
+		bool isOpenTime = !B1DataNodeHelper.GetBoolAttribute(questGroupNode, "OpenTimeEnable")
+			|| UnbiasedTime.Instance.Now().Hour >= B1DataNodeHelper.GetIntAttribute(questGroupNode, "SubValue");
+		CompleteBtn.IsVisible = value >= goalValue && isOpenTime;
 	}
 
 	public uint GetQuestTableId()

@@ -58,6 +58,9 @@ namespace UnityEngine
 
 		public static bool QuitRequested => Engine.quitRequested;
 
+		/// <summary>A reference the scene leaves empty on purpose: it gets no placeholder.</summary>
+		public static void LeaveEmpty(Component target, string field) => Prefabs.LeaveEmpty(target, field);
+
 		/// <summary>The name of the scene loaded last.</summary>
 		public static string ActiveScene => Engine.activeScene;
 

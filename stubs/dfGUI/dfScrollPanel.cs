@@ -1,5 +1,6 @@
 // Stand-in for the dfGUI UI library (customised build): dfScrollPanel keeps its scroll position and
-// makes one tile per list item from its VirtualScrollingTile template (Virtualize).
+// gives one tile per list item (Virtualize): the tiles it made before are filled again, more are made
+// from its VirtualScrollingTile template, named after the template and the item's index.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -22,33 +23,35 @@ public class dfScrollPanel : dfControl
 		scrollPosition = Vector2.zero;
 	}
 
-	// Drops the tiles made by Virtualize.
+	// Back to the top; the tiles stay (objects the game put into them stay with them).
 	public void Reset()
 	{
-		foreach (GameObject go in tileObjects)
-		{
-			if (go != null)
-				Object.DestroyImmediate(go);
-		}
-		tileObjects.Clear();
-		virtualScrollData = null;
+		scrollPosition = Vector2.zero;
 	}
 
 	public void Virtualize<T>(IList<T> backingList)
 	{
-		Reset();
 		dfVirtualScrollData<T> data = new dfVirtualScrollData<T>();
 		virtualScrollData = data;
+		tileObjects.RemoveAll(go => go == null);
 		if (virtualScrollingTile == null)
 			return;
 		GameObject template = virtualScrollingTile.gameObject;
 		template.SetActive(false);
+		// Tiles past the end of the list are put away until a longer list needs them.
+		for (int i = backingList.Count; i < tileObjects.Count; i++)
+			tileObjects[i].SetActive(false);
 		for (int i = 0; i < backingList.Count; i++)
 		{
-			GameObject go = (GameObject)Object.Instantiate(template);
-			go.transform.parent = transform;
+			if (i == tileObjects.Count)
+			{
+				GameObject made = (GameObject)Object.Instantiate(template);
+				made.name = template.name + i;
+				made.transform.parent = transform;
+				tileObjects.Add(made);
+			}
+			GameObject go = tileObjects[i];
 			go.SetActive(true);
-			tileObjects.Add(go);
 			IDFVirtualScrollingTile tile = go.GetComponentsInChildren<MonoBehaviour>().OfType<IDFVirtualScrollingTile>().FirstOrDefault();
 			if (tile == null)
 				continue;

@@ -1,0 +1,292 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>
+/// The game scene: the prologue tutorial battle and adventure stages (won, lost, given up), played
+/// through the handlers the scene's controls are bound to; then the rules the battle rests on.
+/// </summary>
+public class BattleTests
+{
+	[Fact]
+	public void Prologue_NewPlayerPlaysTheTutorialBattleAndReachesTheLobby()
+	{
+		GameRun.NewPlayer();
+		GameRun.Tap("B1Login.OnClickStart");
+		Assert.True(GameRun.RunUntilScene("GameScene", 10f));
+		Assert.Equal(B1Enums.GameMode.GAMEMODE_TUTORIAL, B1SceneDataBridge.Instance.startGameMode);
+		Assert.Equal(3, Heroes().Length);
+
+		using (var log = new EngineLog())
+		{
+			// The intros wait for a tap on their screen, each prompt for one on the touch screen;
+			// auto battle is offered from step 8 on.
+			for (float t = 0; t < 120f && EngineHost.ActiveScene == "GameScene"; t += 1f)
+			{
+				B1UIGameSceneTutorialIdentity tutorial = B1ObjectHelper.gGameController.tutorialIdentity;
+				B1PlayerMoveController move = B1ObjectHelper.gMoveController;
+				if (tutorial.IntroScreen.introBackground.IsVisible)
+					GameRun.Tap("B1IntroScreen.OnClickScreen");
+				else if (tutorial.touchScreenCallback != null)
+					GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_TutorialScreen");
+				else if (move._autoBattleBtn.IsVisible && !move.GetAutoBattle())
+					GameRun.Tap("B1PlayerMoveController.OnClickAutoBattle");
+				else
+					GameRun.Run(1f);
+				if (EngineHost.ActiveScene == "GameScene")
+					log.AssertNoErrors();
+			}
+		}
+
+		Assert.Equal("LobbyScene", EngineHost.ActiveScene);
+		Assert.True(GameRun.Client.Tutorial.GetTutorialCompleted(1));
+		// The prologue is saved: the next start goes straight to the lobby.
+		GameRun.Restart();
+		Assert.True(GameRun.RunUntilScene("LobbyScene", 10f));
+		Assert.True(GameRun.Client.Tutorial.GetTutorialCompleted(1));
+	}
+
+	[Fact]
+	public void AdventureStage_WonWithAutoBattle_SavesRewardsRankAndPlayCount()
+	{
+		GameRun.LobbyPlayer();
+		B1GameClient client = GameRun.Client;
+		int gold = client.Player.GetGold();
+		int exp = client.Player.GetExp();
+		int shield = client.Player.GetShield();
+		int items = client.ItemInven.GetItemCount();
+		B1SceneDataBridge bridge = B1SceneDataBridge.Instance;
+
+		using (var log = new EngineLog())
+		{
+			StartAdventure(0, 0, 0, true);
+			Assert.Equal(shield - 1, client.Player.GetShield());
+			Assert.True(RunUntil(() => ResultShown(), 90f));
+			log.AssertNoErrors();
+		}
+
+		// Heroes killed the stage's NPCs and its boss, picked up gold and boxes and cast skills.
+		Assert.True(bridge.stageClear);
+		Assert.Equal(bridge.npcSpawnedCount, bridge.npcKillCount);
+		Assert.True(bridge.npcKillCount > 0);
+		Assert.True(bridge.totalGold > 0);
+		Assert.True(bridge.rewardBoxCount > 0);
+		Assert.True(bridge.skillUseCount > 0);
+		Assert.NotEmpty(bridge.advModeRewardItemList);
+		uint totalGold = bridge.totalGold;
+
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_RewardScene_GameResult_OpenRewardBox");
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_RewardScene_GameResult_OK");
+		Assert.True(GameRun.RunUntilScene("LobbyScene", 5f));
+
+		// Saved: the clear, its rank, one play, the stage's player exp, the gold picked up (at most
+		// twice the stage total) and the reward box items.
+		GameRun.Restart();
+		Assert.True(GameRun.RunUntilScene("LobbyScene", 10f));
+		client = GameRun.Client;
+		Assert.True(client.AdventureMode.GetStageClear(0, 0, 0));
+		Assert.True(client.AdventureMode.GetStageRankCount(0, 0, 0) >= 1);
+		Assert.Equal(1, client.AdventureMode.GetStagePlayCount(0, 0, 0));
+		Assert.Equal(exp + 60, client.Player.GetExp());
+		int missionGold = client.AdventureMode.GetStageMissionClear(0, 0, 0) ? 500 : 0;
+		Assert.Equal(gold + (int)Math.Min(totalGold, 300) + missionGold, client.Player.GetGold());
+		Assert.True(client.ItemInven.GetItemCount() > items);
+	}
+
+	[Fact]
+	public void AdventureStage_LostWhenTheTeamFalls_GiveUpOnTheContinuePopupEndsIt()
+	{
+		GameRun.LobbyPlayer();
+		B1GameClient client = GameRun.Client;
+		int gold = client.Player.GetGold();
+		int exp = client.Player.GetExp();
+
+		using (var log = new EngineLog())
+		{
+			// Without auto battle the lone knight stays where it walked in, and the bats of the
+			// stage's last wave, out of its line of fire, shoot it down.
+			StartAdventure(0, 0, 0, false);
+			Assert.True(RunUntil(() => B1ObjectHelper.gPlayerController.IsVisibleContinuePlayPopup(), 90f));
+			Assert.Equal(0f, B1ObjectHelper.gPlayerController.HeroTeamHPCur);
+			Assert.Equal(0f, Time.timeScale);
+			GameRun.Tap("B1PlayerController.OnClickContinuewPlayGiveup");
+			Assert.True(RunUntil(() => ResultShown(), 20f));
+			log.AssertNoErrors();
+		}
+		Assert.False(B1SceneDataBridge.Instance.stageClear);
+		Assert.False(B1SceneDataBridge.Instance.stageGiveUp);
+		uint totalGold = B1SceneDataBridge.Instance.totalGold;
+
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_RewardScene_GameResult_OK");
+		Assert.True(GameRun.RunUntilScene("LobbyScene", 5f));
+		// A lost stage counts no play and gives no clear or player exp; the gold picked up stays.
+		Assert.False(client.AdventureMode.GetStageClear(0, 0, 0));
+		Assert.Equal(0, client.AdventureMode.GetStagePlayCount(0, 0, 0));
+		Assert.Equal(exp, client.Player.GetExp());
+		Assert.Equal(gold + (int)totalGold, client.Player.GetGold());
+	}
+
+	[Fact]
+	public void AdventureStage_GivenUpFromThePausePopup_ReturnsToTheLobbyWithNothing()
+	{
+		GameRun.LobbyPlayer();
+		B1GameClient client = GameRun.Client;
+		int gold = client.Player.GetGold();
+		int shield = client.Player.GetShield();
+
+		StartAdventure(0, 0, 0, true);
+		GameRun.Run(8f);
+		Assert.True(B1GlobalHelper.ScoreObject.killprop > 0);
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Pause");
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(B1ObjectHelper.gGameController.IsVisiblePausePopup());
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Giveup");
+		Assert.Equal("GameScene", EngineHost.ActiveScene);
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_PopupNotice_Ok");
+		Assert.True(GameRun.RunUntilScene("LobbyScene", 5f));
+
+		// The shield stays spent; no play, clear or gold is recorded.
+		Assert.Equal(shield - 1, client.Player.GetShield());
+		Assert.Equal(gold, client.Player.GetGold());
+		Assert.Equal(0, client.AdventureMode.GetStagePlayCount(0, 0, 0));
+		Assert.False(client.AdventureMode.GetStageClear(0, 0, 0));
+	}
+
+	[Fact]
+	public void HeroAndNpc_DamageEachOtherThroughArmorAndContactRhythm_NpcDiesDropsGoldAndCounts()
+	{
+		GameRun.LobbyPlayer();
+		StartAdventure(0, 0, 0, false);
+		Assert.True(RunUntil(() => Npcs().Any(n => n.IsEnter && n.IsVisible && n.GetNPCTableRefName() == "Npc_Slime"), 20f));
+		B1Player hero = Heroes().Single();
+		B1NPC slime = Npcs().First(n => n.IsEnter && n.IsVisible && n.GetNPCTableRefName() == "Npc_Slime");
+		Assert.Equal(60f, slime.HP);	// NpcTable Npc_Slime level 1
+
+		// A hit loses the part the target's armor takes (none for the slime) and is floored.
+		slime.Hitted(25.5f, 0f, hero);
+		Assert.Equal(35f, slime.HP);
+
+		// Body contact hits both ways at once: the knight (armor 12, level 1 attacker: 12/372)
+		// takes 8 -> 7, the slime 30; a second touch within 1 / BodyAtkSpeed s does nothing.
+		float teamHP = B1ObjectHelper.gPlayerController.HeroTeamHPCur;
+		hero.DoAttack(slime);
+		Assert.Equal(5f, slime.HP);
+		Assert.Equal(teamHP - 7f, B1ObjectHelper.gPlayerController.HeroTeamHPCur);
+		hero.DoAttack(slime);
+		Assert.Equal(5f, slime.HP);
+
+		// At 0 HP the NPC is destroyed: it counts as a kill and drops its share of the stage's
+		// gold (the boss takes half of the 150, the other NPCs share the rest), or the reward box
+		// when its wave was picked for one.
+		B1LevelRoot root = B1ObjectHelper.gLevelManager.GetLevelRoot();
+		int kills = root.GetNPCKillCount();
+		float money = slime.Money;
+		bool dropsBox = slime.GetRewardBoxDropEnable();
+		Assert.Equal(150f * 0.5f / root.GetStageTotalGoldDropNPCCount(), money);
+		slime.Hitted(100f, 0f, hero);
+		Assert.Equal(0f, slime.HP);
+		Assert.True(slime.IsDestroy);
+		GameRun.Run(0.5f);
+		Assert.Equal(kills + 1, root.GetNPCKillCount());
+		if (dropsBox)
+			Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType(typeof(B1ItemNormalBox)));
+		else
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(B1ItemGold)).Cast<B1ItemGold>(), g => g.val == money);
+	}
+
+	[Fact]
+	public void CollisionHelper_BoxRules()
+	{
+		// Boxes hit when they overlap; touching edges do not, nor boxes with a bottom above y 14.
+		Assert.True(B1CollisionHelper.BoxToBox(Box(0, 0, 2, 2), Box(1, 1, 3, 3)));
+		Assert.False(B1CollisionHelper.BoxToBox(Box(0, 0, 2, 2), Box(2, 0, 4, 2)));
+		Assert.False(B1CollisionHelper.BoxToBox(Box(0, 13, 2, 16), Box(1, 14.5f, 3, 15)));
+		Assert.True(B1CollisionHelper.BoxToBox(Box(0, 13, 2, 16), Box(1, 14f, 3, 15)));
+		Assert.False(B1CollisionHelper.BoxToBox(null, Box(0, 0, 1, 1)));
+
+		// A circle reaches a box corner by distance (18 < r^2), a side by the gap, and always
+		// hits when its centre is inside.
+		Assert.True(B1CollisionHelper.BoxToCircle(new Vector2(5, 5), Box(0, 0, 2, 2), 5f));
+		Assert.False(B1CollisionHelper.BoxToCircle(new Vector2(5, 5), Box(0, 0, 2, 2), 4f));
+		Assert.True(B1CollisionHelper.BoxToCircle(new Vector2(3.5f, 1), Box(0, 0, 2, 2), 1.6f));
+		Assert.False(B1CollisionHelper.BoxToCircle(new Vector2(3.5f, 1), Box(0, 0, 2, 2), 1.5f));
+		Assert.True(B1CollisionHelper.BoxToCircle(new Vector2(1, 1), Box(0, 0, 2, 2), 0.1f));
+
+		// A point on the edge is inside; a missing box holds nothing, and counts as entered.
+		Assert.True(B1CollisionHelper.BoxToPoint(Box(0, 0, 2, 2), new Vector2(2, 0)));
+		Assert.False(B1CollisionHelper.BoxToPoint(Box(0, 0, 2, 2), new Vector2(2.01f, 1)));
+		Assert.False(B1CollisionHelper.BoxToPoint(null, Vector2.zero));
+		Assert.True(B1CollisionHelper.EnterBoxToBox(null));
+
+		// A box turned by its transform (a 4x0.2 bar turned 90 degrees stands upright) hits a box
+		// only when a corner of one lies inside the other, so a box crossing it does not.
+		var bar = new GameObject("Bar");
+		bar.transform.position = new Vector3(10, 0, 0);
+		bar.transform.rotation = Quaternion.Euler(0, 0, 90);
+		Assert.True(B1CollisionHelper.OBBToBox(Box(-2, -0.1f, 2, 0.1f), bar.transform, Box(9.95f, 1.5f, 10.05f, 1.8f)));
+		Assert.False(B1CollisionHelper.OBBToBox(Box(-2, -0.1f, 2, 0.1f), bar.transform, Box(11.5f, -0.1f, 11.8f, 0.1f)));
+		Assert.False(B1CollisionHelper.OBBToBox(Box(-2, -0.1f, 2, 0.1f), bar.transform, Box(9.8f, 1.5f, 10.2f, 1.8f)));
+		UnityEngine.Object.DestroyImmediate(bar);
+	}
+
+	// ---- helpers ----
+
+	/// <summary>Starts an adventure stage as the ready popup's battle start does (B1PopupAdventureModeGameReady).</summary>
+	static void StartAdventure(int area, int difficulty, int stage, bool autoBattle)
+	{
+		B1GameResultCode code = B1GameResultCode.NetworkError;
+		GameRun.Client.TryAdventureModeStageStart(area, difficulty, stage, false, result => code = result);
+		Assert.Equal(B1GameResultCode.Success, code);
+		B1SceneDataBridge.Instance.DataToGameAdventureMode(area, difficulty, stage, true, false, autoBattle, false);
+		SceneManager.LoadScene("GameScene");
+		Assert.True(GameRun.RunUntilScene("GameScene", 5f));
+		Assert.Equal(B1Enums.GameMode.GAMEMODE_ADVENTURE, B1ObjectHelper.gLevelManager.currentGameMode);
+	}
+
+	static bool RunUntil(Func<bool> condition, float maxSeconds)
+	{
+		for (float t = 0; t < maxSeconds && EngineHost.ActiveScene == "GameScene"; t += 0.5f)
+		{
+			if (condition()) return true;
+			GameRun.Run(0.5f);
+		}
+		return EngineHost.ActiveScene == "GameScene" && condition();
+	}
+
+	static bool ResultShown()
+	{
+		GameObject result = GameObject.Find("GameResult");
+		return result != null && result.GetComponent<B1GameResultController>().IsVisible();
+	}
+
+	static B1Player[] Heroes() => UnityEngine.Object.FindObjectsOfType(typeof(B1Player)).Cast<B1Player>().Where(p => p.DeployIndex >= 0).ToArray();
+
+	static B1NPC[] Npcs() => UnityEngine.Object.FindObjectsOfType(typeof(B1NPC)).Cast<B1NPC>().Where(n => !n.IsDestroy).ToArray();
+
+	static B1BoundingBox Box(float minX, float minY, float maxX, float maxY)
+	{
+		var box = new B1BoundingBox();
+		box.setBox(new Vector2(minX, minY), new Vector2(maxX, maxY));
+		return box;
+	}
+
+	/// <summary>The engine's log while it is open: an [Error] line is an exception the engine caught.</summary>
+	sealed class EngineLog : IDisposable
+	{
+		readonly TextWriter saved = Console.Out;
+		readonly StringWriter text = new StringWriter();
+
+		public EngineLog() { Console.SetOut(text); }
+
+		public void AssertNoErrors()
+		{
+			string error = text.ToString().Split('\n').FirstOrDefault(l => l.StartsWith("[Error]"));
+			Assert.True(error == null, error + "\n" + text);
+		}
+
+		public void Dispose() { Console.SetOut(saved); }
+	}
+}
