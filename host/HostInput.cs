@@ -59,13 +59,13 @@ public static class HostInput
 			?? throw new ArgumentException("no type " + typeName);
 		var args = words.Skip(1).ToList();
 		Component target = null;
-		dfControl control = null;
+		dfControl control = null, tapped = null;
 		if (args.Count > 0 && args[0].StartsWith("@"))
 		{
 			// The control at the path is tapped; its handler is on that object, or else (a binding
 			// to another object) on the first live component of the type.
 			GameObject go = GameObject.Find(args[0].Substring(1)) ?? throw new ArgumentException("no object " + args[0]);
-			control = go.GetComponent<dfControl>();
+			control = tapped = go.GetComponent<dfControl>();
 			target = go.GetComponent(type);
 			args.RemoveAt(0);
 		}
@@ -85,14 +85,17 @@ public static class HostInput
 			Type t = p.ParameterType;
 			if (typeof(dfControl).IsAssignableFrom(t)) return control;
 			if (t == typeof(dfMouseEventArgs)) return new dfMouseEventArgs(control);
-			if (t == typeof(dfKeyEventArgs)) return new dfKeyEventArgs(control, KeyCode.None);
+			if (t == typeof(dfKeyEventArgs)) return new dfKeyEventArgs(control, next < args.Count ? (KeyCode)Enum.Parse(typeof(KeyCode), args[next++], true) : KeyCode.None);
 			if (t == typeof(dfControlEventArgs)) return new dfControlEventArgs(control);
 			string s = next < args.Count ? args[next++] : null;
 			if (s == null) return p.HasDefaultValue ? p.DefaultValue : (t.IsValueType ? Activator.CreateInstance(t) : null);
 			if (t.IsEnum) return Enum.Parse(t, s, true);
 			return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 		}).ToArray();
-		return method.Invoke(target, values);
+		object result = method.Invoke(target, values);
+		// The tapped control's Click reaches the bindings the code made at run time too.
+		if (tapped != null) tapped.DoClick();
+		return result;
 	}
 
 	static bool IsControlArg(Type t) => typeof(dfControl).IsAssignableFrom(t) || t == typeof(dfMouseEventArgs) || t == typeof(dfKeyEventArgs) || t == typeof(dfControlEventArgs);

@@ -127,11 +127,20 @@ public static class HostScenes
 		var stage = new GameObject("Stage", typeof(B1GameManager), typeof(B1LevelManager));
 		Set(stage.GetComponent<B1LevelManager>(), "tutorialStageLevelFrefabName", "Level_Adv_0_5");
 		var controller = new GameObject("GameController", typeof(B1GameController), typeof(B1GlobalValue), typeof(B1CameraShakeController), typeof(B1GameScore));
+		// The items and effects the stage pools (prefabs of these names).
 		var value = controller.GetComponent<B1GlobalValue>();
 		Set(value, "Items", new[] { "Item_Gold", "Item_NormalBox", "Item_TimePlus" });
 		value.DropItem_Gold = "Item_Gold";
 		value.DropItem_NormalBox = "Item_NormalBox";
 		value.DropItem_TimePlus = "Item_TimePlus";
+		value.Eff_CharLevelup = "Eff_CharLevelup";
+		value.Eff_Invincible = "Eff_Invincible";
+		value.Eff_Resurrection = "Eff_Resurrection";
+		value.BossAlert = "Eff_BossAlert";
+		Set(value, "NpcDeath", "Eff_NpcDeath");
+		Set(value, "NpcDespawnTime", 0.3f);
+		// The team's anchor: the heroes deploy around it below the field and walk in
+		// (B1GameController.StartDest).
 		var player = new GameObject("Player", typeof(B1PlayerMoveController), typeof(B1PlayerController), typeof(B1GameUISlotController));
 		player.transform.position = new Vector3(4f, -3f, 0f);
 		var move = player.GetComponent<B1PlayerMoveController>();
@@ -170,12 +179,6 @@ public static class HostScenes
 		move._autoBattleBtnLabel = Ui<dfLabel>(move._autoBattleBtn.transform, "Label");
 		move._autoReplayBtn = Ui<dfButton>(move.switchPanelAutoReplay.transform, "AutoReplayButton");
 		move._autoReplayActivating = Ui<dfSprite>(move._autoReplayBtn.transform, "Activating", false);
-		value.Eff_CharLevelup = "Eff_CharLevelup";
-		value.Eff_Invincible = "Eff_Invincible";
-		value.Eff_Resurrection = "Eff_Resurrection";
-		value.BossAlert = "Eff_BossAlert";
-		Set(value, "NpcDeath", "Eff_NpcDeath");
-		Set(value, "NpcDespawnTime", 0.3f);
 
 		var game = controller.GetComponent<B1GameController>();
 		Set(game, "GameScreenPanel", screen);
@@ -185,9 +188,7 @@ public static class HostScenes
 		game.Loading.SetActive(false);
 		Set(game, "popupPauseIdentity", Popup<B1UIPopupPauseIdentity>(screen.transform, "Popup_Pause"));
 		Set(player.GetComponent<B1PlayerController>(), "_popupContinuPlayIdentity", Popup<B1UIPopupContinuePlayIdentity>(screen.transform, "Popup_ContinuePlay"));
-		var notice = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/Popup_Notice") as GameObject);
-		notice.name = "Popup_Notice";
-		notice.transform.parent = screen.transform;
+		GameObject notice = Panel(screen.transform, "Popup_Notice");
 		notice.GetComponent<dfControl>().IsVisible = false;
 		Set(game, "PopupNoticeIdentity", notice.GetComponent<B1UIPopupNoticeIdentity>());
 		Set(game, "EndGameRemainTime", 2f);
@@ -222,6 +223,9 @@ public static class HostScenes
 		// The other controls of the battle screen.
 		foreach (MonoBehaviour view in new MonoBehaviour[] { game, score, player.GetComponent<B1PlayerController>(), move, slotsUi })
 			Controls(view, hud.transform);
+
+		// The scrolling floor (the level goes under it) and the field objects enter (B1GameFloor
+		// takes the enter box from EnterBox's collider).
 		new GameObject("Floor", typeof(B1GameFloor));
 		var enterBox = new GameObject("EnterBox", typeof(BoxCollider));
 		enterBox.GetComponent<BoxCollider>().center = new Vector3(4f, 7f, 0f);

@@ -9,20 +9,18 @@ public class B1UILobbyGachaIdentity : MonoBehaviour
 	public dfScrollPanel GachaSlotScrollPanel;
 
 	/// <summary>
-	/// The slot at slotIndex among the scroll panel's slots, or null.
+	/// The slot showing the gacha table id (tutorial 7 taps gacha 1's buy button), or null.
 	/// </summary>
-	public B1UIGachaIdentity GetGachaSlot(int slotIndex)
+	public B1UIGachaIdentity GetGachaSlot(uint gachaTableId)
 	{
-		int index = 0;
 		for (int i = 0; i < GachaSlotScrollPanel.Controls.Count; ++i)
 		{
 			B1UIGachaIdentity gachaSlot = GachaSlotScrollPanel.Controls[i].GetComponent<B1UIGachaIdentity>();
 			if (gachaSlot == null || !gachaSlot.gameObject.activeSelf)
 				continue;
 
-			if (index == slotIndex)
+			if (gachaSlot.GetGachaTableId() == gachaTableId)
 				return gachaSlot;
-			++index;
 		}
 		return null;
 	}

@@ -59,4 +59,10 @@ public class B1UIPopupCharInfoIdentity : MonoBehaviour
 		B1PopupCharInfo popupCharInfo = B1LobbyManager.Instance.GetPopup("Popup_CharInfo") as B1PopupCharInfo;
 		popupCharInfo.OnClickCharInfoMoveRight();
 	}
+
+	// CloseButton. Leave closes the popups opened inside char info as well.
+	public void OnClickClose()
+	{
+		B1LobbyManager.Instance.ClosePopup("Popup_CharInfo");
+	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -57,7 +58,7 @@ public class BattleTests
 		int gold = client.Player.GetGold();
 		int exp = client.Player.GetExp();
 		int shield = client.Player.GetShield();
-		int items = client.ItemInven.GetItemCount();
+		var owned = Quantities();
 		B1SceneDataBridge bridge = B1SceneDataBridge.Instance;
 
 		using (var log = new EngineLog())
@@ -77,8 +78,14 @@ public class BattleTests
 		Assert.True(bridge.skillUseCount > 0);
 		Assert.NotEmpty(bridge.advModeRewardItemList);
 		uint totalGold = bridge.totalGold;
+		var rewards = bridge.advModeRewardItemList.Select(r => (id: r.Key.GetTableId(), count: r.Key.GetStackEnable() ? r.Value : 1)).ToList();
 
+		// The result screen shows the win, the player exp and the boxes, opened on a tap.
+		string screen = GameRun.Screen();
+		Assert.Contains("BattleResult: label \"Victory\"", screen);
+		Assert.Contains("PlayerExpObtainCountLabel: label \"+60\"", screen);
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_RewardScene_GameResult_OpenRewardBox");
+		Assert.Contains("RewardSlot0/RewardBox/Icon: sprite " + B1DataNodeHelper.GetItemIconName(rewards[0].id), GameRun.Screen());
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_RewardScene_GameResult_OK");
 		Assert.True(GameRun.RunUntilScene("LobbyScene", 5f));
 
@@ -93,7 +100,9 @@ public class BattleTests
 		Assert.Equal(exp + 60, client.Player.GetExp());
 		int missionGold = client.AdventureMode.GetStageMissionClear(0, 0, 0) ? 500 : 0;
 		Assert.Equal(gold + (int)Math.Min(totalGold, 300) + missionGold, client.Player.GetGold());
-		Assert.True(client.ItemInven.GetItemCount() > items);
+		var now = Quantities();
+		foreach (uint id in rewards.Select(r => r.id).Distinct())
+			Assert.Equal(owned.GetValueOrDefault(id) + rewards.Where(r => r.id == id).Sum(r => r.count), now[id]);
 	}
 
 	[Fact]
@@ -137,15 +146,19 @@ public class BattleTests
 		int gold = client.Player.GetGold();
 		int shield = client.Player.GetShield();
 
-		StartAdventure(0, 0, 0, true);
-		GameRun.Run(8f);
-		Assert.True(B1GlobalHelper.ScoreObject.killprop > 0);
-		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Pause");
-		Assert.Equal(0f, Time.timeScale);
-		Assert.True(B1ObjectHelper.gGameController.IsVisiblePausePopup());
-		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Giveup");
-		Assert.Equal("GameScene", EngineHost.ActiveScene);
-		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_PopupNotice_Ok");
+		using (var log = new EngineLog())
+		{
+			StartAdventure(0, 0, 0, true);
+			GameRun.Run(8f);
+			Assert.True(B1GlobalHelper.ScoreObject.killprop > 0);
+			GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Pause");
+			Assert.Equal(0f, Time.timeScale);
+			Assert.True(B1ObjectHelper.gGameController.IsVisiblePausePopup());
+			GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Giveup");
+			Assert.Equal("GameScene", EngineHost.ActiveScene);
+			GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_PopupNotice_Ok");
+			log.AssertNoErrors();
+		}
 		Assert.True(GameRun.RunUntilScene("LobbyScene", 5f));
 
 		// The shield stays spent; no play, clear or gold is recorded.
@@ -195,6 +208,35 @@ public class BattleTests
 			Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType(typeof(B1ItemNormalBox)));
 		else
 			Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(B1ItemGold)).Cast<B1ItemGold>(), g => g.val == money);
+	}
+
+	[Fact]
+	public void ActiveSkill_CastFromItsSlotOnceTheTeamHasWalkedIn_ThenOncePerCoolTime()
+	{
+		GameRun.LobbyPlayer();
+		StartAdventure(0, 0, 0, false);
+		B1GameScore score = B1GlobalHelper.ScoreObject;
+
+		// The slots do nothing until the team has walked in.
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Skill1");
+		Assert.Equal(0u, score.SkillUseCount);
+		GameRun.Run(1f);
+
+		// Slot 1 casts the leader's skill (its object spawns at the hero); the skill then runs
+		// and recharges, and the slot refuses until its cool time has passed. A slot with no hero
+		// casts nothing.
+		B1Player knight = Heroes().Single();
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Skill1");
+		Assert.Equal(1u, score.SkillUseCount);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(B1Skill_MoonSlash)).Cast<B1Skill_MoonSlash>(), s => s.RootParent == knight);
+		float coolTime = knight.ActiveSkill.CoolTimeSec;
+		Assert.True(coolTime > 1f);
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Skill1");
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Skill2");
+		Assert.Equal(1u, score.SkillUseCount);
+		GameRun.Run(coolTime);
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Skill1");
+		Assert.Equal(2u, score.SkillUseCount);
 	}
 
 	[Fact]
@@ -265,6 +307,14 @@ public class BattleTests
 	static B1Player[] Heroes() => UnityEngine.Object.FindObjectsOfType(typeof(B1Player)).Cast<B1Player>().Where(p => p.DeployIndex >= 0).ToArray();
 
 	static B1NPC[] Npcs() => UnityEngine.Object.FindObjectsOfType(typeof(B1NPC)).Cast<B1NPC>().Where(n => !n.IsDestroy).ToArray();
+
+	/// <summary>How many of each item the player owns (a stack counts its items).</summary>
+	static Dictionary<uint, int> Quantities()
+	{
+		B1ItemInvenData inven = GameRun.Client.ItemInven;
+		return Enumerable.Range(0, inven.GetItemCount()).Select(inven.GetItem).GroupBy(i => i.GetTableId())
+			.ToDictionary(g => g.Key, g => g.Sum(i => i.GetStackEnable() ? i.GetStackCount() : 1));
+	}
 
 	static B1BoundingBox Box(float minX, float minY, float maxX, float maxY)
 	{

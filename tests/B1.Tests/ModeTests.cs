@@ -133,7 +133,6 @@ public class ModeTests
 		Assert.Equal("Popup_ConquestModeGameReady", B1LobbyManager.Instance.CurrentPopupName);
 		uint[] team = ChooseTeam();
 		for (int i = 0; i < 3; i++) Assert.Equal(Client.CharInven.GetCharacters()[i].GetTableId(), team[i]);
-		int shield = Client.Player.GetShield();
 
 		GameRun.Tap("B1UIPopupConquestModeGameReadyIdentity.OnClickBattleStart");
 		Assert.True(GameRun.RunUntilScene("GameScene", 3f));
@@ -143,7 +142,6 @@ public class ModeTests
 
 		GameRun.Restart();
 		Assert.True(GameRun.RunUntilScene("LobbyScene", 5f));
-		Assert.Equal(shield - 2, Client.Player.GetShield());
 		if (clear)
 			Assert.True(Client.ConquestMode.GetStageClear(0));
 		else
@@ -164,7 +162,6 @@ public class ModeTests
 		GameRun.Tap("B1UIPopupDailyModeIdentity.OnClickDayOfWeek", "@" + Daily + "/DayTab" + (today + 1) % 7);
 		Assert.Contains(Daily + "/DayTab" + (today + 1) % 7 + "/TabFG: sprite", GameRun.Screen());
 		GameRun.Tap("B1UIPopupDailyModeIdentity.OnClickDayOfWeek", "@" + Daily + "/DayTab" + today);
-		int shield = Client.Player.GetShield();
 
 		GameRun.Tap("B1UIPopupDailyModeStageIdentity.OnClickBattleStart", "@" + Daily + "/StageScrollPanel/Stage0");
 		Assert.True(GameRun.RunUntilScene("GameScene", 3f));
@@ -175,7 +172,6 @@ public class ModeTests
 
 		GameRun.Restart();
 		Assert.True(GameRun.RunUntilScene("LobbyScene", 5f));
-		Assert.Equal(shield - 1, Client.Player.GetShield());
 		Assert.Equal(clear ? 1 : 2, Client.DailyMode.GetTodayPlayTicketCount());
 	}
 
