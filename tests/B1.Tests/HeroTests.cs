@@ -52,7 +52,7 @@ public class HeroTests
 		Assert.Contains(CharInfo + "HeroIdentity/TeamJoinButton: button \"Join team\"", GameRun.Screen());
 
 		GameRun.Tap("B1UIPopupCharInfoHeroIdentity.OnClickTeamJoin");
-		Assert.Contains("Popup_CharPosition(Clone)/TitleLabel: label \"Joined the team\"", GameRun.Screen());
+		Assert.Contains("Popup_CharPosition(Clone)/TitleLabel: label \"Join the team\"", GameRun.Screen());
 		GameRun.Tap("B1UIPopupTeamPositionIdentity.OnClickSecondarySlot");
 		GameRun.Tap("B1UIPopupTeamPositionIdentity.OnClickOK");
 		AssertTeam(1, 2, uint.MaxValue);
@@ -60,7 +60,7 @@ public class HeroTests
 
 		// Richard takes the lead; Arthur moves to his place.
 		GameRun.Tap("B1UIPopupCharInfoHeroIdentity.OnClickTeamPosChange");
-		Assert.Contains("Popup_CharPosition(Clone)/TitleLabel: label \"Team position changed\"", GameRun.Screen());
+		Assert.Contains("Popup_CharPosition(Clone)/TitleLabel: label \"Change position\"", GameRun.Screen());
 		GameRun.Tap("B1UIPopupTeamPositionIdentity.OnClickLeaderSlot");
 		GameRun.Tap("B1UIPopupTeamPositionIdentity.OnClickOK");
 		AssertTeam(2, 1, uint.MaxValue);
@@ -271,12 +271,12 @@ public class HeroTests
 		arthur.SetEnchantLevel(arthur.GetMaxEnchantLevel());
 		GameRun.Tap("B1UIPopupCharInfoHeroIdentity.OnClickOpenCharEnchantPopup");
 		Assert.DoesNotContain("Popup_CharEnchant(Clone)/", GameRun.Screen());
-		Assert.Contains(Notice + "\"This item cannot be enchanted any further.\"", GameRun.Screen());
+		Assert.Contains(Notice + "\"The hero is already at the maximum.\"", GameRun.Screen());
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_PopupNotice_OK");
 		arthur.SetLevel(arthur.GetMaxLevel());
 		GameRun.Tap("B1UIPopupCharInfoHeroIdentity.OnClickOpenCharLevelUpPopup");
 		Assert.DoesNotContain("Popup_CharLevelUp(Clone)/", GameRun.Screen());
-		Assert.Contains(Notice + "\"This item cannot be enchanted any further.\"", GameRun.Screen());
+		Assert.Contains(Notice + "\"The hero is already at the maximum.\"", GameRun.Screen());
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_PopupNotice_OK");
 
 		// At the top grade there is no evolving either.

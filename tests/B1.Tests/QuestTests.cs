@@ -47,7 +47,7 @@ public class QuestTests
 			.SetValue(GameRun.Client.Quest, DateTime.UtcNow.Ticks - 1);
 		GameRun.Run(1f);
 		string screen = GameRun.Screen();
-		Assert.Contains("Popup_Notice/DescLabel: label \"Quests reset in\"", screen);
+		Assert.Contains("Popup_Notice/DescLabel: label \"The quests have been reset.\"", screen);
 		Assert.Contains("TitleLabel: label \"Buy gold\"", screen);
 		GameRun.Client.Quest.GetQuestInfo(1104, out int groupIndex, out int value);
 		Assert.Equal(0, groupIndex);
