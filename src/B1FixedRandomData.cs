@@ -9,19 +9,14 @@ using System.IO;
 /// </summary>
 public class B1FixedRandomData
 {
-	// New streams take their seed from one shared generator, so two streams created in the same
-	// moment still differ.
-	private static readonly Random _seedSource = new Random();
-
 	private int _seed;
 	private int _useCount;
 
+	// New streams take their seed from the engine's one shared generator, so two streams created
+	// in the same moment still differ, and a run of the game from the same start repeats.
 	public B1FixedRandomData()
 	{
-		lock (_seedSource)
-		{
-			_seed = _seedSource.Next();
-		}
+		_seed = UnityEngine.Random.Range(0, int.MaxValue);
 		_useCount = 0;
 	}
 

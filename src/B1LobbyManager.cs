@@ -125,8 +125,8 @@ public class B1LobbyManager : MonoBehaviour
 
     /// <summary>
     /// Returns a pooled model for the character table ID and removes it from the pool. If none is
-    /// pooled, a new one is created from the character's lobby model. Returns null when the ID has
-    /// no lobby model.
+    /// pooled, a new one is created from the owned character's model. Returns null when the ID is
+    /// not owned.
     /// </summary>
     public GameObject DequeLobbyPlayerObject(uint charTableId)
     {
@@ -1544,8 +1544,8 @@ public class B1LobbyManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Creates one hidden lobby model per hero, owned or not (B1LobbyHelper.ItemCharacters), keyed
-    /// by character name. Names already present are skipped.
+    /// Creates one hidden lobby model per owned character, keyed by character name. Names already
+    /// present are skipped, so calling again only adds newly owned characters.
     /// </summary>
     private void SetCharacters()
     {

@@ -27,11 +27,6 @@ public class B1MoveBase : MonoBehaviour
 		return _thisTransform;
 	}
 
-	public bool IsMoving()
-	{
-		return _moving;
-	}
-
 	public virtual void Stop()
 	{
 		_moving = false;

@@ -76,19 +76,19 @@ public class B1TutorialData
 	}
 
 	/// <summary>
-	/// True when every tutorial listed in TutorialTable is completed.
+	/// The tutorials the game walks and completes: the prologue (1, from B1Login) and the lobby's
+	/// 2 to 7 and 9 (B1LobbyHome.RecursiveProcessTutorial). TutorialTable also holds 10, whose
+	/// steps tutorial 9 ends with; nothing starts or completes 10 on its own.
+	/// </summary>
+	private static readonly uint[] WalkedTutorialIds = { 1, 2, 3, 4, 5, 6, 7, 9 };
+
+	/// <summary>
+	/// True when every tutorial the game walks is completed.
 	/// </summary>
 	public bool GetAllTutorialCompleted()
 	{
-		B1DataNode tutorialTable = B1DataNodeHelper.GetNode("TutorialTable");
-		if (tutorialTable == null)
+		foreach (uint tutorialTableId in WalkedTutorialIds)
 		{
-			return true;
-		}
-
-		for (int i = 0; i < tutorialTable.GetChildNodeCount(); ++i)
-		{
-			uint tutorialTableId = B1DataNodeHelper.GetUIntAttribute(tutorialTable.GetNode(i), "ID");
 			if (!GetTutorialCompleted(tutorialTableId))
 			{
 				return false;

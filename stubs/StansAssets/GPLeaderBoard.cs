@@ -6,7 +6,7 @@ public class GPLeaderBoard
 
 	internal GPLeaderBoard(long? bestScore)
 	{
-		playerScore = bestScore.HasValue ? new GPScore(1, bestScore.Value) : null;
+		playerScore = bestScore.HasValue ? new GPScore(1) : null;
 	}
 
 	public GPScore GetCurrentPlayerScore(GPBoardTimeSpan timeSpan, GPCollectionType collection)

@@ -3,21 +3,14 @@
 public class GPScore
 {
 	private readonly int rank;
-	private readonly long score;
 
-	internal GPScore(int rank, long score)
+	internal GPScore(int rank)
 	{
 		this.rank = rank;
-		this.score = score;
 	}
 
 	public int Rank
 	{
 		get { return rank; }
-	}
-
-	public long LongScore
-	{
-		get { return score; }
 	}
 }

@@ -29,25 +29,11 @@ namespace UnityEngine
 			set { owner.tag = value; }
 		}
 
-		public bool CompareTag(string t) => owner.CompareTag(t);
-
 		public Component GetComponent(Type type) => owner.GetComponent(type);
 		public T GetComponent<T>() => owner.GetComponent<T>();
-		public Component[] GetComponents(Type type) => owner.GetComponents(type);
-		public T[] GetComponents<T>() => owner.GetComponents<T>();
-		public Component GetComponentInChildren(Type type) => owner.GetComponentInChildren(type);
 		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>();
-		public T GetComponentInChildren<T>(bool includeInactive) => owner.GetComponentInChildren<T>(includeInactive);
 		public Component[] GetComponentsInChildren(Type type) => owner.GetComponentsInChildren(type);
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) => owner.GetComponentsInChildren(type, includeInactive);
 		public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>();
-		public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
-
-		public void SendMessage(string methodName) => owner.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => owner.SendMessage(methodName, value);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => owner.SendMessage(methodName, value, options);
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => owner.BroadcastMessage(methodName, parameter, options);
 	}
 
 	public class Transform : Component
@@ -61,7 +47,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return lpos; } set { lpos = value; } }
 		public Quaternion localRotation { get { return lrot; } set { lrot = value; } }
 		public Vector3 localScale { get { return lscale; } set { lscale = value; } }
-		public Vector3 localEulerAngles { get { return lrot.eulerAngles; } set { lrot = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -75,17 +60,7 @@ namespace UnityEngine
 			set { lrot = parentTf == null ? value : Quaternion.Inverse(parentTf.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 lossyScale => parentTf == null ? lscale : Vector3.Scale(parentTf.lossyScale, lscale);
-
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
-		public Vector3 forward => rotation * Vector3.forward;
 
 		public Matrix4x4 localToWorldMatrix
 		{
@@ -100,25 +75,12 @@ namespace UnityEngine
 
 		public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
 		public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
 		public Transform parent
 		{
 			get { return parentTf; }
 			set { SetParent(value, true); }
 		}
-
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while (t.parentTf != null) t = t.parentTf;
-				return t;
-			}
-		}
-
-		public void SetParent(Transform p) => SetParent(p, true);
 
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
@@ -166,20 +128,8 @@ namespace UnityEngine
 			return cur;
 		}
 
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentTf)
-				if (ReferenceEquals(t, p)) return true;
-			return false;
-		}
-
-		public int GetSiblingIndex() => parentTf == null ? 0 : parentTf.childList.IndexOf(this);
-
 		public void Rotate(float xAngle, float yAngle, float zAngle) { lrot = lrot * Quaternion.Euler(xAngle, yAngle, zAngle); }
-		public void Rotate(Vector3 eulers) { lrot = lrot * Quaternion.Euler(eulers); }
 		public void Rotate(Vector3 axis, float angle) { lrot = lrot * Quaternion.AngleAxis(angle, axis); }
-		public void Translate(Vector3 translation) { position = position + rotation * translation; }
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
 	}
 
 	public class Behaviour : Component
@@ -196,8 +146,6 @@ namespace UnityEngine
 				Engine.EnabledChanged(this);
 			}
 		}
-
-		public bool isActiveAndEnabled => enabledFlag && owner != null && owner.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -210,22 +158,14 @@ namespace UnityEngine
 
 		public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, methodName);
 
-		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
-
-		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(routine);
-
 		public void StopAllCoroutines() => Engine.StopAllCoroutines(this);
-
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public class Camera : Behaviour
 	{
 		[SerializeField] float orthographicSizeValue = 5f;
-		[SerializeField] bool orthographicValue = true;
 		[SerializeField] int cullingMaskValue = -1;
 		[SerializeField] int eventMaskValue = -1;
-		[SerializeField] float depthValue;
 		[SerializeField] TransparencySortMode sortMode;
 		[SerializeField] bool occlusion = true;
 
@@ -245,10 +185,8 @@ namespace UnityEngine
 		}
 
 		public float orthographicSize { get { return orthographicSizeValue; } set { orthographicSizeValue = value; } }
-		public bool orthographic { get { return orthographicValue; } set { orthographicValue = value; } }
 		public int cullingMask { get { return cullingMaskValue; } set { cullingMaskValue = value; } }
 		public int eventMask { get { return eventMaskValue; } set { eventMaskValue = value; } }
-		public float depth { get { return depthValue; } set { depthValue = value; } }
 		public TransparencySortMode transparencySortMode { get { return sortMode; } set { sortMode = value; } }
 		public bool useOcclusionCulling { get { return occlusion; } set { occlusion = value; } }
 		public int pixelWidth => Screen.width;
@@ -262,13 +200,6 @@ namespace UnityEngine
 			float h = orthographicSizeValue, w = h * aspect;
 			return new Vector3(c.x + (p.x / Screen.width * 2f - 1f) * w, c.y + (p.y / Screen.height * 2f - 1f) * h, c.z + p.z);
 		}
-
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			Vector3 c = transform.position;
-			float h = orthographicSizeValue, w = h * aspect;
-			return new Vector3(((p.x - c.x) / w + 1f) / 2f * Screen.width, ((p.y - c.y) / h + 1f) / 2f * Screen.height, p.z - c.z);
-		}
 	}
 
 	public class Renderer : Component
@@ -278,8 +209,6 @@ namespace UnityEngine
 		[NonSerialized] Material instanceMaterial;
 
 		public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
-
-		public Material sharedMaterial { get { return sharedMaterialValue; } set { sharedMaterialValue = value; instanceMaterial = null; } }
 
 		/// <summary>This renderer's own copy of its material (made on first use).</summary>
 		public Material material
@@ -329,16 +258,11 @@ namespace UnityEngine
 
 		public void Play() { playing = true; }
 		public void Stop() { playing = false; }
-		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
 	public class Collider : Component
 	{
-		[SerializeField] bool enabledValue = true;
-
-		public bool enabled { get { return enabledValue; } set { enabledValue = value; } }
-
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
 	}
 

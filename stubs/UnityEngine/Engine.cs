@@ -34,8 +34,6 @@ namespace UnityEngine
 		/// <summary>Loads the scene now (SceneManager.LoadScene waits for the end of the frame).</summary>
 		public static void LoadScene(string name) => Engine.LoadSceneNow(name);
 
-		public static void RunFrame() => Engine.RunFrame();
-
 		public static void RunFrames(int n)
 		{
 			for (int i = 0; i < n; i++) Engine.RunFrame();
@@ -483,17 +481,6 @@ namespace UnityEngine
 				if (ReferenceEquals(co.owner, mb) && co.methodName == methodName) Stop(co);
 		}
 
-		internal static void StopCoroutine(MonoBehaviour mb, IEnumerator routine)
-		{
-			foreach (Coroutine co in coroutines.ToArray())
-				if (ReferenceEquals(co.owner, mb) && ReferenceEquals(co.routine, routine)) Stop(co);
-		}
-
-		internal static void StopCoroutine(Coroutine co)
-		{
-			if (co != null) Stop(co);
-		}
-
 		internal static void StopAllCoroutines(MonoBehaviour mb)
 		{
 			foreach (Coroutine co in coroutines.ToArray())
@@ -744,8 +731,6 @@ namespace UnityEngine
 
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone => true;
-		public float progress => 1f;
 	}
 
 	public abstract class CustomYieldInstruction : IEnumerator

@@ -14,8 +14,6 @@ namespace UnityEngine
 		internal bool keepOnLoad;
 		string tagValue = "Untagged";
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -49,8 +47,6 @@ namespace UnityEngine
 
 		public void SetActive(bool value) => Engine.SetActive(this, value);
 
-		public bool CompareTag(string t) => tagValue == t;
-
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
 		public Component AddComponent(Type componentType) => Engine.AddComponent(this, componentType, true);
@@ -69,29 +65,12 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			var list = new List<Component>();
-			foreach (Component c in components)
-				if (!c.isDestroyed && type.IsInstanceOfType(c)) list.Add(c);
-			return list.ToArray();
-		}
-
 		public T[] GetComponents<T>()
 		{
 			var list = new List<T>();
 			foreach (Component c in components)
 				if (!c.isDestroyed && c is T t) list.Add(t);
 			return list.ToArray();
-		}
-
-		public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
-
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			foreach (Component c in Engine.ComponentsInTree(this, includeInactive))
-				if (type.IsInstanceOfType(c)) return c;
-			return null;
 		}
 
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
@@ -123,28 +102,7 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			for (Transform p = tf; p != null; p = p.parentTf)
-			{
-				if (!p.gameObject.activeInHierarchy) continue;
-				T t = p.gameObject.GetComponent<T>();
-				if (t != null) return t;
-			}
-			return default(T);
-		}
-
-		public void SendMessage(string methodName) => Engine.SendMessage(this, methodName, null, SendMessageOptions.RequireReceiver, false);
-
-		public void SendMessage(string methodName, object value) => Engine.SendMessage(this, methodName, value, SendMessageOptions.RequireReceiver, false);
-
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => Engine.SendMessage(this, methodName, value, options, false);
-
-		public void BroadcastMessage(string methodName) => Engine.SendMessage(this, methodName, null, SendMessageOptions.RequireReceiver, true);
-
-		public void BroadcastMessage(string methodName, object parameter) => Engine.SendMessage(this, methodName, parameter, SendMessageOptions.RequireReceiver, true);
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => Engine.SendMessage(this, methodName, parameter, options, true);
 
 		/// <summary>An active scene object by name, or by path ("Root/Child", "/Root/Child").</summary>
 		public static GameObject Find(string name) => Engine.Find(name);
@@ -154,16 +112,6 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.LiveObjects())
 				if (go.tagValue == tag && go.activeInHierarchy) return go;
 			return null;
-		}
-
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			var list = new List<GameObject>();
-			foreach (GameObject go in Engine.LiveObjects())
-				if (go.tagValue == tag && go.activeInHierarchy) list.Add(go);
-			return list.ToArray();
 		}
 	}
 }

@@ -43,12 +43,6 @@ namespace UnityEngine
 		public static void Log(object message) => Console.Out.WriteLine("[Log] " + message);
 		public static void LogWarning(object message) => Console.Out.WriteLine("[Warning] " + message);
 		public static void LogError(object message) => Console.Out.WriteLine("[Error] " + message);
-		public static void LogException(Exception exception) => LogError(exception);
-
-		public static void Assert(bool condition)
-		{
-			if (!condition) LogError("Assertion failed");
-		}
 
 		public static void Assert(bool condition, string message)
 		{
@@ -61,10 +55,7 @@ namespace UnityEngine
 	{
 		public static float time => (float)Engine.time;
 		public static float deltaTime => Engine.deltaTime;
-		public static float unscaledTime => (float)Engine.unscaledTime;
-		public static float unscaledDeltaTime => Engine.Step;
 		public static float realtimeSinceStartup => (float)Engine.realtime;
-		public static int frameCount => Engine.frameCount;
 
 		public static float timeScale
 		{
@@ -154,10 +145,8 @@ namespace UnityEngine
 		}
 
 		public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-		public static bool GetKey(KeyCode key) => keysDown.Contains(key);
 		public static bool GetMouseButtonDown(int button) => button == 0 && buttonDown;
 		public static bool GetMouseButtonUp(int button) => button == 0 && buttonUp;
-		public static bool GetMouseButton(int button) => button == 0 && touching && current.phase != TouchPhase.Ended;
 		public static Vector3 mousePosition => new Vector3(current.position.x, current.position.y, 0f);
 		public static int touchCount => touching ? 1 : 0;
 		public static Touch[] touches => touching ? new[] { current } : new Touch[0];
@@ -172,42 +161,33 @@ namespace UnityEngine
 	public enum KeyCode
 	{
 		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
-		Pause = 19,
 		Escape = 27,
-		Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12
+		C = 99,
+		S = 115,
+		V = 118,
+		X = 120,
+		Z = 122
 	}
 
 	public enum RuntimePlatform
 	{
 		OSXEditor = 0,
 		OSXPlayer = 1,
-		WindowsPlayer = 2,
 		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
-		LinuxPlayer = 13,
 		tvOS = 31
 	}
 
 	public enum NetworkReachability
 	{
 		NotReachable,
-		ReachableViaCarrierDataNetwork,
 		ReachableViaLocalAreaNetwork
 	}
 
 	public static class Application
 	{
 		public static RuntimePlatform platform => RuntimePlatform.Android;
-		public static bool isEditor => false;
 		public static string identifier => "com.b1.standin";
 		public static string version => "1.0.0";
 		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -275,28 +255,14 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) => Set(key, "float", value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
 		public static void SetString(string key, string value) => Set(key, "string", value ?? "");
 
-		public static int GetInt(string key) => GetInt(key, 0);
 		public static int GetInt(string key, int defaultValue) { string s = Get(key, "int"); return s != null ? int.Parse(s, System.Globalization.CultureInfo.InvariantCulture) : defaultValue; }
-		public static float GetFloat(string key) => GetFloat(key, 0f);
 		public static float GetFloat(string key, float defaultValue) { string s = Get(key, "float"); return s != null ? float.Parse(s, System.Globalization.CultureInfo.InvariantCulture) : defaultValue; }
-		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) => Get(key, "string") ?? defaultValue;
-
-		public static bool HasKey(string key) => Values.ContainsKey(key);
-
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key)) Save();
-		}
 	}
 
 	public enum ScreenOrientation
 	{
-		Portrait = 1,
-		PortraitUpsideDown = 2,
-		LandscapeLeft = 3,
-		LandscapeRight = 4,
-		AutoRotation = 5
+		Portrait = 1
 	}
 
 	public static class SleepTimeout
@@ -324,7 +290,6 @@ namespace UnityEngine
 	public enum TransparencySortMode
 	{
 		Default,
-		Perspective,
 		Orthographic
 	}
 
@@ -342,26 +307,12 @@ namespace UnityEngine
 			names.Add(layerName);
 			return names.Count - 1;
 		}
-
-		public static string LayerToName(int layer) => layer >= 0 && layer < names.Count ? names[layer] : "";
 	}
 
 	public class RectOffset
 	{
-		public int left { get; set; }
-		public int right { get; set; }
 		public int top { get; set; }
 		public int bottom { get; set; }
-
-		public RectOffset() { }
-
-		public RectOffset(int left, int right, int top, int bottom)
-		{
-			this.left = left;
-			this.right = right;
-			this.top = top;
-			this.bottom = bottom;
-		}
 	}
 
 	public class ScriptableObject : Object
@@ -393,17 +344,13 @@ namespace UnityEngine
 
 	public enum TextureFormat
 	{
-		RGB24 = 3,
-		RGBA32 = 4,
-		ARGB32 = 5
+		RGB24 = 3
 	}
 
 	/// <summary>Keeps its size only; reading the screen gives nothing.</summary>
 	public class Texture2D : Texture
 	{
 		public Texture2D() { }
-
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 
 		public Texture2D(int width, int height, TextureFormat format, bool mipChain)
 		{
@@ -418,7 +365,6 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public float length => 0f;
 	}
 
 	public class AssetBundle : Object
@@ -461,9 +407,7 @@ namespace UnityEngine.Analytics
 {
 	public enum AnalyticsResult
 	{
-		Ok,
-		NotInitialized,
-		AnalyticsDisabled
+		Ok
 	}
 
 	/// <summary>Writes each event as one log line with its parameters.</summary>

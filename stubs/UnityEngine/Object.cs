@@ -59,14 +59,6 @@ namespace UnityEngine
 
 		public static Object[] FindObjectsOfType(Type type) => Engine.FindObjectsOfType(type);
 
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] all = Engine.FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-
 		public static void DontDestroyOnLoad(Object target) => Engine.DontDestroyOnLoad(target);
 	}
 }

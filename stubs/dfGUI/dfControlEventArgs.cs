@@ -1,10 +1,6 @@
 // Stand-in for the dfGUI UI library: dfControlEventArgs, the base of the event arguments.
 public class dfControlEventArgs
 {
-	public dfControlEventArgs()
-	{
-	}
-
 	public dfControlEventArgs(dfControl source)
 	{
 		Source = source;

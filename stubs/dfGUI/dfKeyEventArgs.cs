@@ -3,10 +3,6 @@ using UnityEngine;
 
 public class dfKeyEventArgs : dfControlEventArgs
 {
-	public dfKeyEventArgs()
-	{
-	}
-
 	public dfKeyEventArgs(dfControl source, KeyCode key) : base(source)
 	{
 		KeyCode = key;

@@ -1,10 +1,6 @@
 // Stand-in for the dfGUI UI library: dfMouseEventArgs, the arguments of Click and the mouse events.
 public class dfMouseEventArgs : dfControlEventArgs
 {
-	public dfMouseEventArgs()
-	{
-	}
-
 	public dfMouseEventArgs(dfControl source) : base(source)
 	{
 	}
