@@ -84,9 +84,9 @@ public static class HostInput
 		{
 			Type t = p.ParameterType;
 			if (typeof(dfControl).IsAssignableFrom(t)) return control;
-			if (t == typeof(dfMouseEventArgs)) return new dfMouseEventArgs(control);
-			if (t == typeof(dfKeyEventArgs)) return new dfKeyEventArgs(control, next < args.Count ? (KeyCode)Enum.Parse(typeof(KeyCode), args[next++], true) : KeyCode.None);
-			if (t == typeof(dfControlEventArgs)) return new dfControlEventArgs(control);
+			if (t == typeof(dfMouseEventArgs)) return new dfMouseEventArgs();
+			if (t == typeof(dfKeyEventArgs)) return new dfKeyEventArgs(next < args.Count ? (KeyCode)Enum.Parse(typeof(KeyCode), args[next++], true) : KeyCode.None);
+			if (t == typeof(dfControlEventArgs)) return new dfControlEventArgs();
 			string s = next < args.Count ? args[next++] : null;
 			if (s == null) return p.HasDefaultValue ? p.DefaultValue : (t.IsValueType ? Activator.CreateInstance(t) : null);
 			if (t.IsEnum) return Enum.Parse(t, s, true);

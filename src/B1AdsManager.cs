@@ -1,5 +1,5 @@
 // Plain stand-in for the ad service (not named) that the game wraps for rewarded videos: nothing
-// is shown; Initialize records the screen height and Show reports Finished one frame later.
+// is shown; Show reports Finished one frame later.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -13,11 +13,8 @@ public class B1AdsManager : MonoSingleton<B1AdsManager>
 		Failed
 	}
 
-	private float _screenHeight;
-
 	public void Initialize(float screenHeight)
 	{
-		_screenHeight = screenHeight;
 	}
 
 	// The callers' second argument is accepted and does not change the stand-in.

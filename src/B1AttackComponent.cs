@@ -91,11 +91,6 @@ public class B1AttackComponent : B1ObjectStatus
 		base.Awake();
 	}
 
-	protected override void OnEnable()
-	{
-		base.OnEnable();
-	}
-
 	protected override void Update()
 	{
 		base.Update();
@@ -185,11 +180,6 @@ public class B1AttackComponent : B1ObjectStatus
 			}
 		}
 		base.Cache();
-	}
-
-	public override void Initialize()
-	{
-		base.Initialize();
 	}
 
 	public override void Release(B1Object pureObj)

@@ -32,11 +32,6 @@ public class B1Bullet_NPC : B1BulletBase
 		base.Awake();
 	}
 
-	protected override void OnEnable()
-	{
-		base.OnEnable();
-	}
-
 	protected override void Update()
 	{
 		base.Update();
@@ -59,7 +54,7 @@ public class B1Bullet_NPC : B1BulletBase
 				continue;
 			}
 
-			if (!B1AttackComponent.IsCollision(this, target) || !CanHit(target))
+			if (!B1AttackComponent.IsCollision(this, target) || !CanHit(this, _hitTime, target))
 			{
 				continue;
 			}
@@ -67,36 +62,47 @@ public class B1Bullet_NPC : B1BulletBase
 			target.Hitted(Atk, PushForce, this);
 			B1ObjectHelper.SpawnDamageObject(this, target);
 
-			if (AtkSpeedPerSecond <= float.Epsilon && !IsOnlyOnceSameTarget)
+			if (SpendOnHit(this))
 			{
-				IsDestroy = true;
-				B1ObjectHelper.stopMoveScripts(gameObject);
 				break;
 			}
 		}
 	}
 
-	private bool CanHit(B1Object target)
+	/// <summary>
+	/// The hit timing above, for this and B1Bullet_Player: true when the bullet may hit the target
+	/// now, and the hit is then noted in hitTime.
+	/// </summary>
+	internal static bool CanHit(B1BulletBase bullet, Dictionary<ulong, float> hitTime, B1Object target)
 	{
 		float lastTime;
-		if (_hitTime.TryGetValue(target.GameID, out lastTime))
+		if (hitTime.TryGetValue(target.GameID, out lastTime))
 		{
-			if (IsOnlyOnceSameTarget || AtkSpeedPerSecond <= float.Epsilon)
+			if (bullet.IsOnlyOnceSameTarget || bullet.AtkSpeedPerSecond <= float.Epsilon)
 			{
 				return false;
 			}
-			if (Time.time - lastTime < 1f / AtkSpeedPerSecond)
+			if (Time.time - lastTime < 1f / bullet.AtkSpeedPerSecond)
 			{
 				return false;
 			}
 		}
-		_hitTime[target.GameID] = Time.time;
+		hitTime[target.GameID] = Time.time;
 		return true;
 	}
 
-	public override void Cache()
+	/// <summary>
+	/// After a hit, a bullet with no AtkSpeedPerSecond is spent and stops; true when it was.
+	/// </summary>
+	internal static bool SpendOnHit(B1BulletBase bullet)
 	{
-		base.Cache();
+		if (bullet.AtkSpeedPerSecond <= float.Epsilon && !bullet.IsOnlyOnceSameTarget)
+		{
+			bullet.IsDestroy = true;
+			B1ObjectHelper.stopMoveScripts(bullet.gameObject);
+			return true;
+		}
+		return false;
 	}
 
 	public override void Initialize()

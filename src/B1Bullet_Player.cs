@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// A hero's bullet. It carries the firing hero's critical, boss and armour-ignore numbers (set by
@@ -47,11 +46,6 @@ public class B1Bullet_Player : B1BulletBase
 		base.Awake();
 	}
 
-	protected override void OnEnable()
-	{
-		base.OnEnable();
-	}
-
 	protected override void Update()
 	{
 		base.Update();
@@ -82,7 +76,7 @@ public class B1Bullet_Player : B1BulletBase
 				continue;
 			}
 
-			if (!B1AttackComponent.IsCollision(this, target) || !CanHit(target))
+			if (!B1AttackComponent.IsCollision(this, target) || !B1Bullet_NPC.CanHit(this, _hitTime, target))
 			{
 				continue;
 			}
@@ -100,36 +94,11 @@ public class B1Bullet_Player : B1BulletBase
 				B1GlobalHelper.ScoreObject.AddDamageTotal(_ownerPlayer != null ? _ownerPlayer : RootParent, target, (int)Atk);
 			}
 
-			if (AtkSpeedPerSecond <= float.Epsilon && !IsOnlyOnceSameTarget)
+			if (B1Bullet_NPC.SpendOnHit(this))
 			{
-				IsDestroy = true;
-				B1ObjectHelper.stopMoveScripts(gameObject);
 				break;
 			}
 		}
-	}
-
-	private bool CanHit(B1Object target)
-	{
-		float lastTime;
-		if (_hitTime.TryGetValue(target.GameID, out lastTime))
-		{
-			if (IsOnlyOnceSameTarget || AtkSpeedPerSecond <= float.Epsilon)
-			{
-				return false;
-			}
-			if (Time.time - lastTime < 1f / AtkSpeedPerSecond)
-			{
-				return false;
-			}
-		}
-		_hitTime[target.GameID] = Time.time;
-		return true;
-	}
-
-	public override void Cache()
-	{
-		base.Cache();
 	}
 
 	public override void Initialize()

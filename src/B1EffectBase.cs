@@ -25,21 +25,6 @@ public class B1EffectBase : B1Object
 		}
 	}
 
-	protected override void OnEnable()
-	{
-		base.OnEnable();
-	}
-
-	protected override void Update()
-	{
-		base.Update();
-	}
-
-	public override void Cache()
-	{
-		base.Cache();
-	}
-
 	public override void Initialize()
 	{
 		if (Skel != null)
@@ -47,10 +32,5 @@ public class B1EffectBase : B1Object
 			Skel.timeScale = animationSpeed;
 		}
 		base.Initialize();
-	}
-
-	public override void Release(B1Object pureObj)
-	{
-		base.Release(pureObj);
 	}
 }

@@ -23,33 +23,17 @@ public class B1ExplodeThrow : MonoBehaviour
 	[SerializeField]
 	protected string ExplodeEffect;
 
-	private Vector2 _destination;
-	private GameObject _targetDecal;
-	private float _damage;
-
 	private bool _flying;
 	private float _elapsed;
 	private Vector3 _start;
 
 	private static List<B1Object> _targets = new List<B1Object>();
 
-	public Vector2 Destinationprop
-	{
-		get { return _destination; }
-		set { _destination = value; }
-	}
+	public Vector2 Destinationprop { get; set; }
 
-	public GameObject TargetDecalprop
-	{
-		get { return _targetDecal; }
-		set { _targetDecal = value; }
-	}
+	public GameObject TargetDecalprop { get; set; }
 
-	public float Damage
-	{
-		get { return _damage; }
-		set { _damage = value; }
-	}
+	public float Damage { get; set; }
 
 	/// <summary>
 	/// Loads what the landing spawns into the cache; this runs when the bullet's own pool is built.
@@ -70,8 +54,8 @@ public class B1ExplodeThrow : MonoBehaviour
 
 	private void OnDisable()
 	{
-		_targetDecal = null;
-		_damage = 0f;
+		TargetDecalprop = null;
+		Damage = 0f;
 	}
 
 	private void Update()
@@ -93,20 +77,20 @@ public class B1ExplodeThrow : MonoBehaviour
 		float t = (ThrowTime > float.Epsilon) ? Mathf.Clamp01(_elapsed / ThrowTime) : 1f;
 
 		Vector3 pos = _start;
-		pos.x = _start.x + (_destination.x - _start.x) * t;
-		pos.y = _start.y + (_destination.y - _start.y) * t + ThrowHeight * 4f * t * (1f - t);
+		pos.x = _start.x + (Destinationprop.x - _start.x) * t;
+		pos.y = _start.y + (Destinationprop.y - _start.y) * t + ThrowHeight * 4f * t * (1f - t);
 		transform.position = pos;
 
 		if (t >= 1f)
 		{
-			Vector3 landPos = new Vector3(_destination.x, _destination.y, _start.z);
+			Vector3 landPos = new Vector3(Destinationprop.x, Destinationprop.y, _start.z);
 			transform.position = landPos;
 			OnLand(landPos);
 
-			if (_targetDecal != null)
+			if (TargetDecalprop != null)
 			{
-				B1ObjectManager.Instance.ReleaseObject(_targetDecal);
-				_targetDecal = null;
+				B1ObjectManager.Instance.ReleaseObject(TargetDecalprop);
+				TargetDecalprop = null;
 			}
 			B1ObjectManager.Instance.ReleaseObject(gameObject);
 		}
@@ -118,7 +102,7 @@ public class B1ExplodeThrow : MonoBehaviour
 	protected virtual void OnLand(Vector3 landPos)
 	{
 		B1ObjectStatus attacker = GetComponent<B1ObjectStatus>();
-		if (attacker != null && _damage > 0f)
+		if (attacker != null && Damage > 0f)
 		{
 			B1ObjectManager.Instance.getPlayers(_targets);
 			for (int i = 0; i < _targets.Count; ++i)
@@ -130,7 +114,7 @@ public class B1ExplodeThrow : MonoBehaviour
 				}
 				if (B1CollisionHelper.BoxToCircle(new Vector2(landPos.x, landPos.y), target.getCurrentBoundingBox(), ExplodeRadius))
 				{
-					target.Hitted(_damage, 0f, attacker);
+					target.Hitted(Damage, 0f, attacker);
 				}
 			}
 		}

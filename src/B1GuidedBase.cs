@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -12,8 +11,6 @@ public class B1GuidedBase : B1MoveBase
 	public float TurnSpeed = 180f;
 
 	private Vector3 _baseDir = Vector3.up;
-
-	private static List<B1Object> _candidates = new List<B1Object>();
 
 	public void SetBaseDir(Vector3 dir)
 	{
@@ -33,7 +30,7 @@ public class B1GuidedBase : B1MoveBase
 		if (_moving)
 		{
 			Vector3 wanted = _baseDir;
-			B1Object target = FindTarget();
+			B1Object target = FindNearestTarget();
 			if (target != null)
 			{
 				wanted = target.GetCachedTransform().position - GetCachedTransform().position;
@@ -64,38 +61,5 @@ public class B1GuidedBase : B1MoveBase
 			// 0 degrees faces up (+y).
 			GetCachedTransform().rotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(-MoveDir.x, MoveDir.y) * Mathf.Rad2Deg);
 		}
-	}
-
-	private B1Object FindTarget()
-	{
-		B1Object self = GetComponent<B1Object>();
-		if (self != null && (self.IsPlayer() || self.IsPlayerBullet()))
-		{
-			B1ObjectManager.Instance.getObjects(B1Enums.ObjectTypeDef.OTD_NPC, _candidates);
-		}
-		else
-		{
-			B1ObjectManager.Instance.getPlayers(_candidates);
-		}
-
-		Vector3 myPos = GetCachedTransform().position;
-		B1Object nearest = null;
-		float nearestDist = float.MaxValue;
-		for (int i = 0; i < _candidates.Count; ++i)
-		{
-			B1Object obj = _candidates[i];
-			if (obj == null || obj == self || obj.IsDestroy)
-			{
-				continue;
-			}
-			Vector3 d = obj.GetCachedTransform().position - myPos;
-			d.z = 0f;
-			if (d.sqrMagnitude < nearestDist)
-			{
-				nearestDist = d.sqrMagnitude;
-				nearest = obj;
-			}
-		}
-		return nearest;
 	}
 }

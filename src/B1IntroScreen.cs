@@ -9,12 +9,10 @@ public class B1IntroScreen : MonoBehaviour
 {
 	public dfControl introBackground;
 
-	private int _introIndex = 0;
 	private Action _onComplete = null;
 
 	public void IntroStart(int introIndex, Action onComplete)
 	{
-		_introIndex = introIndex;
 		_onComplete = onComplete;
 
 		gameObject.SetActive(true);

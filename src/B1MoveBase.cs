@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -17,6 +18,8 @@ public class B1MoveBase : MonoBehaviour
 	private float _startMoveSpeed;
 	private Vector3 _startMoveDir;
 	private Transform _thisTransform;
+
+	private static List<B1Object> _candidates = new List<B1Object>();
 
 	public Transform GetCachedTransform()
 	{
@@ -63,5 +66,42 @@ public class B1MoveBase : MonoBehaviour
 	protected void Move(Vector3 delta)
 	{
 		GetCachedTransform().position = GetCachedTransform().position + delta;
+	}
+
+	/// <summary>
+	/// The nearest living target on the plane (NPCs for an object of the player's side, heroes for
+	/// any other), or null.
+	/// </summary>
+	protected B1Object FindNearestTarget()
+	{
+		B1Object self = GetComponent<B1Object>();
+		if (self != null && (self.IsPlayer() || self.IsPlayerBullet()))
+		{
+			B1ObjectManager.Instance.getObjects(B1Enums.ObjectTypeDef.OTD_NPC, _candidates);
+		}
+		else
+		{
+			B1ObjectManager.Instance.getPlayers(_candidates);
+		}
+
+		Vector3 myPos = GetCachedTransform().position;
+		B1Object nearest = null;
+		float nearestDist = float.MaxValue;
+		for (int i = 0; i < _candidates.Count; ++i)
+		{
+			B1Object obj = _candidates[i];
+			if (obj == null || obj == self || obj.IsDestroy)
+			{
+				continue;
+			}
+			Vector3 d = obj.GetCachedTransform().position - myPos;
+			d.z = 0f;
+			if (d.sqrMagnitude < nearestDist)
+			{
+				nearestDist = d.sqrMagnitude;
+				nearest = obj;
+			}
+		}
+		return nearest;
 	}
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -8,8 +7,6 @@ using UnityEngine;
 /// </summary>
 public class B1Move_Targeting : B1MoveBase
 {
-	private static List<B1Object> _candidates = new List<B1Object>();
-
 	public override void Restart()
 	{
 		AimAtTarget();
@@ -18,42 +15,16 @@ public class B1Move_Targeting : B1MoveBase
 
 	private void AimAtTarget()
 	{
-		B1Object self = GetComponent<B1Object>();
-		bool playerSide = self != null && (self.IsPlayer() || self.IsPlayerBullet());
-
-		if (playerSide)
+		B1Object nearest = FindNearestTarget();
+		if (nearest == null)
 		{
-			B1ObjectManager.Instance.getObjects(B1Enums.ObjectTypeDef.OTD_NPC, _candidates);
-		}
-		else
-		{
-			B1ObjectManager.Instance.getPlayers(_candidates);
+			return;
 		}
 
-		Vector3 myPos = GetCachedTransform().position;
-		B1Object nearest = null;
-		float nearestDist = float.MaxValue;
-		for (int i = 0; i < _candidates.Count; ++i)
+		Vector3 dir = nearest.GetCachedTransform().position - GetCachedTransform().position;
+		dir.z = 0f;
+		if (dir.sqrMagnitude > float.Epsilon)
 		{
-			B1Object obj = _candidates[i];
-			if (obj == null || obj == self || obj.IsDestroy)
-			{
-				continue;
-			}
-			Vector3 d = obj.GetCachedTransform().position - myPos;
-			d.z = 0f;
-			float dist = d.sqrMagnitude;
-			if (dist < nearestDist)
-			{
-				nearestDist = dist;
-				nearest = obj;
-			}
-		}
-
-		if (nearest != null && nearestDist > float.Epsilon)
-		{
-			Vector3 dir = nearest.GetCachedTransform().position - myPos;
-			dir.z = 0f;
 			MoveDir = dir.normalized;
 		}
 	}

@@ -43,7 +43,7 @@ public class AndroidInventory
 		GoogleProductTemplate product;
 		if (!products.TryGetValue(SKU, out product))
 		{
-			product = new GoogleProductTemplate(SKU);
+			product = new GoogleProductTemplate();
 			products.Add(SKU, product);
 		}
 		return product;

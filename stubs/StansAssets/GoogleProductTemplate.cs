@@ -2,13 +2,6 @@
 // is no store to ask, so the price is a plain placeholder.
 public class GoogleProductTemplate
 {
-	internal readonly string SKU;
-
-	internal GoogleProductTemplate(string sku)
-	{
-		SKU = sku;
-	}
-
 	public string LocalizedPrice
 	{
 		get { return "(store price)"; }

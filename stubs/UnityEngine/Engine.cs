@@ -86,7 +86,7 @@ namespace UnityEngine
 		internal static string activeScene = "";
 
 		// time
-		internal static double time, unscaledTime, realtime;
+		internal static double time, realtime;
 		internal static float deltaTime = Step, timeScale = 1f;
 		internal static int frameCount;
 
@@ -423,14 +423,12 @@ namespace UnityEngine
 			if (name == "Start" && r is IEnumerator e && !mb.isDestroyed) StartCoroutine(mb, e, null);
 		}
 
-		internal static void SendMessage(GameObject go, string name, object value, SendMessageOptions options, bool broadcast)
+		internal static void SendMessage(GameObject go, string name, object value, SendMessageOptions options)
 		{
 			int received = 0;
-			List<GameObject> targets = broadcast ? Tree(go) : new List<GameObject> { go };
-			foreach (GameObject g in targets)
+			if (!go.isDestroyed && go.activeInHierarchy)
 			{
-				if (g.isDestroyed || !g.activeInHierarchy) continue;
-				foreach (Component c in g.components.ToArray())
+				foreach (Component c in go.components.ToArray())
 				{
 					if (!(c is MonoBehaviour mb) || c.isDestroyed) continue;
 					Type t = c.GetType();
@@ -603,7 +601,6 @@ namespace UnityEngine
 			frameCount++;
 			deltaTime = Step * timeScale;
 			time += deltaTime;
-			unscaledTime += Step;
 			realtime += Step;
 			Input.BeginFrame();
 			try
@@ -682,7 +679,7 @@ namespace UnityEngine
 			templateDepth = 0;
 			pendingScene = null;
 			activeScene = "";
-			time = unscaledTime = realtime = 0;
+			time = realtime = 0;
 			deltaTime = Step;
 			timeScale = 1f;
 			frameCount = 0;

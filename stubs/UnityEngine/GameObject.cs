@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.GameObject): components, active flags, tags, Find,
-// SendMessage/BroadcastMessage. Templates (prefabs from Resources.Load) are not part of any scene.
+// SendMessage. Templates (prefabs from Resources.Load) are not part of any scene.
 using System;
 using System.Collections.Generic;
 
@@ -102,7 +102,7 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => Engine.SendMessage(this, methodName, value, options, false);
+		public void SendMessage(string methodName, object value, SendMessageOptions options) => Engine.SendMessage(this, methodName, value, options);
 
 		/// <summary>An active scene object by name, or by path ("Root/Child", "/Root/Child").</summary>
 		public static GameObject Find(string name) => Engine.Find(name);

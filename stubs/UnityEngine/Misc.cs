@@ -77,9 +77,7 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	/// <summary>Keys and one finger (also the mouse's left button) fed by EngineHost, one event a frame.</summary>
@@ -106,24 +104,21 @@ namespace UnityEngine
 				{
 					touching = true;
 					buttonDown = true;
-					current = new Touch { fingerId = 0, position = pos, deltaPosition = Vector2.zero, phase = TouchPhase.Began, tapCount = 1 };
+					current = new Touch { fingerId = 0, position = pos, phase = TouchPhase.Began };
 				}
 				else if (p == TouchPhase.Moved)
 				{
-					current.deltaPosition = pos - current.position;
 					current.position = pos;
 					current.phase = TouchPhase.Moved;
 				}
 				else if (touching)
 				{
-					current.deltaPosition = Vector2.zero;
 					current.phase = TouchPhase.Ended;
 					buttonUp = true;
 				}
 			}
 			else if (touching && current.phase != TouchPhase.Ended)
 			{
-				current.deltaPosition = Vector2.zero;
 				current.phase = TouchPhase.Stationary;
 			}
 		}
@@ -338,8 +333,6 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
 	}
 
 	public enum TextureFormat
@@ -347,16 +340,12 @@ namespace UnityEngine
 		RGB24 = 3
 	}
 
-	/// <summary>Keeps its size only; reading the screen gives nothing.</summary>
+	/// <summary>Reading the screen gives nothing.</summary>
 	public class Texture2D : Texture
 	{
 		public Texture2D() { }
 
-		public Texture2D(int width, int height, TextureFormat format, bool mipChain)
-		{
-			this.width = width;
-			this.height = height;
-		}
+		public Texture2D(int width, int height, TextureFormat format, bool mipChain) { }
 
 		public void ReadPixels(Rect source, int destX, int destY) { }
 
@@ -382,7 +371,6 @@ namespace UnityEngine
 
 		public WWW(string url, byte[] postData)
 		{
-			this.url = url;
 			if (url != null && url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
 			{
 				try { data = File.ReadAllBytes(new Uri(url).LocalPath); }
@@ -391,7 +379,6 @@ namespace UnityEngine
 			else errorText = "Cannot connect to destination host (no network in the engine stand-in)";
 		}
 
-		public string url { get; }
 		public bool isDone => true;
 		public string error => errorText;
 		public byte[] bytes => data;

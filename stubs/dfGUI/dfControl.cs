@@ -124,6 +124,6 @@ public class dfControl : MonoBehaviour
 	{
 		dfInputManager.ControlUnderMouse = this;
 		if (Click != null)
-			Click(this, new dfMouseEventArgs(this));
+			Click(this, new dfMouseEventArgs());
 	}
 }

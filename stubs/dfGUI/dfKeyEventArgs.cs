@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class dfKeyEventArgs : dfControlEventArgs
 {
-	public dfKeyEventArgs(dfControl source, KeyCode key) : base(source)
+	public dfKeyEventArgs(KeyCode key)
 	{
 		KeyCode = key;
 	}

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -321,22 +320,5 @@ public class BattleTests
 		var box = new B1BoundingBox();
 		box.setBox(new Vector2(minX, minY), new Vector2(maxX, maxY));
 		return box;
-	}
-
-	/// <summary>The engine's log while it is open: an [Error] line is an exception the engine caught.</summary>
-	sealed class EngineLog : IDisposable
-	{
-		readonly TextWriter saved = Console.Out;
-		readonly StringWriter text = new StringWriter();
-
-		public EngineLog() { Console.SetOut(text); }
-
-		public void AssertNoErrors()
-		{
-			string error = text.ToString().Split('\n').FirstOrDefault(l => l.StartsWith("[Error]"));
-			Assert.True(error == null, error + "\n" + text);
-		}
-
-		public void Dispose() { Console.SetOut(saved); }
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -215,21 +214,4 @@ public class TutorialTests
 	}
 
 	static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
-
-	/// <summary>The engine's log lines while a step runs ([Error] lines are exceptions it caught).</summary>
-	sealed class EngineLog : IDisposable
-	{
-		readonly TextWriter saved = Console.Out;
-		readonly StringWriter text = new StringWriter();
-
-		public EngineLog() { Console.SetOut(text); }
-
-		public void AssertNoErrors()
-		{
-			string error = text.ToString().Split('\n').FirstOrDefault(l => l.StartsWith("[Error]"));
-			Assert.True(error == null, error + "\n" + text);
-		}
-
-		public void Dispose() { Console.SetOut(saved); }
-	}
 }
