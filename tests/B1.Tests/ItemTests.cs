@@ -91,6 +91,16 @@ public class ItemTests
 	}
 
 	[Fact]
+	public void AnExpOrbsPopupTellsTheExpItGives()
+	{
+		GameRun.LobbyPlayer();
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_LobbyScene_Home_LeaderSlot");
+		GameRun.Tap("B1ButtonEventReceiver.Onclick_Popup_CharInfo_Inven_ResourceTab");
+		TapItem(Bag(40101));
+		Assert.Contains("Popup_Item(Clone)/desc2Label: label \"Gives 100 exp (10% chance of a great success).\"", GameRun.Screen());
+	}
+
+	[Fact]
 	public void ItemEnchantSpendsAnEnchantStoneAndGold()
 	{
 		GameRun.LobbyPlayer();
