@@ -129,10 +129,11 @@ public static class HostScenes
 		var controller = new GameObject("GameController", typeof(B1GameController), typeof(B1GlobalValue), typeof(B1CameraShakeController), typeof(B1GameScore));
 		// The items and effects the stage pools (prefabs of these names).
 		var value = controller.GetComponent<B1GlobalValue>();
-		Set(value, "Items", new[] { "Item_Gold", "Item_NormalBox", "Item_TimePlus" });
+		Set(value, "Items", new[] { "Item_Gold", "Item_NormalBox", "Item_TimePlus", "Item_InfinityPoint" });
 		value.DropItem_Gold = "Item_Gold";
 		value.DropItem_NormalBox = "Item_NormalBox";
 		value.DropItem_TimePlus = "Item_TimePlus";
+		value.DropItem_InfinityPoint = "Item_InfinityPoint";
 		value.Eff_CharLevelup = "Eff_CharLevelup";
 		value.Eff_Invincible = "Eff_Invincible";
 		value.Eff_Resurrection = "Eff_Resurrection";

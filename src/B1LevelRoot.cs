@@ -115,7 +115,8 @@ public class B1LevelRoot : MonoBehaviour
 	/// group with the others; hands every owner and spawn point this root; loads every spawn's
 	/// prefab into the cache and counts the stage's gold-dropping NPCs; picks the owners whose
 	/// kill drops a reward box (adventure mode: NormalBoxDropRatio percent each, at most
-	/// NormalBoxDropCountMax); then starts the owners and the loop groups.
+	/// NormalBoxDropCountMax) or, in infinity mode, lets every owner pick one NPC that drops an
+	/// infinity point; then starts the owners and the loop groups.
 	/// </summary>
 	public void Cache()
 	{
@@ -186,6 +187,13 @@ public class B1LevelRoot : MonoBehaviour
 					owners[i].SetRewardBoxDropActivated(true);
 					++activated;
 				}
+			}
+		}
+		else if (B1SceneDataBridge.Instance.startGameMode == B1Enums.GameMode.GAMEMODE_INFINITY)
+		{
+			for (int i = 0; i < owners.Count; ++i)
+			{
+				owners[i].SetInfinityPointDropItemActivated(true);
 			}
 		}
 

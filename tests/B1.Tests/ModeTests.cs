@@ -182,7 +182,7 @@ public class ModeTests
 		ClearNormalStages();
 		int level = Client.Player.GetLevel(), exp = Client.Player.GetExp();
 		GameRun.Tap("B1UILobbyHomeIdentity.OnClickInfinityMode");
-		Assert.Contains(Infinity + "/InfinityPointCountLabel: label \"0/100\"", GameRun.Screen());
+		Assert.Contains(Infinity + "/InfinityPointCountLabel: label \"0/10\"", GameRun.Screen());
 
 		GameRun.Tap("B1UIPopupInfinityModeIdentity.OnClickBattleStart");
 		Assert.True(GameRun.RunUntilScene("GameScene", 3f));
@@ -196,6 +196,7 @@ public class ModeTests
 		Assert.Equal(level, Client.Player.GetLevel());
 		Assert.Equal(exp + 100, Client.Player.GetExp());
 		Assert.Equal(score, Client.InfinityMode.GetBestGameScore());
+		Assert.True(Client.InfinityMode.GetInfinityPoint() > 0);
 	}
 
 	[Fact]
@@ -203,9 +204,9 @@ public class ModeTests
 	{
 		GameRun.LobbyPlayer();
 		ClearNormalStages();
-		EndInfinity(100, 0);
+		EndInfinity(10, 0);
 		GameRun.Tap("B1UILobbyHomeIdentity.OnClickInfinityMode");
-		Assert.Contains(Infinity + "/InfinityPointCountLabel: label \"100/100\"", GameRun.Screen());
+		Assert.Contains(Infinity + "/InfinityPointCountLabel: label \"10/10\"", GameRun.Screen());
 
 		GameRun.Tap("B1UIPopupInfinityModeIdentity.OnClickInfinityPointRewardBox");
 		GameRun.Run(2f);
@@ -430,7 +431,7 @@ public class ModeTests
 	{
 		GameRun.LobbyPlayer();
 		ClearNormalStages();
-		EndInfinity(50, 0);
+		EndInfinity(5, 0);
 		B1GameResultCode code = B1GameResultCode.NetworkError;
 		Client.TryInfinityModeRewardBoxBuy(r => code = r);
 		Assert.Equal(B1GameResultCode.InfinityMode_InfinityPointShortage, code);
@@ -438,14 +439,14 @@ public class ModeTests
 
 		for (int i = 0; i < 4; i++)
 		{
-			EndInfinity(100, 0);
+			EndInfinity(10, 0);
 			Client.TryInfinityModeRewardBoxBuy(r => code = r);
 			Assert.Equal(B1GameResultCode.Success, code);
 		}
-		EndInfinity(100, 0);
+		EndInfinity(10, 0);
 		Client.TryInfinityModeRewardBoxBuy(r => code = r);
 		Assert.Equal(B1GameResultCode.InfinityMode_NotExist_EmptyRewardBoxSlot, code);
-		Assert.Equal(100, Client.InfinityMode.GetInfinityPoint());
+		Assert.Equal(10, Client.InfinityMode.GetInfinityPoint());
 
 		// A locked box opens only for the cash of its whole unlock time.
 		Client.Player.DecreaseCash(Client.Player.GetCash());
