@@ -1,7 +1,6 @@
-// One input line: `Type.Method [args]` taps the control bound to that handler (the method of the
-// first live component of that type, or of the object at `@Path`; a control at `@Path` without one
-// is passed to the first live one's method), `key NAME`, `touch X Y`,
-// `drag X Y`, `release`, `wait SECONDS`, `screen`.
+// One input line: `Type.Method [@Path] [KEY]` taps a control bound to that handler (a public method
+// whose parameters are what a UI event hands over), `type @Path TEXT`, `key NAME`, `touch X Y`,
+// `drag X Y`, `release`, `pause`, `resume`, `wait SECONDS`, `screen`.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -10,7 +9,7 @@ using UnityEngine;
 
 public static class HostInput
 {
-	/// <summary>Carries out one line; false when the line ran no frames' worth of input (wait, screen, errors).</summary>
+	/// <summary>Carries out one line; false when the line ran no frames' worth of input (wait, screen, pause, errors).</summary>
 	public static bool Run(string line)
 	{
 		string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -34,10 +33,17 @@ public static class HostInput
 			case "release":
 				EngineHost.Release();
 				return true;
+			case "pause":
+				EngineHost.ApplicationPause(true);
+				return false;
+			case "resume":
+				EngineHost.ApplicationPause(false);
+				return true;
 		}
 		try
 		{
-			Tap(words);
+			if (words[0] == "type") TypeText(words.Length > 1 ? words[1] : "", line.Split((char[])null, 3, StringSplitOptions.RemoveEmptyEntries).ElementAtOrDefault(2) ?? "");
+			else Tap(words);
 			return true;
 		}
 		catch (Exception e)
@@ -49,7 +55,18 @@ public static class HostInput
 
 	static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-	/// <summary>Calls Type.Method on the first live component of that type with the given arguments.</summary>
+	/// <summary>Types the text into the visible text box at `@Path`.</summary>
+	public static void TypeText(string path, string text)
+	{
+		dfTextbox box = Tapped(path).GetComponent<dfTextbox>() ?? throw new ArgumentException("no text box at " + path);
+		box.Text = text;
+	}
+
+	/// <summary>
+	/// Taps `Type.Method` as a player taps a control bound to it: the visible control at `@Path`
+	/// (the handler is on that object or its nearest parent, else on the first live component of
+	/// the type), or else the handler component's own control, which must be visible too.
+	/// </summary>
 	public static object Tap(params string[] words)
 	{
 		int dot = words[0].LastIndexOf('.');
@@ -59,14 +76,13 @@ public static class HostInput
 			?? throw new ArgumentException("no type " + typeName);
 		var args = words.Skip(1).ToList();
 		Component target = null;
-		dfControl control = null, tapped = null;
-		if (args.Count > 0 && args[0].StartsWith("@"))
+		dfControl control = null;
+		bool atPath = args.Count > 0 && args[0].StartsWith("@");
+		if (atPath)
 		{
-			// The control at the path is tapped; its handler is on that object, or else (a binding
-			// to another object) on the first live component of the type.
-			GameObject go = GameObject.Find(args[0].Substring(1)) ?? throw new ArgumentException("no object " + args[0]);
-			control = tapped = go.GetComponent<dfControl>();
-			target = go.GetComponent(type);
+			GameObject go = Tapped(args[0]);
+			control = go.GetComponent<dfControl>();
+			for (Transform t = go.transform; t != null && target == null; t = t.parent) target = t.GetComponent(type);
 			args.RemoveAt(0);
 		}
 		if (target == null)
@@ -74,11 +90,15 @@ public static class HostInput
 			target = UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault() as Component
 				?? throw new ArgumentException("no live " + typeName);
 		}
-		MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-			.Where(m => m.Name == methodName)
-			.OrderBy(m => Math.Abs(m.GetParameters().Count(p => !IsControlArg(p.ParameterType)) - args.Count))
-			.FirstOrDefault() ?? throw new ArgumentException("no method " + words[0]);
-		if (control == null) control = target.GetComponent<dfControl>();
+		if (!atPath)
+		{
+			control = target.GetComponent<dfControl>();
+			if (control != null && !Visible(control.gameObject)) throw new ArgumentException("hidden: " + words[0]);
+		}
+		MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public)
+			.Where(m => m.Name == methodName && m.GetParameters().All(p => IsControlArg(p.ParameterType)))
+			.OrderByDescending(m => m.GetParameters().Length)
+			.FirstOrDefault() ?? throw new ArgumentException("no handler " + words[0]);
 		int next = 0;
 		object[] values = method.GetParameters().Select(p =>
 		{
@@ -86,16 +106,31 @@ public static class HostInput
 			if (typeof(dfControl).IsAssignableFrom(t)) return control;
 			if (t == typeof(dfMouseEventArgs)) return new dfMouseEventArgs();
 			if (t == typeof(dfKeyEventArgs)) return new dfKeyEventArgs(next < args.Count ? (KeyCode)Enum.Parse(typeof(KeyCode), args[next++], true) : KeyCode.None);
-			if (t == typeof(dfControlEventArgs)) return new dfControlEventArgs();
-			string s = next < args.Count ? args[next++] : null;
-			if (s == null) return p.HasDefaultValue ? p.DefaultValue : (t.IsValueType ? Activator.CreateInstance(t) : null);
-			if (t.IsEnum) return Enum.Parse(t, s, true);
-			return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
+			return (object)new dfControlEventArgs();
 		}).ToArray();
+		if (next < args.Count) throw new ArgumentException("a tap takes no argument " + args[next]);
 		object result = method.Invoke(target, values);
 		// The tapped control's Click reaches the bindings the code made at run time too.
-		if (tapped != null) tapped.DoClick();
+		if (atPath && control != null) control.DoClick();
 		return result;
+	}
+
+	/// <summary>The live object at `@Path`; refused when it or a parent is hidden.</summary>
+	static GameObject Tapped(string path)
+	{
+		GameObject go = GameObject.Find(path.TrimStart('@')) ?? throw new ArgumentException("no object " + path);
+		if (!Visible(go)) throw new ArgumentException("hidden: " + path);
+		return go;
+	}
+
+	static bool Visible(GameObject go)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent)
+		{
+			dfControl c = t.GetComponent<dfControl>();
+			if (c != null && !c.GetIsVisibleRaw()) return false;
+		}
+		return go.activeInHierarchy;
 	}
 
 	static bool IsControlArg(Type t) => typeof(dfControl).IsAssignableFrom(t) || t == typeof(dfMouseEventArgs) || t == typeof(dfKeyEventArgs) || t == typeof(dfControlEventArgs);

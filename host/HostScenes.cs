@@ -261,6 +261,15 @@ public static class HostScenes
 		Set(result, "PlayerLevelExpProgressLabel", Ui<dfLabel>(resultPanel.transform, "PlayerLevelExpProgressLabel"));
 		Set(result, "BattleResult", Ui<dfLabel>(resultPanel.transform, "BattleResult"));
 		Controls(result, resultPanel.transform);
+		// The damage analysis over the result: a row of bars and labels for each team place (B1Formula.PositionType).
+		var analysis = Popup<B1UIPopupCharAnalysisIdentity>(resultPanel.transform, "Popup_CharAnalysis");
+		analysis.DamageAnals = Array.ConvertAll(new[] { "Front", "Center", "Back" }, place =>
+		{
+			var row = new B1UIPopupCharAnalysisIdentity.DamageAnal();
+			Controls(row, Ui<dfPanel>(analysis.PopupPanel.transform, "DamageAnal" + place).transform);
+			return row;
+		});
+		Set(result, "popupCharAnalIdentity", analysis);
 		Set(controller.GetComponent<B1GameController>(), "gameResultController", result);
 	}
 
@@ -300,9 +309,9 @@ public static class HostScenes
 	/// Each serialized control field of the view that is still empty gets a control of the field's
 	/// type on a new child of the parent, named after the field.
 	/// </summary>
-	static void Controls(MonoBehaviour view, Transform parent)
+	static void Controls(object view, Transform parent)
 	{
-		for (Type t = view.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+		for (Type t = view.GetType(); t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
 			foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
 				if (!typeof(dfControl).IsAssignableFrom(field.FieldType) || field.GetValue(view) != null) continue;

@@ -17,8 +17,9 @@ public class B1BestHTTPManager : MonoSingleton<B1BestHTTPManager>
 {
 	public delegate void Callback(B1Response response);
 
-	// Where set (e.g. http://127.0.0.1:5080), takes the place of the host the code names.
+	// Takes the place of the host the code names: the setting where set, else the coupon server on this machine.
 	public const string ApiHostVariable = "B1_API_HOST";
+	public const string DefaultApiHost = "http://127.0.0.1:5080";
 
 	private static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 
@@ -32,10 +33,7 @@ public class B1BestHTTPManager : MonoSingleton<B1BestHTTPManager>
 	public static string ComposeRequestUrl(string host, string param)
 	{
 		string apiHost = Environment.GetEnvironmentVariable(ApiHostVariable);
-		if (!string.IsNullOrEmpty(apiHost))
-		{
-			host = apiHost;
-		}
+		host = string.IsNullOrEmpty(apiHost) ? DefaultApiHost : apiHost;
 		return host.TrimEnd('/') + "/" + param.TrimStart('/');
 	}
 

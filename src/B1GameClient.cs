@@ -2250,7 +2250,7 @@ public class B1GameClient : MonoSingleton<B1GameClient>
 					if (Application.platform == RuntimePlatform.Android)
 					{
 						// 무한던전 랭킹 리포트
-						SA.Common.Pattern.Singleton<GooglePlayManager>.Instance.SubmitScoreById("LEADERBOARD_ID_PLACEHOLDER", gameScore);
+						SA.Common.Pattern.Singleton<GooglePlayManager>.Instance.SubmitScoreById("YOUR_GOOGLE_PLAY_LEADERBOARD_ID", gameScore);
 					}
 					else if (Application.platform == RuntimePlatform.IPhonePlayer)
 					{

@@ -999,7 +999,7 @@ public class B1LobbyHome : B1LobbyBase
 			}
 
 			// Not logged in on Android means the leaderboard is not opened in the same tap.
-			GooglePlayManager.Instance.ShowLeaderBoardById("YOUR_LEADERBOARD_ID");
+			GooglePlayManager.Instance.ShowLeaderBoardById("YOUR_GOOGLE_PLAY_LEADERBOARD_ID");
 		}
 	}
 

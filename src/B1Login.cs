@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.SceneManagement;
 using UnityEngine.Purchasing;
+using LitJson;
 
 /// <summary>
 /// Start-screen controller: sets up the client, then either resumes a save (time check, then lobby

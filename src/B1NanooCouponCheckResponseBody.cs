@@ -1,3 +1,4 @@
+using LitJson;
 
 public class B1NanooCouponCheckResponseBody : B1IResponseBody
 {

@@ -52,6 +52,9 @@ namespace UnityEngine
 
 		public static void Release() => Input.Queue(TouchPhase.Ended, 0f, 0f);
 
+		/// <summary>The player leaves the app (true) or comes back (false).</summary>
+		public static void ApplicationPause(bool paused) => Engine.ApplicationPause(paused);
+
 		public static IReadOnlyList<string> OpenedUrls => Engine.openedUrls;
 
 		public static bool QuitRequested => Engine.quitRequested;
@@ -421,6 +424,17 @@ namespace UnityEngine
 			if (m == null) return;
 			object r = Invoke(m, mb, null);
 			if (name == "Start" && r is IEnumerator e && !mb.isDestroyed) StartCoroutine(mb, e, null);
+		}
+
+		/// <summary>OnApplicationPause(paused), then OnApplicationFocus(!paused), to every live behaviour that has them.</summary>
+		internal static void ApplicationPause(bool paused)
+		{
+			foreach (string name in new[] { "OnApplicationPause", "OnApplicationFocus" })
+				foreach (MonoBehaviour mb in behaviours.ToArray())
+				{
+					MethodInfo m = Live(mb) ? FindMethod(mb.GetType(), name, 1) : null;
+					if (m != null) Invoke(m, mb, new object[] { name == "OnApplicationPause" ? paused : !paused });
+				}
 		}
 
 		internal static void SendMessage(GameObject go, string name, object value, SendMessageOptions options)

@@ -83,8 +83,7 @@ public class CouponTests
 	/// <summary>Types the code into the popup's text box and taps OK.</summary>
 	static void EnterCoupon(string code)
 	{
-		var identity = (B1UIPopupCouponIdentity)UnityEngine.Object.FindObjectsOfType(typeof(B1UIPopupCouponIdentity)).First();
-		identity.CouponLabel.Text = code;
+		HostInput.TypeText("@UIRoot_Popup/GameScreenPanel/Popup_Coupon(Clone)/CouponLabel", code);
 		GameRun.Tap("B1UIPopupCouponIdentity.OnClickOK");
 	}
 

@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -85,8 +86,9 @@ public class LobbyTests
 		Assert.Contains("Home/PlayerLevelExpLabel: label \"0/" + GameRun.Client.Player.GetNeedExp() + "\"", screen);
 		Assert.Contains("InfinityModeOpenLabel", screen);
 		Assert.DoesNotContain("Popup_", screen);
-		// LiveBuild: no cheat button and no cheat popup.
-		GameRun.Tap("B1UILobbyHomeIdentity.OnClickCheat");
+		// LiveBuild: the cheat button is hidden, so it can't be tapped, and there is no cheat popup.
+		Assert.False(((B1UILobbyHomeIdentity)UnityEngine.Object.FindObjectsOfType(typeof(B1UILobbyHomeIdentity))[0]).CheatButton.gameObject.activeSelf);
+		Assert.Throws<ArgumentException>(() => GameRun.Tap("B1UILobbyHomeIdentity.OnClickCheat", "@UIRoot_LobbyPart/GameScreenPanel/Home/CheatButton"));
 		Assert.Equal(string.Empty, Lobby.CurrentPopupName);
 
 		// Back from a stage with enough exp for level 4: the home shows the level-up and opens infinity mode.

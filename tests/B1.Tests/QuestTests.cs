@@ -7,16 +7,24 @@ public class QuestTests
 	const string Rows = "@UIRoot_LobbyPart/GameScreenPanel/Quest/Panel/";
 
 	[Fact]
-	public void BuyingGoldCompletesTheDailyQuestAndClaimingItGrantsShields()
+	public void GoldBoughtWithCrystalsCompletesTheDailyQuestWhoseClaimIsSavedAndWhichStartsAgainAtTheReset()
 	{
 		GameRun.LobbyPlayer();
-		BuyGold();
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_TopMenu_Gold");
+		Assert.Contains("Shop/Panel/Slot0/Title: label \"1000 gold\"", GameRun.Screen());
+		GameRun.Tap("B1UIShopInvenIdentity.OnClickBuy", "@UIRoot_LobbyPart/GameScreenPanel/Shop/Panel/Slot0");
+		Assert.Contains("Popup_Notice/DescLabel: label \"Buy 1000 gold?\"", GameRun.Screen());
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_PopupNotice_OK");
+		Assert.Contains("Popup_Notice/DescLabel: label \"You bought 1000 gold.\"", GameRun.Screen());
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_PopupNotice_OK");
+		Assert.Equal(6000, GameRun.Client.Player.GetGold());
+		Assert.Equal(290, GameRun.Client.Player.GetCash());
+
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_LobbyScene_BottomMenu_Quest");
 		string list = GameRun.Screen();
 		Assert.Contains("QuestRow0/TitleLabel: label \"Buy gold\"", list);
 		Assert.Contains("QuestRow0/ProgressLabel: label \"1/1\"", list);
 		Assert.Contains("QuestRow0/CompleteBtn: button", list);
-
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_LobbyScene_Quest_Complete", Rows + "QuestRow0/CompleteBtn");
 		string reward = GameRun.Screen();
 		Assert.Contains("Popup_ItemList/InvenScrollPanel/Slot0/Icon: sprite icon_shield", reward);
@@ -25,22 +33,15 @@ public class QuestTests
 		GameRun.Tap("B1UIPopupItemListIdentity.OnClickOkOnly");
 		Assert.DoesNotContain("label \"Buy gold\"", GameRun.Screen());
 
+		// The buy and the claim are saved.
 		GameRun.Restart();
 		GameRun.RunUntilScene("LobbyScene", 10f);
+		Assert.Equal(6000, GameRun.Client.Player.GetGold());
+		Assert.Equal(290, GameRun.Client.Player.GetCash());
 		Assert.Equal(23, GameRun.Client.Player.GetShield());
-		GameRun.Client.Quest.GetQuestInfo(1104, out int groupIndex, out int value);
-		Assert.Equal(1, groupIndex);
-	}
-
-	[Fact]
-	public void DailyQuestsStartAgainAtTheResetAndPackageQuestsLeadToTheShop()
-	{
-		GameRun.LobbyPlayer();
-		BuyGold();
+		GameRun.Client.Quest.GetQuestInfo(1104, out int claimedGroup, out int claimedValue);
+		Assert.Equal(1, claimedGroup);
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_LobbyScene_BottomMenu_Quest");
-		GameRun.Tap("B1ButtonEventReceiver.OnClick_LobbyScene_Quest_Complete", Rows + "QuestRow0/CompleteBtn");
-		GameRun.Tap("B1UIPopupItemListIdentity.OnClickOkOnly");
-		Assert.DoesNotContain("label \"Buy gold\"", GameRun.Screen());
 
 		// The daily reset time comes: the lobby tells so and lists the daily quest again, unstarted.
 		typeof(B1QuestData).GetField("_nextDailyResetTimeUTC", BindingFlags.Instance | BindingFlags.NonPublic)
@@ -60,14 +61,6 @@ public class QuestTests
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_LobbyScene_Quest_Complete", Rows + "QuestRow" + row + "/CompleteBtn");
 		Assert.Contains("Shop/Panel/Slot0/Title: label \"Starter package\"", GameRun.Screen());
 		Assert.Equal(cash, GameRun.Client.Player.GetCash());
-	}
-
-	static void BuyGold()
-	{
-		GameRun.Tap("B1ButtonEventReceiver.OnClick_TopMenu_Gold");
-		GameRun.Tap("B1UIShopInvenIdentity.OnClickBuy", "@UIRoot_LobbyPart/GameScreenPanel/Shop/Panel/Slot0");
-		GameRun.Tap("B1ButtonEventReceiver.OnClick_PopupNotice_OK");
-		GameRun.Tap("B1ButtonEventReceiver.OnClick_PopupNotice_OK");
 	}
 
 	// The index of the quest row with that title.
