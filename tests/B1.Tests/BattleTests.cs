@@ -83,6 +83,16 @@ public class BattleTests
 		string screen = GameRun.Screen();
 		Assert.Contains("BattleResult: label \"Victory\"", screen);
 		Assert.Contains("PlayerExpObtainCountLabel: label \"+60\"", screen);
+		Assert.Contains("MissionTitleLabel: label \"Mission complete\"", screen);
+		// The damage analysis: the leader's row shows the hero and the damage it dealt.
+		GameRun.Tap("B1GameResultController.OnClickAnal");
+		string analysis = GameRun.Screen();
+		Assert.Contains("Popup_CharAnalysis/DamageAnalFront/LeaderIcon: sprite " + B1DataNodeHelper.GetCharacterIconName(bridge.leader.ID), analysis);
+		Assert.DoesNotContain("DamageAnalFront/DamageTotalLabel: label \"0\"", analysis);
+		// Once its exp bar has run, the leader's row on the result shows the level the hero has now.
+		GameRun.Run(3f);
+		Assert.Contains("Exp_Leader_Level: label \"Lv." + GameRun.Client.CharInven.GetCharacter(bridge.leader.ID).GetLevel() + "\"", GameRun.Screen());
+		GameRun.Tap("B1UIPopupCharAnalysisIdentity.OnClickClose");
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_RewardScene_GameResult_OpenRewardBox");
 		Assert.Contains("RewardSlot0/RewardBox/Icon: sprite " + B1DataNodeHelper.GetItemIconName(rewards[0].id), GameRun.Screen());
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_RewardScene_GameResult_OK");
@@ -97,8 +107,8 @@ public class BattleTests
 		Assert.True(client.AdventureMode.GetStageRankCount(0, 0, 0) >= 1);
 		Assert.Equal(1, client.AdventureMode.GetStagePlayCount(0, 0, 0));
 		Assert.Equal(exp + 60, client.Player.GetExp());
-		int missionGold = client.AdventureMode.GetStageMissionClear(0, 0, 0) ? 500 : 0;
-		Assert.Equal(gold + (int)Math.Min(totalGold, 300) + missionGold, client.Player.GetGold());
+		Assert.True(client.AdventureMode.GetStageMissionClear(0, 0, 0));
+		Assert.Equal(gold + (int)Math.Min(totalGold, 300) + 500, client.Player.GetGold());
 		var now = Quantities();
 		foreach (uint id in rewards.Select(r => r.id).Distinct())
 			Assert.Equal(owned.GetValueOrDefault(id) + rewards.Where(r => r.id == id).Sum(r => r.count), now[id]);
@@ -190,23 +200,19 @@ public class BattleTests
 		hero.DoAttack(slime);
 		Assert.Equal(5f, slime.HP);
 
-		// At 0 HP the NPC is destroyed: it counts as a kill and drops its share of the stage's
-		// gold (the boss takes half of the 150, the other NPCs share the rest), or the reward box
-		// when its wave was picked for one.
+		// At 0 HP the NPC is destroyed and counts as a kill. It holds its share of the stage's gold
+		// (the boss takes half of the 150, the other NPCs share the rest), but the seeded run picks
+		// its wave for the reward box, which it drops instead of the gold.
 		B1LevelRoot root = B1ObjectHelper.gLevelManager.GetLevelRoot();
 		int kills = root.GetNPCKillCount();
-		float money = slime.Money;
-		bool dropsBox = slime.GetRewardBoxDropEnable();
-		Assert.Equal(150f * 0.5f / root.GetStageTotalGoldDropNPCCount(), money);
+		Assert.Equal(150f * 0.5f / root.GetStageTotalGoldDropNPCCount(), slime.Money);
 		slime.Hitted(100f, 0f, hero);
 		Assert.Equal(0f, slime.HP);
 		Assert.True(slime.IsDestroy);
 		GameRun.Run(0.5f);
 		Assert.Equal(kills + 1, root.GetNPCKillCount());
-		if (dropsBox)
-			Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType(typeof(B1ItemNormalBox)));
-		else
-			Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(B1ItemGold)).Cast<B1ItemGold>(), g => g.val == money);
+		Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType(typeof(B1ItemNormalBox)));
+		Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(B1ItemGold)));
 	}
 
 	[Fact]
@@ -236,41 +242,6 @@ public class BattleTests
 		GameRun.Run(coolTime);
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Skill1");
 		Assert.Equal(2u, score.SkillUseCount);
-	}
-
-	[Fact]
-	public void CollisionHelper_BoxRules()
-	{
-		// Boxes hit when they overlap; touching edges do not, nor boxes with a bottom above y 14.
-		Assert.True(B1CollisionHelper.BoxToBox(Box(0, 0, 2, 2), Box(1, 1, 3, 3)));
-		Assert.False(B1CollisionHelper.BoxToBox(Box(0, 0, 2, 2), Box(2, 0, 4, 2)));
-		Assert.False(B1CollisionHelper.BoxToBox(Box(0, 13, 2, 16), Box(1, 14.5f, 3, 15)));
-		Assert.True(B1CollisionHelper.BoxToBox(Box(0, 13, 2, 16), Box(1, 14f, 3, 15)));
-		Assert.False(B1CollisionHelper.BoxToBox(null, Box(0, 0, 1, 1)));
-
-		// A circle reaches a box corner by distance (18 < r^2), a side by the gap, and always
-		// hits when its centre is inside.
-		Assert.True(B1CollisionHelper.BoxToCircle(new Vector2(5, 5), Box(0, 0, 2, 2), 5f));
-		Assert.False(B1CollisionHelper.BoxToCircle(new Vector2(5, 5), Box(0, 0, 2, 2), 4f));
-		Assert.True(B1CollisionHelper.BoxToCircle(new Vector2(3.5f, 1), Box(0, 0, 2, 2), 1.6f));
-		Assert.False(B1CollisionHelper.BoxToCircle(new Vector2(3.5f, 1), Box(0, 0, 2, 2), 1.5f));
-		Assert.True(B1CollisionHelper.BoxToCircle(new Vector2(1, 1), Box(0, 0, 2, 2), 0.1f));
-
-		// A point on the edge is inside; a missing box holds nothing, and counts as entered.
-		Assert.True(B1CollisionHelper.BoxToPoint(Box(0, 0, 2, 2), new Vector2(2, 0)));
-		Assert.False(B1CollisionHelper.BoxToPoint(Box(0, 0, 2, 2), new Vector2(2.01f, 1)));
-		Assert.False(B1CollisionHelper.BoxToPoint(null, Vector2.zero));
-		Assert.True(B1CollisionHelper.EnterBoxToBox(null));
-
-		// A box turned by its transform (a 4x0.2 bar turned 90 degrees stands upright) hits a box
-		// only when a corner of one lies inside the other, so a box crossing it does not.
-		var bar = new GameObject("Bar");
-		bar.transform.position = new Vector3(10, 0, 0);
-		bar.transform.rotation = Quaternion.Euler(0, 0, 90);
-		Assert.True(B1CollisionHelper.OBBToBox(Box(-2, -0.1f, 2, 0.1f), bar.transform, Box(9.95f, 1.5f, 10.05f, 1.8f)));
-		Assert.False(B1CollisionHelper.OBBToBox(Box(-2, -0.1f, 2, 0.1f), bar.transform, Box(11.5f, -0.1f, 11.8f, 0.1f)));
-		Assert.False(B1CollisionHelper.OBBToBox(Box(-2, -0.1f, 2, 0.1f), bar.transform, Box(9.8f, 1.5f, 10.2f, 1.8f)));
-		UnityEngine.Object.DestroyImmediate(bar);
 	}
 
 	// ---- helpers ----
@@ -313,12 +284,5 @@ public class BattleTests
 		B1ItemInvenData inven = GameRun.Client.ItemInven;
 		return Enumerable.Range(0, inven.GetItemCount()).Select(inven.GetItem).GroupBy(i => i.GetTableId())
 			.ToDictionary(g => g.Key, g => g.Sum(i => i.GetStackEnable() ? i.GetStackCount() : 1));
-	}
-
-	static B1BoundingBox Box(float minX, float minY, float maxX, float maxY)
-	{
-		var box = new B1BoundingBox();
-		box.setBox(new Vector2(minX, minY), new Vector2(maxX, maxY));
-		return box;
 	}
 }

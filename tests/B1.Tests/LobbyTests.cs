@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -207,10 +208,21 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void AttendanceRewardIsClaimedOnce()
+	public void AttendanceRewardIsClaimedOnceAndRestPointsCountTheTimeAway()
 	{
 		GameRun.LobbyPlayer();
 		B1PlayerData player = GameRun.Client.Player;
+		// The player leaves the app for an hour (the logout time the pause kept, set an hour back):
+		// one rest point for each 360 s away.
+		EngineHost.ApplicationPause(true);
+		FieldInfo logout = typeof(B1AttendanceData).GetField("_lastLogoutTimeUtc", BindingFlags.Instance | BindingFlags.NonPublic);
+		logout.SetValue(GameRun.Client.Attendance, (long)logout.GetValue(GameRun.Client.Attendance) - TimeSpan.TicksPerHour);
+		EngineHost.ApplicationPause(false);
+		GameRun.Run(1f);
+		GameRun.Tap("B1UILobbyHomeIdentity.OnClickEvent");
+		Assert.Contains("RestPointLabel: label \"10/100\"", GameRun.Screen());
+		GameRun.Tap("B1UIPopupAttendanceIdentity.OnClickClose");
+
 		GameRun.Tap("B1UILobbyHomeIdentity.OnClickEvent");
 		Assert.Equal("Popup_Attendance", Lobby.CurrentPopupName);
 		Assert.Contains("ConsecutiveLoginRewardNotice: sprite", GameRun.Screen());
@@ -273,6 +285,7 @@ public class LobbyTests
 		GameRun.Run(1f);
 		Assert.Equal("LobbyScene", EngineHost.ActiveScene);
 		Assert.Equal("Korean", I2.Loc.LocalizationManager.CurrentLanguage);
+		Assert.Contains("InfinityModeOpenLabel: label \"플레이어 레벨 4에 열립니다.\"", GameRun.Screen());
 		Assert.Equal(string.Empty, Lobby.CurrentPopupName);
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_LobbyScene_Option_Open");
 		GameRun.Tap("B1UIPopupSystemOptionIdentity.OnClickLanguage");

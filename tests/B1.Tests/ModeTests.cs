@@ -70,26 +70,50 @@ public class ModeTests
 	}
 
 	[Fact]
-	public void AdventurePlayCountAtItsMaximumIsResetWithCashFromTheReadyPopup()
+	public void AdventurePlayCountAtItsMaximumStopsStartsAndAutoClearAndIsResetWithCashFromTheReadyPopupThreeTimesADay()
 	{
 		GameRun.LobbyPlayer();
-		for (int i = 0; i < 10; i++) ClearStage(0, 0, 0, 1);
+		for (int i = 0; i < 10; i++) ClearStage(0, 0, 0, 3);
+		Assert.Equal(B1GameResultCode.AdventureMode_PlayCountMax, StartStage(0, 0, 0));
+		B1GameResultCode code = B1GameResultCode.NetworkError;
+		Client.TryAdventureModeStageClearAutoTicket(0, 0, 0, (r, items) => code = r);
+		Assert.Equal(B1GameResultCode.AdventureMode_PlayCountMax, code);
 		OpenReady(0);
 		Assert.Contains(Ready + "/PlayChanceCountLabel: label \"[color #ff0000]0[/color]/10\"", GameRun.Screen());
-		int cash = Client.Player.GetCash();
 
+		// Without the cash for the reset the notice sends the player to the shop and nothing changes.
+		Client.Player.DecreaseCash(Client.Player.GetCash());
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_Popup_AdventureModeGameReady_BattleStart");
 		Assert.Equal("LobbyScene", EngineHost.ActiveScene);
 		Assert.Equal("Popup_Notice", B1LobbyManager.Instance.CurrentPopupName);
 		GameRun.Tap("B1LobbyManager.OnClickPopupNoticeOK");
+		Assert.Equal(10, Client.AdventureMode.GetStagePlayCount(0, 0, 0));
+		Assert.Equal("Popup_Notice", B1LobbyManager.Instance.CurrentPopupName);
+		GameRun.Tap("B1LobbyManager.OnClickPopupNoticeCancel");
 
-		Assert.Equal(cash - B1DataNodeHelper.GetAdventureModePlayCountResetTablePrice(0, 0), Client.Player.GetCash());
+		// With the cash the notice's OK resets the plays, and the reset is saved.
+		Client.Player.IncreaseCash(100);
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_Popup_AdventureModeGameReady_BattleStart");
+		GameRun.Tap("B1LobbyManager.OnClickPopupNoticeOK");
+		Assert.Equal(90, Client.Player.GetCash());
 		Assert.Equal(0, Client.AdventureMode.GetStagePlayCount(0, 0, 0));
 		Assert.Contains(Ready + "/PlayChanceCountLabel: label \"10/10\"", GameRun.Screen());
 		GameRun.Restart();
 		Assert.True(GameRun.RunUntilScene("LobbyScene", 5f));
 		Assert.Equal(0, Client.AdventureMode.GetStagePlayCount(0, 0, 0));
 		Assert.Equal(1, Client.AdventureMode.GetStagePlayCountResetCount(0, 0, 0));
+
+		// Three resets a day, at rising prices; a stage not played is not charged.
+		Assert.Equal(B1GameResultCode.Success, ResetPlays(0));
+		Assert.Equal(90, Client.Player.GetCash());
+		ClearStage(0, 0, 0, 3);
+		Assert.Equal(B1GameResultCode.Success, ResetPlays(0));
+		ClearStage(0, 0, 0, 3);
+		Assert.Equal(B1GameResultCode.Success, ResetPlays(0));
+		Assert.Equal(30, Client.Player.GetCash());
+		ClearStage(0, 0, 0, 3);
+		Assert.Equal(B1GameResultCode.AdventureMode_PlayCountResetMax, ResetPlays(0));
+		Assert.Equal(1, Client.AdventureMode.GetStagePlayCount(0, 0, 0));
 	}
 
 	[Fact]
@@ -137,15 +161,13 @@ public class ModeTests
 		GameRun.Tap("B1UIPopupConquestModeGameReadyIdentity.OnClickBattleStart");
 		Assert.True(GameRun.RunUntilScene("GameScene", 3f));
 		Assert.Equal(B1Enums.GameMode.GAMEMODE_CONQUEST, B1SceneDataBridge.Instance.startGameMode);
-		bool clear = PlayToTheResult();
+		// The seeded run is cleared.
+		Assert.True(PlayToTheResult());
 		BackToTheLobby();
 
 		GameRun.Restart();
 		Assert.True(GameRun.RunUntilScene("LobbyScene", 5f));
-		if (clear)
-			Assert.True(Client.ConquestMode.GetStageClear(0));
-		else
-			Assert.All(team, id => Assert.True(Client.ConquestMode.GetCharacterDeadAndNotRevived(id)));
+		Assert.True(Client.ConquestMode.GetStageClear(0));
 	}
 
 	[Fact]
@@ -167,12 +189,13 @@ public class ModeTests
 		Assert.True(GameRun.RunUntilScene("GameScene", 3f));
 		Assert.Equal(B1Enums.GameMode.GAMEMODE_DAILY, B1SceneDataBridge.Instance.startGameMode);
 		Assert.Equal(today, B1SceneDataBridge.Instance.dailyModeDayOfWeek);
-		bool clear = PlayToTheResult();
+		// The seeded run is lost, and a lost run uses no play ticket.
+		Assert.False(PlayToTheResult());
 		BackToTheLobby();
 
 		GameRun.Restart();
 		Assert.True(GameRun.RunUntilScene("LobbyScene", 5f));
-		Assert.Equal(clear ? 1 : 2, Client.DailyMode.GetTodayPlayTicketCount());
+		Assert.Equal(2, Client.DailyMode.GetTodayPlayTicketCount());
 	}
 
 	[Fact]
@@ -200,11 +223,16 @@ public class ModeTests
 	}
 
 	[Fact]
-	public void InfinityRewardBoxIsBoughtWithPointsUnlockedAndOpenedWithCash()
+	public void InfinityRewardBoxIsBoughtWithFullPointsIntoAFreeSlotUnlockedAndOpenedWithCash()
 	{
 		GameRun.LobbyPlayer();
 		ClearNormalStages();
-		EndInfinity(10, 0);
+		EndInfinity(5, 0);
+		B1GameResultCode code = B1GameResultCode.NetworkError;
+		Client.TryInfinityModeRewardBoxBuy(r => code = r);
+		Assert.Equal(B1GameResultCode.InfinityMode_InfinityPointShortage, code);
+		Assert.Null(Client.InfinityMode.GetRewardBox(0));
+		EndInfinity(5, 0);
 		GameRun.Tap("B1UILobbyHomeIdentity.OnClickInfinityMode");
 		Assert.Contains(Infinity + "/InfinityPointCountLabel: label \"10/10\"", GameRun.Screen());
 
@@ -221,10 +249,18 @@ public class ModeTests
 		Assert.Contains(RewardList + "/RewardListScroll/RewardListSlot0/RewardDesc: label \"Gold X200 ~ X600\"", GameRun.Screen());
 		GameRun.Tap("B1UIPopupInfinityModeRewardListIdentity.OnClickClose");
 
+		// A locked box opens only for the cash of its whole unlock time; once unlocking it is not locked.
+		int cash = Client.Player.GetCash(), gold = Client.Player.GetGold();
+		Client.Player.DecreaseCash(cash);
+		Client.TryInfinityModeRewardBoxOpen(0, (r, items) => code = r);
+		Assert.Equal(B1GameResultCode.Player_CashShortage, code);
+		Assert.NotNull(Client.InfinityMode.GetRewardBox(0));
+		Client.Player.IncreaseCash(cash);
 		GameRun.Tap("B1UIPopupInfinityModeRewardBoxInfoIdentity.OnClickUnlockStartOrOpen");
 		Assert.Equal(B1InfinityModeData.RewardBox.RewardBoxState.Unlocking, Client.InfinityMode.GetRewardBox(0).GetState());
 		Assert.Contains(BoxInfo + "/RemainTimePanel/RemainTimeLabel: label \"00:15:00\"", GameRun.Screen());
-		int cash = Client.Player.GetCash(), gold = Client.Player.GetGold();
+		Client.TryInfinityModeRewardBoxUnlockStart(0, r => code = r);
+		Assert.Equal(B1GameResultCode.InfinityMode_RewardBoxNotLocked, code);
 
 		GameRun.Tap("B1UIPopupInfinityModeRewardBoxInfoIdentity.OnClickOpenNow");
 		GameRun.Run(3f);
@@ -236,6 +272,18 @@ public class ModeTests
 		Assert.True(GameRun.RunUntilScene("LobbyScene", 5f));
 		Assert.Null(Client.InfinityMode.GetRewardBox(0));
 		Assert.Equal(cash - 3, Client.Player.GetCash());
+
+		// Bought boxes fill the free slots; with none left the full points stay.
+		for (int i = 0; i < 4; i++)
+		{
+			EndInfinity(10, 0);
+			Client.TryInfinityModeRewardBoxBuy(r => code = r);
+			Assert.Equal(B1GameResultCode.Success, code);
+		}
+		EndInfinity(10, 0);
+		Client.TryInfinityModeRewardBoxBuy(r => code = r);
+		Assert.Equal(B1GameResultCode.InfinityMode_NotExist_EmptyRewardBoxSlot, code);
+		Assert.Equal(10, Client.InfinityMode.GetInfinityPoint());
 	}
 
 	[Fact]
@@ -260,41 +308,6 @@ public class ModeTests
 	}
 
 	// ---- rules ----
-
-	[Fact]
-	public void AdventurePlayCountAtItsMaximumStopsStartsAndAutoClearAndResetsStopAtTheirLimit()
-	{
-		GameRun.LobbyPlayer();
-		for (int i = 0; i < 10; i++) ClearStage(0, 0, 0, 3);
-		Assert.Equal(B1GameResultCode.AdventureMode_PlayCountMax, StartStage(0, 0, 0));
-		B1GameResultCode code = B1GameResultCode.NetworkError;
-		Client.TryAdventureModeStageClearAutoTicket(0, 0, 0, (r, items) => code = r);
-		Assert.Equal(B1GameResultCode.AdventureMode_PlayCountMax, code);
-
-		// Without the cash for the reset the notice sends the player to the shop and nothing changes.
-		Client.Player.DecreaseCash(Client.Player.GetCash());
-		OpenReady(0);
-		GameRun.Tap("B1ButtonEventReceiver.OnClick_Popup_AdventureModeGameReady_BattleStart");
-		GameRun.Tap("B1LobbyManager.OnClickPopupNoticeOK");
-		Assert.Equal(10, Client.AdventureMode.GetStagePlayCount(0, 0, 0));
-		Assert.Equal("Popup_Notice", B1LobbyManager.Instance.CurrentPopupName);
-		GameRun.Tap("B1LobbyManager.OnClickPopupNoticeCancel");
-
-		// Three resets a day, at rising prices; a stage not played is not charged.
-		Client.Player.IncreaseCash(100);
-		Assert.Equal(B1GameResultCode.Success, ResetPlays(0));
-		Assert.Equal(90, Client.Player.GetCash());
-		Assert.Equal(B1GameResultCode.Success, ResetPlays(0));
-		Assert.Equal(90, Client.Player.GetCash());
-		ClearStage(0, 0, 0, 3);
-		Assert.Equal(B1GameResultCode.Success, ResetPlays(0));
-		ClearStage(0, 0, 0, 3);
-		Assert.Equal(B1GameResultCode.Success, ResetPlays(0));
-		Assert.Equal(30, Client.Player.GetCash());
-		ClearStage(0, 0, 0, 3);
-		Assert.Equal(B1GameResultCode.AdventureMode_PlayCountResetMax, ResetPlays(0));
-		Assert.Equal(1, Client.AdventureMode.GetStagePlayCount(0, 0, 0));
-	}
 
 	[Fact]
 	public void NoShieldTicketOrStarsStopsTheStartsAndTheAutoClear()
@@ -424,39 +437,6 @@ public class ModeTests
 		Assert.Contains(Conquest + "/StageScrollPanel/StageSlot0/LockIcon: sprite", GameRun.Screen());
 		GameRun.Tap("B1UIPopupConquestModeIdentity.OnClickStageSlot", "@" + Conquest + "/StageScrollPanel/StageSlot0");
 		Assert.Equal("Popup_Notice", B1LobbyManager.Instance.CurrentPopupName);
-	}
-
-	[Fact]
-	public void InfinityRewardBoxesWaitForFullPointsAFreeSlotAndCashForALockedBox()
-	{
-		GameRun.LobbyPlayer();
-		ClearNormalStages();
-		EndInfinity(5, 0);
-		B1GameResultCode code = B1GameResultCode.NetworkError;
-		Client.TryInfinityModeRewardBoxBuy(r => code = r);
-		Assert.Equal(B1GameResultCode.InfinityMode_InfinityPointShortage, code);
-		Assert.Null(Client.InfinityMode.GetRewardBox(0));
-
-		for (int i = 0; i < 4; i++)
-		{
-			EndInfinity(10, 0);
-			Client.TryInfinityModeRewardBoxBuy(r => code = r);
-			Assert.Equal(B1GameResultCode.Success, code);
-		}
-		EndInfinity(10, 0);
-		Client.TryInfinityModeRewardBoxBuy(r => code = r);
-		Assert.Equal(B1GameResultCode.InfinityMode_NotExist_EmptyRewardBoxSlot, code);
-		Assert.Equal(10, Client.InfinityMode.GetInfinityPoint());
-
-		// A locked box opens only for the cash of its whole unlock time.
-		Client.Player.DecreaseCash(Client.Player.GetCash());
-		Client.TryInfinityModeRewardBoxOpen(0, (r, items) => code = r);
-		Assert.Equal(B1GameResultCode.Player_CashShortage, code);
-		Assert.NotNull(Client.InfinityMode.GetRewardBox(0));
-		Client.TryInfinityModeRewardBoxUnlockStart(0, r => code = r);
-		Assert.Equal(B1GameResultCode.Success, code);
-		Client.TryInfinityModeRewardBoxUnlockStart(0, r => code = r);
-		Assert.Equal(B1GameResultCode.InfinityMode_RewardBoxNotLocked, code);
 	}
 
 	// ---- helpers ----
