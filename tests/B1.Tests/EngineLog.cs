@@ -11,6 +11,8 @@ sealed class EngineLog : IDisposable
 
 	public EngineLog() { Console.SetOut(text); }
 
+	public string Text => text.ToString();
+
 	public void AssertNoErrors()
 	{
 		string error = text.ToString().Split('\n').FirstOrDefault(l => l.StartsWith("[Error]"));

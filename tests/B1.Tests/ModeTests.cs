@@ -185,7 +185,7 @@ public class ModeTests
 		Assert.Contains(Daily + "/DayTab" + (today + 1) % 7 + "/TabFG: sprite", GameRun.Screen());
 		GameRun.Tap("B1UIPopupDailyModeIdentity.OnClickDayOfWeek", "@" + Daily + "/DayTab" + today);
 
-		GameRun.Tap("B1UIPopupDailyModeStageIdentity.OnClickBattleStart", "@" + Daily + "/StageScrollPanel/Stage0");
+		GameRun.Tap("B1UIPopupDailyModeStageIdentity.OnClickBattleStart", "@" + Daily + "/StageScrollPanel/Stage0/StartButton");
 		Assert.True(GameRun.RunUntilScene("GameScene", 3f));
 		Assert.Equal(B1Enums.GameMode.GAMEMODE_DAILY, B1SceneDataBridge.Instance.startGameMode);
 		Assert.Equal(today, B1SceneDataBridge.Instance.dailyModeDayOfWeek);
@@ -220,6 +220,15 @@ public class ModeTests
 		Assert.Equal(exp + 100, Client.Player.GetExp());
 		Assert.Equal(score, Client.InfinityMode.GetBestGameScore());
 		Assert.True(Client.InfinityMode.GetInfinityPoint() > 0);
+
+		// The score went to the leaderboard that the home's leaderboard button shows (the first tap signs in).
+		GameRun.Tap("B1UILobbyHomeIdentity.OnClickGPGSPad");
+		GameRun.Tap("B1UILobbyHomeIdentity.OnClickLeaderBoard", "@UIRoot_LobbyPart/GameScreenPanel/Home/GPGSPanel/LeaderBoardButton");
+		using (var log = new EngineLog())
+		{
+			GameRun.Tap("B1UILobbyHomeIdentity.OnClickLeaderBoard", "@UIRoot_LobbyPart/GameScreenPanel/Home/GPGSPanel/LeaderBoardButton");
+			Assert.Contains("leaderboard YOUR_GOOGLE_PLAY_LEADERBOARD_ID: 1. local_player " + score, log.Text);
+		}
 	}
 
 	[Fact]
