@@ -73,11 +73,11 @@ public class GachaTests
 
 		// The free summon plays a rewarded video, then draws; a second try waits out its cool-down.
 		int before = CountOfDrawn();
-		GameRun.Tap("B1UIGachaIdentity.OnClickBuy", Slots + "GachaSlot4");
+		GameRun.Tap("B1UIGachaIdentity.OnClickBuy", Slots + "GachaSlot4/BuyBtn");
 		GameRun.Run(3f);
 		Assert.Equal(before + 1, CountOfDrawn());
 		GameRun.Tap("B1UIPopupRewardBoxResultIdentity.OnClickOK");
-		GameRun.Tap("B1UIGachaIdentity.OnClickBuy", Slots + "GachaSlot4");
+		GameRun.Tap("B1UIGachaIdentity.OnClickBuy", Slots + "GachaSlot4/BuyBtn");
 		GameRun.Run(3f);
 		Assert.Equal(before + 1, CountOfDrawn());
 		Assert.Equal(300, GameRun.Client.Player.GetCash());

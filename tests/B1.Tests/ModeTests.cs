@@ -306,7 +306,7 @@ public class ModeTests
 		Assert.Contains(Infinity + "/RankScrollPanel/PointRewardSlot2/ScoreLabel: label \"5000 pt\"", GameRun.Screen());
 		int cash = Client.Player.GetCash();
 
-		GameRun.Tap("B1UIInfinityModePointRewardSlotIdentity.OnClickRewardObtain", "@" + Infinity + "/RankScrollPanel/PointRewardSlot2");
+		GameRun.Tap("B1UIInfinityModePointRewardSlotIdentity.OnClickRewardObtain", "@" + Infinity + "/RankScrollPanel/PointRewardSlot2/RewardBtn");
 		Assert.Equal(cash + 20, Client.Player.GetCash());
 		Assert.True(Client.InfinityMode.IsScoreRewardAcquired(1));
 		Assert.DoesNotContain("label \"5000 pt\"", GameRun.Screen());
@@ -371,7 +371,7 @@ public class ModeTests
 		Assert.Equal(shield, Client.Player.GetShield());
 
 		int cash = Client.Player.GetCash();
-		GameRun.Tap("B1UIConquestModeCharSlotIdentity.OnClickHPPotion", "@" + ConquestReady + "/CharSlotPanel0/CharSlot(Clone)");
+		GameRun.Tap("B1UIConquestModeCharSlotIdentity.OnClickHPPotion", "@" + ConquestReady + "/CharSlotPanel0/CharSlot(Clone)/CharacterPanel/HPPotionBtn");
 		Assert.Equal("Popup_AdsSelect", B1LobbyManager.Instance.CurrentPopupName);
 		GameRun.Tap("B1UIPopupAdsSelectIdentity.OnClickCash");
 		Assert.Equal(cash - 20, Client.Player.GetCash());

@@ -72,7 +72,7 @@ public class TutorialTests
 		using (var log = new EngineLog())
 		{
 			TapHighlighted("TeamButton", "B1ButtonEventReceiver.OnClick_LobbyScene_BottomMenu_TeamManagement");
-			TapHighlighted("Slot1", "B1ButtonEventReceiver.OnClick_LobbyScene_Team_HeroSlot", true);
+			TapHighlighted("Slot1", "B1ButtonEventReceiver.OnClick_LobbyScene_Team_HeroSlot");
 			Assert.Contains("Popup_CharInfo/HeroIdentity/NameLabel: label \"Richard\"", GameRun.Screen());
 			TapHighlighted("TeamJoinButton", "B1UIPopupCharInfoHeroIdentity.OnClickTeamJoin");
 			TapHighlighted("SecondPositionButton", "B1UIPopupTeamPositionIdentity.OnClickSecondarySlot");
@@ -122,7 +122,7 @@ public class TutorialTests
 			// Tutorial 9: the left partner's info, the bow in the bag, equip, close, closing words.
 			TapHighlighted("TeamPositionPartnerLeft", "B1ButtonEventReceiver.OnClick_LobbyScene_Home_SecondarySlot");
 			Assert.Contains("TutorialTouchBlockScreen/Slot0/Icon: sprite icon_bow_3", GameRun.Screen());
-			TapHighlighted("Slot0", "B1ButtonEventReceiver.OnClick_Popup_CharInfo_InvenSlot", true);
+			TapHighlighted("Slot0", "B1ButtonEventReceiver.OnClick_Popup_CharInfo_InvenSlot");
 			TapHighlighted("equipBtn", "B1UIPopupItemIdentity.OnClickItemEquip");
 			Assert.Equal(10203u, Client.CharInven.GetCharacter(2).GetEquippedItem(B1Enums.ItemTypeID.Weapon).GetTableId());
 			TapHighlighted("CloseButton", "B1UIPopupCharInfoIdentity.OnClickClose");
@@ -193,23 +193,17 @@ public class TutorialTests
 	}
 
 	/// <summary>
-	/// A tap on the control the current step highlights (over a touch block screen): in one frame,
-	/// the handler the control is bound to and the Click that the tutorial's run-time binding
-	/// listens to (the host's input line with the control's path raises that Click itself).
+	/// A tap on the control the current step highlights (over a touch block screen), as the host's
+	/// input line with the control's path does: in one frame, the handler the control is bound to
+	/// and the Click that the tutorial's run-time binding listens to.
 	/// </summary>
-	static void TapHighlighted(string name, string handler, bool withControl = false)
+	static void TapHighlighted(string name, string handler)
 	{
 		dfControl control = Tutorial.CurrentEventControl;
 		Assert.NotNull(control);
 		Assert.Equal(name, control.name);
 		Assert.Equal("TutorialTouchBlockScreen", control.transform.parent.name);
-		if (withControl)
-			HostInput.Tap(handler, "@" + PathOf(control.transform));
-		else
-		{
-			HostInput.Tap(handler);
-			control.DoClick();
-		}
+		HostInput.Tap(handler, "@" + PathOf(control.transform));
 		GameRun.Run(1f);
 	}
 
