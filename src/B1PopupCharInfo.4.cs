@@ -237,7 +237,7 @@ public partial class B1PopupCharInfo : B1PopupBase
         {
             string title = B1DataNodeHelper.GetSystemMessage(713);
             string message = B1DataNodeHelper.GetSystemMessage(841);
-            string ok = B1DataNodeHelper.GetSystemMessage(713);
+            string ok = B1DataNodeHelper.GetSystemMessage(103);
 
             B1LobbyManager.Instance.OpenPopupNoticeOkOnly(title, message, ok, null);
             return;
