@@ -320,17 +320,23 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void AchievementsAndLeaderboardsSignInOnTheFirstTap()
+	public void LeaderboardsSignInOnTheFirstTapAndFriendsAreInvited()
 	{
 		GameRun.LobbyPlayer();
 		GameRun.Tap("B1UILobbyHomeIdentity.OnClickGPGSPad");
 		Assert.True(Live<B1UILobbyHomeIdentity>().GPGSPanel.IsVisible);
-		GameRun.Tap("B1UILobbyHomeIdentity.OnClickLeaderBoard");
+		GameRun.Tap("B1UILobbyHomeIdentity.OnClickLeaderBoard", "@UIRoot_LobbyPart/GameScreenPanel/Home/GPGSPanel/LeaderBoardButton");
 		Assert.True(B1GooglePlayGameManager.Instance.IsLoggedIn());
 		Assert.Equal(string.Empty, Lobby.CurrentPopupName);
 		// Input is free again after the sign-in: the back key works.
 		Key(KeyCode.Escape);
 		Assert.Equal("Popup_GameExit", Lobby.CurrentPopupName);
+		Key(KeyCode.Escape);
+
+		// The Friend section's invite button invites Facebook friends.
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_LobbyScene_BottomMenu_Friend");
+		GameRun.Tap("B1UILobbyFriendIdentity.OnClickInviteFacebook", "@UIRoot_LobbyPart/GameScreenPanel/Friend/InviteFacebookButton");
+		Assert.Contains("Popup_Notice/DescLabel: label \"Your friends were invited.\"", GameRun.Screen());
 	}
 
 	[Fact]

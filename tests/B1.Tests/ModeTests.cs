@@ -210,8 +210,12 @@ public class ModeTests
 		GameRun.Tap("B1UIPopupInfinityModeIdentity.OnClickBattleStart");
 		Assert.True(GameRun.RunUntilScene("GameScene", 3f));
 		Assert.Equal(B1Enums.GameMode.GAMEMODE_INFINITY, B1SceneDataBridge.Instance.startGameMode);
+		GameRun.Tap("B1PlayerMoveController.OnClickAutoBattle");
 		PlayToTheResult();
 		int score = B1SceneDataBridge.Instance.gameScore;
+		// With auto battle the team lasts the clock, and the level's waves keep coming all that time.
+		Assert.True(B1SceneDataBridge.Instance.playTimeSec >= 120);
+		Assert.True(B1SceneDataBridge.Instance.npcSpawnedCount > 50);
 		BackToTheLobby();
 
 		GameRun.Restart();
