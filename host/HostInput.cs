@@ -9,7 +9,7 @@ using UnityEngine;
 
 public static class HostInput
 {
-	/// <summary>Carries out one line; false when the line ran no frames' worth of input (wait, screen, pause, errors).</summary>
+	/// <summary>Carries out one line; false when the line ran no frames' worth of input (wait, screen, pause, resume, errors).</summary>
 	public static bool Run(string line)
 	{
 		string[] words = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
@@ -38,7 +38,7 @@ public static class HostInput
 				return false;
 			case "resume":
 				EngineHost.ApplicationPause(false);
-				return true;
+				return false;
 		}
 		try
 		{
@@ -63,9 +63,12 @@ public static class HostInput
 	}
 
 	/// <summary>
-	/// Taps `Type.Method` as a player taps a control bound to it: the visible control at `@Path`
-	/// (the handler is on that object or its nearest parent, else on the first live component of
-	/// the type), or else the handler component's own control, which must be visible too.
+	/// Taps `Type.Method` as a player taps a control bound to that handler (a public method named as
+	/// the code names its control handlers): the control at `@Path` (the handler is on that object
+	/// or its nearest parent; only a component with no control of its own, a scene's receiver, may
+	/// stand for a control elsewhere), or else the button the component holds in a field named after
+	/// the handler, or else the component's own control. That control must be visible, enabled and
+	/// not covered by a block screen.
 	/// </summary>
 	public static object Tap(params string[] words)
 	{
@@ -74,6 +77,8 @@ public static class HostInput
 		string typeName = words[0].Substring(0, dot), methodName = words[0].Substring(dot + 1);
 		Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(typeName)).FirstOrDefault(t => t != null)
 			?? throw new ArgumentException("no type " + typeName);
+		string prefix = HandlerPrefixes.FirstOrDefault(p => methodName.StartsWith(p));
+		if (prefix == null) throw new ArgumentException("not a control's handler: " + words[0]);
 		var args = words.Skip(1).ToList();
 		Component target = null;
 		dfControl control = null;
@@ -87,13 +92,20 @@ public static class HostInput
 		}
 		if (target == null)
 		{
-			target = UnityEngine.Object.FindObjectsOfType(type).FirstOrDefault() as Component
-				?? throw new ArgumentException("no live " + typeName);
+			// A control the code moved away from its view (a tutorial's highlighted control) stays
+			// bound to the view that holds it in a field.
+			var live = UnityEngine.Object.FindObjectsOfType(type).Cast<Component>().ToList();
+			target = (atPath && control != null ? live.FirstOrDefault(c => ControlFields(type).Any(f => f.GetValue(c) == (object)control)) : null)
+				?? live.FirstOrDefault() ?? throw new ArgumentException("no live " + typeName);
+			if (atPath && (control == null || !ControlFields(type).Any(f => f.GetValue(target) == (object)control)) && target.GetComponent<dfControl>() != null)
+				throw new ArgumentException(typeName + " is not bound at " + words[1]);
 		}
 		if (!atPath)
 		{
-			control = target.GetComponent<dfControl>();
-			if (control != null && !Visible(control.gameObject)) throw new ArgumentException("hidden: " + words[0]);
+			string name = methodName.Substring(prefix.Length);
+			control = ControlFields(type).Where(f => f.Name == name + "Btn" || f.Name == name + "Button" || f.Name == name && typeof(dfButton).IsAssignableFrom(f.FieldType))
+				.Select(f => f.GetValue(target) as dfControl).FirstOrDefault(c => c != null) ?? target.GetComponent<dfControl>();
+			if (control != null && !Usable(control.gameObject)) throw new ArgumentException("hidden, disabled or covered: " + words[0]);
 		}
 		MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public)
 			.Where(m => m.Name == methodName && m.GetParameters().All(p => IsControlArg(p.ParameterType)))
@@ -115,12 +127,35 @@ public static class HostInput
 		return result;
 	}
 
-	/// <summary>The live object at `@Path`; refused when it or a parent is hidden.</summary>
+	/// <summary>The control fields of a view type and its bases.</summary>
+	static System.Collections.Generic.IEnumerable<FieldInfo> ControlFields(Type type)
+	{
+		for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (typeof(dfControl).IsAssignableFrom(f.FieldType)) yield return f;
+	}
+
+	/// <summary>How the code names its control handlers.</summary>
+	static readonly string[] HandlerPrefixes = { "OnClick", "Onclick", "OnTouch", "OnMouse", "KeyPress" };
+
+	/// <summary>The live object at `@Path`; refused when it or a parent is hidden or disabled, or a block screen covers it.</summary>
 	static GameObject Tapped(string path)
 	{
 		GameObject go = GameObject.Find(path.TrimStart('@')) ?? throw new ArgumentException("no object " + path);
-		if (!Visible(go)) throw new ArgumentException("hidden: " + path);
+		if (!Usable(go)) throw new ArgumentException("hidden, disabled or covered: " + path);
 		return go;
+	}
+
+	/// <summary>Visible and enabled, itself and every parent, and under no block screen the code has put up.</summary>
+	static bool Usable(GameObject go)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent)
+		{
+			dfControl c = t.GetComponent<dfControl>();
+			if (c != null && (!c.GetIsVisibleRaw() || !c.IsEnabled)) return false;
+		}
+		return go.activeInHierarchy && !UnityEngine.Object.FindObjectsOfType(typeof(dfControl)).Cast<dfControl>()
+			.Any(block => HostScenes.BlockScreens.Contains(block.name) && Visible(block.gameObject) && Covers(block.transform, go.transform));
 	}
 
 	static bool Visible(GameObject go)
@@ -131,6 +166,37 @@ public static class HostInput
 			if (c != null && !c.GetIsVisibleRaw()) return false;
 		}
 		return go.activeInHierarchy;
+	}
+
+	/// <summary>
+	/// Whether the block screen lies over the object: the object is not under it, and is in a UI
+	/// root below the block's, or in the same root behind it (drawn before it among their
+	/// parent's children, by ZOrder).
+	/// </summary>
+	static bool Covers(Transform block, Transform t)
+	{
+		var blockLine = Ancestors(block);
+		var line = Ancestors(t);
+		if (line.Contains(block)) return false;
+		if (blockLine.Contains(t)) return true;
+		if (blockLine[0] != line[0])
+		{
+			int blockRoot = Array.IndexOf(HostScenes.LobbyRoots, blockLine[0].name), root = Array.IndexOf(HostScenes.LobbyRoots, line[0].name);
+			return blockRoot >= 0 && root > blockRoot;
+		}
+		int i = 0;
+		while (blockLine[i + 1] == line[i + 1]) i++;
+		Transform a = line[i + 1], b = blockLine[i + 1];
+		int za = a.GetComponent<dfControl>()?.ZOrder ?? 0, zb = b.GetComponent<dfControl>()?.ZOrder ?? 0;
+		return za < zb || za == zb && Enumerable.Range(0, a.parent.childCount).First(k => a.parent.GetChild(k) == a) < Enumerable.Range(0, a.parent.childCount).First(k => a.parent.GetChild(k) == b);
+	}
+
+	/// <summary>The object and its parents, the root first.</summary>
+	static System.Collections.Generic.List<Transform> Ancestors(Transform t)
+	{
+		var line = new System.Collections.Generic.List<Transform>();
+		for (; t != null; t = t.parent) line.Insert(0, t);
+		return line;
 	}
 
 	static bool IsControlArg(Type t) => typeof(dfControl).IsAssignableFrom(t) || t == typeof(dfMouseEventArgs) || t == typeof(dfKeyEventArgs) || t == typeof(dfControlEventArgs);

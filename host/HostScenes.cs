@@ -10,6 +10,10 @@ using UnityEngine;
 
 public static class HostScenes
 {
+	// The lobby's UI roots, the top one first (B1Enums.EUIRootSortingOrder), and the block screens
+	// the code shows and brings to front over what it keeps from taps.
+	public static readonly string[] LobbyRoots = { "UIRoot_PopupTop", "UIRoot_Popup", "UIRoot_LobbyPart" };
+	public static readonly string[] BlockScreens = { "TutorialTouchBlockScreen", "EventBlock", "PopupEventBlock", "PopupTopEventBlock" };
 	// Lobby panels under each UI root, in B1Enums.EUIRootSortingOrder order.
 	static readonly string[] PopupTopPanels = { "Popup_Notice", "PopupTopEventBlock", "TutorialTouchBlockScreen" };
 	static readonly string[] PopupPanels = { "Popup_CharInfo", "Popup_AdventureModeStageSelect", "Popup_AdventureModeGameReady",
@@ -57,7 +61,7 @@ public static class HostScenes
 	{
 		Camera();
 		var manager = new GameObject("LobbyManager", typeof(B1LobbyManager), typeof(B1ButtonEventReceiver)) { tag = "LobbyManager" };
-		Transform[] roots = { UIRoot("UIRoot_PopupTop", PopupTopPanels), UIRoot("UIRoot_Popup", PopupPanels), UIRoot("UIRoot_LobbyPart", LobbyPartPanels) };
+		Transform[] roots = { UIRoot(LobbyRoots[0], PopupTopPanels), UIRoot(LobbyRoots[1], PopupPanels), UIRoot(LobbyRoots[2], LobbyPartPanels) };
 		var lobby = manager.GetComponent<B1LobbyManager>();
 		Set(lobby, "_UIRootObjects", roots);
 		var screens = Array.ConvertAll(roots, r => r.Find("GameScreenPanel").GetComponent<dfPanel>());
@@ -174,7 +178,17 @@ public static class HostScenes
 		// The skill slots, the auto-battle and auto-replay buttons on their switch panels.
 		var slotsUi = player.GetComponent<B1GameUISlotController>();
 		foreach (string slot in new[] { "SkillSlot", "SkillSlot2", "SkillSlot3" })
-			Set(slotsUi, slot, Ui<dfButton>(move.switchPanelSkill.transform, slot));
+		{
+			// Each slot's children by the tags SetupSkillSlot looks for: the skill's icon, the cool
+			// time overlay and the SP label.
+			var button = Ui<dfButton>(move.switchPanelSkill.transform, slot);
+			Ui<dfSprite>(button.transform, "Icon").tag = "sprite1";
+			var coolTime = Ui<dfSprite>(button.transform, "CoolTime", false);
+			coolTime.tag = "sprite4";
+			coolTime.SpriteName = "SkillCoolTime";
+			Ui<dfLabel>(button.transform, "NeedSP").tag = "label1";
+			Set(slotsUi, slot, button);
+		}
 		move._autoBattleBtn = Ui<dfButton>(move.switchPanelAutoBattle.transform, "AutoBattleButton");
 		move._autoBattleBtnFocus = Ui<dfSprite>(move._autoBattleBtn.transform, "Focus", false);
 		move._autoBattleBtnLabel = Ui<dfLabel>(move._autoBattleBtn.transform, "Label");
@@ -236,7 +250,8 @@ public static class HostScenes
 		new GameObject("ButtonEventReceiver", typeof(B1ButtonEventReceiver));
 
 		// The result screen: the controls on its panel, the hero rows under each hero's object,
-		// the reward slots (slot 0 holds the reward box the others copy) and the ads panel.
+		// the reward slots (slot 0 holds the reward box the others copy) and the ads panel with its
+		// button, icon and labels.
 		var result = new GameObject("GameResult", typeof(B1GameResultController)).GetComponent<B1GameResultController>();
 		dfPanel resultPanel = Ui<dfPanel>(result.transform, "PopupPanel");
 		Set(result, "PopupPanel", resultPanel);
@@ -246,9 +261,10 @@ public static class HostScenes
 		var rewardBox = Ui<dfPanel>(slots[0].transform, "RewardBox").gameObject.AddComponent<B1UIRewardBoxIdentity>();
 		Controls(rewardBox, rewardBox.transform);
 		Set(result, "RewardInvenList", slots);
-		dfPanel ads = Ui<dfPanel>(resultPanel.transform, "AdsPanel", false);
+		dfPanel ads = Ui<dfPanel>(resultPanel.transform, "AdsPanel");
 		ads.gameObject.AddComponent<dfTweenVector3>();
 		Set(result, "AdsPanel", ads);
+		Controls(result, ads.transform, "Ads_");
 		foreach (string hero in new[] { "Leader", "Secondary", "Third" })
 		{
 			var row = Child(resultPanel.gameObject, hero + "Obj");
@@ -307,14 +323,15 @@ public static class HostScenes
 
 	/// <summary>
 	/// Each serialized control field of the view that is still empty gets a control of the field's
-	/// type on a new child of the parent, named after the field.
+	/// type on a new child of the parent, named after the field (only the fields whose names start
+	/// with the prefix, where one is given).
 	/// </summary>
-	static void Controls(object view, Transform parent)
+	static void Controls(object view, Transform parent, string prefix = "")
 	{
 		for (Type t = view.GetType(); t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
 			foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (!typeof(dfControl).IsAssignableFrom(field.FieldType) || field.GetValue(view) != null) continue;
+				if (!typeof(dfControl).IsAssignableFrom(field.FieldType) || field.GetValue(view) != null || !field.Name.StartsWith(prefix)) continue;
 				if (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) continue;
 				var control = new GameObject(field.Name, field.FieldType);
 				control.transform.parent = parent;

@@ -29,6 +29,11 @@ public class B1Bullet_Player : B1BulletBase
 	/// </summary>
 	public bool IgnoreLOI;
 
+	/// <summary>
+	/// A skill's bullet (set in its prefab): its hits count as skill damage.
+	/// </summary>
+	public bool IsSkill;
+
 	private B1Player _ownerPlayer;
 
 	private Dictionary<ulong, float> _hitTime = new Dictionary<ulong, float>();
@@ -91,7 +96,7 @@ public class B1Bullet_Player : B1BulletBase
 
 			if (B1GlobalHelper.ScoreObject != null)
 			{
-				B1GlobalHelper.ScoreObject.AddDamageTotal(_ownerPlayer != null ? _ownerPlayer : RootParent, target, (int)Atk);
+				B1GlobalHelper.ScoreObject.AddDamageTotal(_ownerPlayer != null ? _ownerPlayer : RootParent, target, (int)Atk, IsSkill);
 			}
 
 			if (B1Bullet_NPC.SpendOnHit(this))

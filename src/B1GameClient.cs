@@ -3385,6 +3385,9 @@ public class B1GameClient : MonoSingleton<B1GameClient>
 								uint resultResourceItemTableId = kindResourceItemIdList[i];
 								B1DataNode itemBaseNode = B1DataNodeHelper.GetItemNode(resultResourceItemTableId);
 								int itemExp = B1DataNodeHelper.GetItemTableItemPower1(itemBaseNode);
+								// As the preview shows it: exp under the smallest item, with none paid yet, is one of it.
+								if (i == 0 && realExp > 0 && realExp < itemExp && realExp == Mathf.FloorToInt((float)exp * (float)extractPercent * 0.01f))
+									realExp = itemExp;
 								if (realExp >= itemExp)
 								{
 									int quantity = realExp / itemExp;
@@ -3459,7 +3462,7 @@ public class B1GameClient : MonoSingleton<B1GameClient>
 								MonoSingleton<B1AnalyticsManager>.Instance.RecordCrystalUse("ItemExtract", priceCount);
 							}
 							extractItem.SetLevel(1);
-							extractItem.SetEnchantLevel(1);
+							extractItem.SetEnchantLevel(0);
 							extractItem.SetExp(0);
 							uint questTargetId = B1DataNodeHelper.GetQuestTargetIDTableQuestTargetID("ItemExtract");
 							MonoSingleton<B1GameClient>.Instance.Quest.ProgressQuest(questTargetId, 1, 0, -1, -1, -1);

@@ -534,6 +534,8 @@ public partial class B1PopupCharInfo : B1PopupBase
                 }
                 
                 UpdateUISkillPoint();
+                // The arcstones spent show in the bag too.
+                SetNeedUpdateUIInventory(true);
                 UpdateQuestProgress();
                 B1LobbyManager.Instance.UpdateUILobby();
 

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -191,24 +192,15 @@ public class HeroTests
 	}
 
 	[Fact]
-	public void TheLeaderCannotLeaveAndASwapNeedsAMemberInTheOtherPlace()
+	public void TheLeaderAloneShowsNoExitNorPlaceChangeToTap()
 	{
 		GameRun.LobbyPlayer();
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_LobbyScene_Home_LeaderSlot");
 		Assert.DoesNotContain("TeamExitButton", GameRun.Screen());
 		Assert.DoesNotContain("TeamPosChangeButton", GameRun.Screen());
 
-		GameRun.Tap("B1UIPopupCharInfoHeroIdentity.OnClickTeamExit");
-		Assert.Contains(Notice + "\"The leader cannot leave the team.\"", GameRun.Screen());
-		GameRun.Tap("B1ButtonEventReceiver.OnClick_PopupNotice_OK");
-		AssertTeam(1, uint.MaxValue, uint.MaxValue);
-
-		// Alone in the team, the leader cannot trade places with an empty one.
-		GameRun.Tap("B1UIPopupCharInfoHeroIdentity.OnClickTeamPosChange");
-		GameRun.Tap("B1UIPopupTeamPositionIdentity.OnClickSwitchLeft");
-		Assert.Contains(Notice + "\"The team needs a leader.\"", GameRun.Screen());
-		GameRun.Tap("B1ButtonEventReceiver.OnClick_PopupNotice_OK");
-		GameRun.Tap("B1UIPopupTeamPositionIdentity.OnClickOK");
+		Assert.Throws<ArgumentException>(() => GameRun.Tap("B1UIPopupCharInfoHeroIdentity.OnClickTeamExit"));
+		Assert.Throws<ArgumentException>(() => GameRun.Tap("B1UIPopupCharInfoHeroIdentity.OnClickTeamPosChange"));
 		AssertTeam(1, uint.MaxValue, uint.MaxValue);
 	}
 

@@ -287,7 +287,14 @@ public class LobbyTests
 		Assert.Equal("Korean", I2.Loc.LocalizationManager.CurrentLanguage);
 		Assert.Contains("InfinityModeOpenLabel: label \"플레이어 레벨 4에 열립니다.\"", GameRun.Screen());
 		Assert.Equal(string.Empty, Lobby.CurrentPopupName);
+		// The shop's own tab caption and the gold buy question, its particle marker resolved.
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_TopMenu_Gold");
+		Assert.Contains("Shop/Tabs/Tab2: button \"골드\"", GameRun.Screen());
+		GameRun.Tap("B1UIShopInvenIdentity.OnClickBuy", "@UIRoot_LobbyPart/GameScreenPanel/Shop/Panel/Slot1");
+		Assert.Contains("골드를 구매하시겠습니까?", GameRun.Screen());
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_PopupNotice_Cancel");
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_LobbyScene_Option_Open");
+		Assert.Contains("GameInfoTabPanel/CouponBtn: button \"쿠폰\"", GameRun.Screen());
 		GameRun.Tap("B1UIPopupSystemOptionIdentity.OnClickLanguage");
 		Assert.Contains("LanguageListPanel/Korean: button \"[ Korean ]\"", GameRun.Screen());
 	}
