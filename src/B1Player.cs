@@ -671,6 +671,9 @@ public class B1Player : B1CharacterBase
 				{
 					status.Parent = this;
 					
+					// Skill attack is (base atk x ratio% + add) x (1 + inc%). Example: 100 atk,
+					// 150 %, +20, 10 % gives (150 + 20) x 1.1 = 187.
+					status.Atk = ((Bullet[0].Atk*(activeSkillAtkRatio * 0.01f) + activeSkillAtkAdd) * (1f + activeSkillAtkIncRatio * 0.01f));
 					status.Initialize();
 
 					if(status.Attach == true)
@@ -682,10 +685,6 @@ public class B1Player : B1CharacterBase
 					// not stay.
 					status.Parent = this;
 					
-					// Skill attack is (base atk x ratio% + add) x (1 + inc%). Example: 100 atk,
-					// 150 %, +20, 10 % gives (150 + 20) x 1.1 = 187.
-					status.Atk = ((Bullet[0].Atk*(activeSkillAtkRatio * 0.01f) + activeSkillAtkAdd) * (1f + activeSkillAtkIncRatio * 0.01f));
-
 					PostDoActiveSkill(gobj);
 				}
 			}

@@ -138,13 +138,24 @@ public class BattleTests
 		Assert.False(B1SceneDataBridge.Instance.stageGiveUp);
 		uint totalGold = B1SceneDataBridge.Instance.totalGold;
 
+		// The ads panel (a second after the result) offers gold for a video once: after the video
+		// it is gone.
+		GameRun.Run(1f);
+		int adsGold = client.Player.GetAdsGoldCount();
+		const string ads = "@GameResult/PopupPanel/AdsPanel/Ads_Btn";
+		Assert.Contains("AdsPanel/Ads_RewardDescLabel: label \"Watch a video for " + adsGold + " gold!\"", GameRun.Screen());
+		GameRun.Tap("B1GameResultController.OnClickAds", ads);
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_PopupNotice_Ok");
+		Assert.Throws<ArgumentException>(() => GameRun.Tap("B1GameResultController.OnClickAds", ads));
+		Assert.DoesNotContain("AdsPanel", GameRun.Screen());
+
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_RewardScene_GameResult_OK");
 		Assert.True(GameRun.RunUntilScene("LobbyScene", 5f));
 		// A lost stage counts no play and gives no clear or player exp; the gold picked up stays.
 		Assert.False(client.AdventureMode.GetStageClear(0, 0, 0));
 		Assert.Equal(0, client.AdventureMode.GetStagePlayCount(0, 0, 0));
 		Assert.Equal(exp, client.Player.GetExp());
-		Assert.Equal(gold + (int)totalGold, client.Player.GetGold());
+		Assert.Equal(gold + (int)totalGold + adsGold, client.Player.GetGold());
 	}
 
 	[Fact]
@@ -178,7 +189,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void HeroAndNpc_DamageEachOtherThroughArmorAndContactRhythm_NpcDiesDropsGoldAndCounts()
+	public void HeroAndNpc_DamageEachOtherThroughArmorAndContactRhythm_NpcDiesDropsItsWavesBoxAndCounts()
 	{
 		GameRun.LobbyPlayer();
 		StartAdventure(0, 0, 0, false);
@@ -216,32 +227,44 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void ActiveSkill_CastFromItsSlotOnceTheTeamHasWalkedIn_ThenOncePerCoolTime()
+	public void ActiveSkill_CastFromItsSlotOnceTheTeamHasWalkedIn_ThenOncePerCoolTime_ItsHitsCountAsSkillDamage()
 	{
 		GameRun.LobbyPlayer();
+		GameRun.Client.TryPlayerTeamSetting(1, 2, 3, result => { });
 		StartAdventure(0, 0, 0, false);
 		B1GameScore score = B1GlobalHelper.ScoreObject;
+		const string slots = "@UIRoot_Game/GameScreenPanel/switchPanelSkill/";
 
 		// The slots do nothing until the team has walked in.
-		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Skill1");
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Skill1", slots + "SkillSlot");
 		Assert.Equal(0u, score.SkillUseCount);
-		GameRun.Run(1f);
+		GameRun.Run(3f);
 
-		// Slot 1 casts the leader's skill (its object spawns at the hero); the skill then runs
-		// and recharges, and the slot refuses until its cool time has passed. A slot with no hero
-		// casts nothing.
-		B1Player knight = Heroes().Single();
-		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Skill1");
+		// Slot n casts the skill of the hero at place n (its object spawns at the hero): the slot
+		// shows the skill's icon, and its cool time while the skill runs and recharges; the slot
+		// refuses until that has passed.
+		B1Player knight = Heroes().Single(h => h.DeployIndex == 0);
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Skill1", slots + "SkillSlot");
 		Assert.Equal(1u, score.SkillUseCount);
 		Assert.Contains(UnityEngine.Object.FindObjectsOfType(typeof(B1Skill_MoonSlash)).Cast<B1Skill_MoonSlash>(), s => s.RootParent == knight);
+		string screen = GameRun.Screen();
+		Assert.Contains("switchPanelSkill/SkillSlot/Icon: sprite " + knight.ActiveSkill.SkillIconName, screen);
+		Assert.Contains("switchPanelSkill/SkillSlot/CoolTime: sprite", screen);
+		Assert.DoesNotContain("switchPanelSkill/SkillSlot2/CoolTime", screen);
 		float coolTime = knight.ActiveSkill.CoolTimeSec;
 		Assert.True(coolTime > 1f);
-		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Skill1");
-		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Skill2");
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Skill1", slots + "SkillSlot");
 		Assert.Equal(1u, score.SkillUseCount);
 		GameRun.Run(coolTime);
-		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Skill1");
-		Assert.Equal(2u, score.SkillUseCount);
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Skill1", slots + "SkillSlot");
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Skill2", slots + "SkillSlot2");
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_Skill3", slots + "SkillSlot3");
+		Assert.Equal(4u, score.SkillUseCount);
+
+		// Each hero's skill hit with the skill's attack, and its hits count as that hero's skill damage.
+		GameRun.Run(2f);
+		for (int i = 0; i < 3; i++)
+			Assert.True(score.MonsterSkillDamageTotal.ElementAtOrDefault(i) + score.BossSkillDamageTotal.ElementAtOrDefault(i) > 0, "hero " + i);
 	}
 
 	// ---- helpers ----

@@ -84,6 +84,7 @@ public class HeroTests
 		Assert.Contains(CharInfo + "HeroIdentity/NameLabel: label \"Arthur\"", screen);
 		Assert.Contains(CharInfo + "HeroIdentity/ExpLabel: label \"0/40\"", screen);
 		Assert.Contains(CharInfo + "InvenIdentity/InvenSlotCountLabel: label \"10/40\"", screen);
+		GameRun.Tap("B1ButtonEventReceiver.Onclick_Popup_CharInfo_Inven_ResourceTab");
 
 		GameRun.Tap("B1UIPopupCharInfoIdentity.OnClickBottomCategoryDetailInfo");
 		Assert.Contains(CharInfo + "DetailInfoIdentity/ClassNameLabel: label \"Knight\"", GameRun.Screen());
@@ -101,6 +102,9 @@ public class HeroTests
 		Assert.Contains("SkillIdentity/ScrollPanel/SkillSlot1/LevelLabel: label \"Lv.1/20\"", screen);
 		Assert.Contains("SkillIdentity/SkillPointLabel: label \"9/10\"", screen);
 		Assert.Equal(arcstones - 1, Client.ItemInven.GetStackableItemByTableId(20301).GetStackCount());
+		// The bag (on the tab of stones since the start) shows the stones spent at once.
+		GameRun.Tap("B1UIPopupCharInfoIdentity.OnClickBottomCategoryInventory", "@" + CharInfo + "InventoryBtn");
+		Assert.Contains("Slot2/CountLabel: label \"x" + (arcstones - 1) + "\"", GameRun.Screen());
 
 		// The arrows step to the next owned hero.
 		GameRun.Tap("B1UIPopupCharInfoIdentity.OnClickCharInfoMoveRight");

@@ -193,7 +193,9 @@ public class ItemTests
 		GameRun.LobbyPlayer();
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_LobbyScene_Home_LeaderSlot");
 		B1ItemData sword = Bag(10101);
-		// Level 3 holds 150 exp: one 100-exp orb back, the rest is lost.
+		int gold = Client.Player.GetGold();
+		// Level 3 holds 150 exp; the gold extract gives back half, 75, under the smallest orb's
+		// 100: the preview shows one orb, and the payout gives it.
 		sword.SetLevel(3);
 		GameRun.Tap("B1UIPopupCharInfoInvenIdentity.OnClickItemExtract");
 		TapItem(sword);
@@ -201,16 +203,18 @@ public class ItemTests
 		Assert.Contains("Popup_ItemExtract(Clone)/ExtractResultScrollPanel/Row0/Slot0/Icon: sprite icon_exp_orb_1", GameRun.Screen());
 		GameRun.Tap("B1UIPopupItemExtractIdentity.OnClickCashExtractCheck");
 		Assert.Contains("Popup_ItemExtract(Clone)/ExtractPriceLabel: label \"10\"", GameRun.Screen());
+		GameRun.Tap("B1UIPopupItemExtractIdentity.OnClickGoldExtractCheck");
 
 		GameRun.Tap("B1UIPopupItemExtractIdentity.OnClickExtract");
 		GameRun.Run(2f);
 		Assert.Contains(Notice + "\"Extraction complete.\"", GameRun.Screen());
-		Assert.Equal(290, Client.Player.GetCash());
+		Assert.Equal(gold - 260, Client.Player.GetGold());
 		Assert.Equal(4, Count(40101));
 		Assert.Equal(1, sword.GetLevel());
+		Assert.Equal(0, sword.GetEnchantLevel());
 
 		BackToLobby();
-		Assert.Equal(290, Client.Player.GetCash());
+		Assert.Equal(gold - 260, Client.Player.GetGold());
 		Assert.Equal(4, Count(40101));
 	}
 

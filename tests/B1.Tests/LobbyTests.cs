@@ -90,6 +90,17 @@ public class LobbyTests
 		// LiveBuild: the cheat button is hidden, so it can't be tapped, and there is no cheat popup.
 		Assert.False(((B1UILobbyHomeIdentity)UnityEngine.Object.FindObjectsOfType(typeof(B1UILobbyHomeIdentity))[0]).CheatButton.gameObject.activeSelf);
 		Assert.Throws<ArgumentException>(() => GameRun.Tap("B1UILobbyHomeIdentity.OnClickCheat", "@UIRoot_LobbyPart/GameScreenPanel/Home/CheatButton"));
+		Assert.Throws<ArgumentException>(() => GameRun.Tap("B1UILobbyHomeIdentity.OnClickCheat"));
+		// Only a control's handler is tapped, and only at a control bound to it: not a method of
+		// the game's, nor a view's handler at another view's button.
+		Assert.Throws<ArgumentException>(() => GameRun.Tap("B1GameClient.InitializeNewGame", "@UIRoot_LobbyPart/GameScreenPanel/Bottom_Menu/HomeButton"));
+		Assert.Throws<ArgumentException>(() => GameRun.Tap("B1UILobbyHomeIdentity.OnClickDailyMode", "@UIRoot_LobbyPart/GameScreenPanel/Bottom_Menu/HomeButton"));
+		Assert.Equal(string.Empty, Lobby.CurrentPopupName);
+		// An open popup's event block covers the lobby part.
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_LobbyScene_Option_Open", "@UIRoot_LobbyPart/GameScreenPanel/Bottom_Menu/OptionButton");
+		Assert.Throws<ArgumentException>(() => GameRun.Tap("B1ButtonEventReceiver.OnClick_LobbyScene_BottomMenu_Gacha", "@UIRoot_LobbyPart/GameScreenPanel/Bottom_Menu/GachaButton"));
+		Assert.Equal("Home", Lobby.CurrentLobbyName);
+		Key(KeyCode.Escape);
 		Assert.Equal(string.Empty, Lobby.CurrentPopupName);
 
 		// Back from a stage with enough exp for level 4: the home shows the level-up and opens infinity mode.

@@ -183,6 +183,8 @@ public class ModeTests
 		Assert.Contains(Daily + "/PlayCountLabel: label \"2/2\"", screen);
 		GameRun.Tap("B1UIPopupDailyModeIdentity.OnClickDayOfWeek", "@" + Daily + "/DayTab" + (today + 1) % 7);
 		Assert.Contains(Daily + "/DayTab" + (today + 1) % 7 + "/TabFG: sprite", GameRun.Screen());
+		// Another day's stage can't be started: its Start is disabled.
+		Assert.Throws<ArgumentException>(() => GameRun.Tap("B1UIPopupDailyModeStageIdentity.OnClickBattleStart", "@" + Daily + "/StageScrollPanel/Stage0/StartButton"));
 		GameRun.Tap("B1UIPopupDailyModeIdentity.OnClickDayOfWeek", "@" + Daily + "/DayTab" + today);
 
 		GameRun.Tap("B1UIPopupDailyModeStageIdentity.OnClickBattleStart", "@" + Daily + "/StageScrollPanel/Stage0/StartButton");

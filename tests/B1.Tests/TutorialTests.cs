@@ -12,6 +12,7 @@ using Xunit;
 public class TutorialTests
 {
 	const string Prompt = "UIRoot_PopupTop/GameScreenPanel/Popup_Tutorial(Clone)/TutorialPanel_Top/";
+	const string Touch = "@UIRoot_PopupTop/GameScreenPanel/Popup_Tutorial(Clone)/TouchScreen";
 
 	static B1GameClient Client => GameRun.Client;
 	static B1UILobbySceneTutorialIdentity Tutorial => B1LobbyManager.Instance.TutorialIdentity;
@@ -26,14 +27,19 @@ public class TutorialTests
 			string screen = GameRun.Screen();
 			Assert.Contains(Prompt + "TutorialPanel_Top_Desc: label \"" + B1DataNodeHelper.GetSystemMessage(100340) + "\"", screen);
 			Assert.Contains(Prompt + "TutorialPanel_Top_Portrait: sprite Portrait_Knight", screen);
-			GameRun.Tap("B1UILobbySceneTutorialIdentity.OnTouchEvent");
+			GameRun.Tap("B1UILobbySceneTutorialIdentity.OnTouchEvent", Touch);
 			Assert.Contains(Prompt + "TutorialPanel_Top_Desc: label \"" + B1DataNodeHelper.GetSystemMessage(100341) + "\"", GameRun.Screen());
-			GameRun.Tap("B1UILobbySceneTutorialIdentity.OnTouchEvent");
+			GameRun.Tap("B1UILobbySceneTutorialIdentity.OnTouchEvent", Touch);
 			Assert.True(Client.Tutorial.GetStoryCompleted(1));
 			// Story 2 waits for stage 0-0-0; the stage tutorial highlights the adventure button.
 			Assert.False(Client.Tutorial.GetStoryCompleted(2));
 			Assert.DoesNotContain(Prompt, GameRun.Screen());
 			Assert.Equal("GameReadyButton", Tutorial.CurrentEventControl.name);
+			// Only the highlighted control takes a tap: the touch screen is hidden, and the block
+			// screen covers the rest of the lobby.
+			Assert.Throws<ArgumentException>(() => GameRun.Tap("B1UILobbySceneTutorialIdentity.OnTouchEvent", Touch));
+			Assert.Throws<ArgumentException>(() => GameRun.Tap("B1ButtonEventReceiver.OnClick_LobbyScene_BottomMenu_Gacha", "@UIRoot_LobbyPart/GameScreenPanel/Bottom_Menu/GachaButton"));
+			Assert.Equal("Home", B1LobbyManager.Instance.CurrentLobbyName);
 
 			// Back from a first clear of stage 0-0-0: story 2, then tutorial 2 (its goal met) is
 			// saved as done and the team tutorial begins.
@@ -41,8 +47,8 @@ public class TutorialTests
 			GameRun.Restart();
 			Assert.True(GameRun.RunUntilScene("LobbyScene", 10f));
 			Assert.Contains(Prompt + "TutorialPanel_Top_Desc: label \"" + B1DataNodeHelper.GetSystemMessage(100342) + "\"", GameRun.Screen());
-			GameRun.Tap("B1UILobbySceneTutorialIdentity.OnTouchEvent");
-			GameRun.Tap("B1UILobbySceneTutorialIdentity.OnTouchEvent");
+			GameRun.Tap("B1UILobbySceneTutorialIdentity.OnTouchEvent", Touch);
+			GameRun.Tap("B1UILobbySceneTutorialIdentity.OnTouchEvent", Touch);
 			Assert.True(Client.Tutorial.GetStoryCompleted(2));
 			Assert.True(Client.Tutorial.GetTutorialCompleted(2));
 			Assert.False(Client.Tutorial.GetStoryCompleted(3));
@@ -128,7 +134,7 @@ public class TutorialTests
 			TapHighlighted("CloseButton", "B1UIPopupCharInfoIdentity.OnClickClose");
 			string words = B1DataNodeHelper.GetSystemMessage(B1DataNodeHelper.GetTutorialTableDescLinkID(9, 4));
 			Assert.Contains(Prompt + "TutorialPanel_Top_Desc: label \"" + words + "\"", GameRun.Screen());
-			GameRun.Tap("B1UILobbySceneTutorialIdentity.OnTouchEvent");
+			GameRun.Tap("B1UILobbySceneTutorialIdentity.OnTouchEvent", Touch);
 			log.AssertNoErrors();
 		}
 
