@@ -1,6 +1,7 @@
 // One input line: `Type.Method [@Path] [KEY]` taps a control bound to that handler (a public method
-// whose parameters are what a UI event hands over), `type @Path TEXT`, `key NAME`, `touch X Y`,
-// `drag X Y`, `release`, `pause`, `resume`, `wait SECONDS`, `screen`.
+// named as the code names its control handlers, whose parameters are what a UI event hands over),
+// `type @Path TEXT`, `key NAME`, `touch X Y`, `drag X Y`, `release`, `pause`, `resume`,
+// `wait SECONDS`, `screen`.
 using System;
 using System.Globalization;
 using System.Linq;

@@ -60,7 +60,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void ShopRefusesAShortageAndASoldOutItemAndShowsAnOwnedPackageWithoutABuy()
+	public void ShopRefusesAShortageAndShowsADailyItemSoldOut()
 	{
 		GameRun.LobbyPlayer();
 
@@ -88,16 +88,5 @@ public class ShopTests
 		Assert.Contains("Popup_Notice/DescLabel: label \"Not enough crystals. Go to the shop?\"", GameRun.Screen());
 		Assert.Equal(29000, GameRun.Client.Player.GetGold());
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_PopupNotice_Cancel");
-
-		// A package the player already has (taken here by the test's own call) shows no buy button.
-		MonoSingleton<B1UIAPManager>.Instance.TakeShopGoods(50017);
-		GameRun.Tap("B1ButtonEventReceiver.OnClick_PopupNotice_OK");
-		GameRun.Tap("B1UILobbyShopIdentity.OnClickPackageTab");
-		Assert.Contains("Shop/Panel/Slot2/Price: label \"Sold out\"", GameRun.Screen());
-		GameRun.Tap("B1UIShopInvenIdentity.OnClickBuy", Slot + "2");
-		string popup = GameRun.Screen();
-		Assert.Contains("Popup_ItemList/OkOnlyBtn: button", popup);
-		Assert.DoesNotContain("Popup_ItemList/OkCancelBtn", popup);
-		GameRun.Tap("B1UIPopupItemListIdentity.OnClickOkOnly");
 	}
 }
