@@ -1,5 +1,5 @@
 // Stand-in for the dfGUI UI library's renderer: a text dump of what is on screen, one line per
-// visible label, button and textbox (text), sprite (sprite name), progress bar and slider (value),
+// visible label, button (a button without text too) and textbox (text), sprite (sprite name), progress bar and slider (value),
 // each prefixed by its object path. Inactive objects, hidden controls and all below them are left out.
 using System.Globalization;
 using System.Text;
@@ -43,11 +43,13 @@ public static class dfGUIDump
 		if (c is dfLabel)
 			return Text("label", ((dfLabel)c).Text);
 		if (c is dfButton)
-			return Text("button", ((dfButton)c).Text);
+			return Text("button", ((dfButton)c).Text) ?? "button";
 		if (c is dfTextbox)
 			return Text("textbox", ((dfTextbox)c).Text);
 		if (c is dfSprite)
 			return string.IsNullOrEmpty(((dfSprite)c).SpriteName) ? null : "sprite " + ((dfSprite)c).SpriteName;
+		if (c.GetType() == typeof(dfControl))
+			return "control";
 		if (c is dfProgressBar)
 			return "progress " + ((dfProgressBar)c).Value.ToString("0.###", CultureInfo.InvariantCulture);
 		if (c is dfSlider)
