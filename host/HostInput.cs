@@ -96,9 +96,9 @@ public static class HostInput
 			// A control the code moved away from its view (a tutorial's highlighted control) stays
 			// bound to the view that holds it in a field.
 			var live = UnityEngine.Object.FindObjectsOfType(type).Cast<Component>().ToList();
-			target = (atPath && control != null ? live.FirstOrDefault(c => ControlFields(type).Any(f => f.GetValue(c) == (object)control)) : null)
-				?? live.FirstOrDefault() ?? throw new ArgumentException("no live " + typeName);
-			if (atPath && (control == null || !ControlFields(type).Any(f => f.GetValue(target) == (object)control)) && target.GetComponent<dfControl>() != null)
+			Func<Component, bool> holds = c => control != null && ControlFields(type).Any(f => f.GetValue(c) == (object)control);
+			target = live.FirstOrDefault(holds) ?? live.FirstOrDefault() ?? throw new ArgumentException("no live " + typeName);
+			if (atPath && !holds(target) && target.GetComponent<dfControl>() != null)
 				throw new ArgumentException(typeName + " is not bound at " + words[1]);
 		}
 		if (!atPath)
@@ -150,21 +150,17 @@ public static class HostInput
 	/// <summary>Visible and enabled, itself and every parent, and under no block screen the code has put up.</summary>
 	static bool Usable(GameObject go)
 	{
-		for (Transform t = go.transform; t != null; t = t.parent)
-		{
-			dfControl c = t.GetComponent<dfControl>();
-			if (c != null && (!c.GetIsVisibleRaw() || !c.IsEnabled)) return false;
-		}
-		return go.activeInHierarchy && !UnityEngine.Object.FindObjectsOfType(typeof(dfControl)).Cast<dfControl>()
+		return Visible(go, true) && !UnityEngine.Object.FindObjectsOfType(typeof(dfControl)).Cast<dfControl>()
 			.Any(block => HostScenes.BlockScreens.Contains(block.name) && Visible(block.gameObject) && Covers(block.transform, go.transform));
 	}
 
-	static bool Visible(GameObject go)
+	/// <summary>Active and visible (and enabled, where asked), itself and every parent.</summary>
+	static bool Visible(GameObject go, bool enabled = false)
 	{
 		for (Transform t = go.transform; t != null; t = t.parent)
 		{
 			dfControl c = t.GetComponent<dfControl>();
-			if (c != null && !c.GetIsVisibleRaw()) return false;
+			if (c != null && (!c.GetIsVisibleRaw() || enabled && !c.IsEnabled)) return false;
 		}
 		return go.activeInHierarchy;
 	}
@@ -189,7 +185,10 @@ public static class HostInput
 		while (blockLine[i + 1] == line[i + 1]) i++;
 		Transform a = line[i + 1], b = blockLine[i + 1];
 		int za = a.GetComponent<dfControl>()?.ZOrder ?? 0, zb = b.GetComponent<dfControl>()?.ZOrder ?? 0;
-		return za < zb || za == zb && Enumerable.Range(0, a.parent.childCount).First(k => a.parent.GetChild(k) == a) < Enumerable.Range(0, a.parent.childCount).First(k => a.parent.GetChild(k) == b);
+		if (za != zb) return za < zb;
+		// The same ZOrder: the earlier child is drawn first.
+		for (int k = 0; ; k++)
+			if (a.parent.GetChild(k) == a || a.parent.GetChild(k) == b) return a.parent.GetChild(k) == a;
 	}
 
 	/// <summary>The object and its parents, the root first.</summary>

@@ -3365,6 +3365,7 @@ public class B1GameClient : MonoSingleton<B1GameClient>
 							// Refunded exp is the accumulated level exp plus current exp, scaled
 							// by the extract percent and rounded down.
 							int realExp = Mathf.FloorToInt((float)exp * (float)extractPercent * 0.01f);
+							int extractedExp = realExp;
 							int[] resourceItemTypeList = B1DataNodeHelper.GetItemExtractTableResourceItemTypeList(parentNode);
 							// Stays -1 if the item type is not listed in the table row.
 							int resourceItemTypeIndex = -1;
@@ -3386,7 +3387,7 @@ public class B1GameClient : MonoSingleton<B1GameClient>
 								B1DataNode itemBaseNode = B1DataNodeHelper.GetItemNode(resultResourceItemTableId);
 								int itemExp = B1DataNodeHelper.GetItemTableItemPower1(itemBaseNode);
 								// As the preview shows it: exp under the smallest item, with none paid yet, is one of it.
-								if (i == 0 && realExp > 0 && realExp < itemExp && realExp == Mathf.FloorToInt((float)exp * (float)extractPercent * 0.01f))
+								if (i == 0 && realExp > 0 && realExp < itemExp && realExp == extractedExp)
 									realExp = itemExp;
 								if (realExp >= itemExp)
 								{

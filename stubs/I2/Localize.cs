@@ -7,15 +7,15 @@ namespace I2.Loc
 {
 	public class Localize : MonoBehaviour
 	{
-		public string mTerm = string.Empty;
+		public string Term = string.Empty;
 
 		private void OnEnable()
 		{
-			if (string.IsNullOrEmpty(mTerm))
+			if (string.IsNullOrEmpty(Term))
 			{
 				return;
 			}
-			string text = LocalizationManager.Translate(mTerm);
+			string text = LocalizationManager.Translate(Term);
 			dfLabel label = GetComponent<dfLabel>();
 			if (label != null)
 			{

@@ -1,6 +1,7 @@
 // Stand-in for the dfGUI UI library's renderer: a text dump of what is on screen, one line per
-// visible label, button (a button without text too) and textbox (text), sprite (sprite name), progress bar and slider (value),
-// each prefixed by its object path. Inactive objects, hidden controls and all below them are left out.
+// visible label, button and textbox (text), button without text, plain control, sprite (sprite
+// name), progress bar and slider (value), each prefixed by its object path. Inactive objects,
+// hidden controls and all below them are left out.
 using System.Globalization;
 using System.Text;
 using UnityEngine;
