@@ -83,10 +83,11 @@ public static class HostInput
 		var args = words.Skip(1).ToList();
 		Component target = null;
 		dfControl control = null;
+		GameObject go = null;
 		bool atPath = args.Count > 0 && args[0].StartsWith("@");
 		if (atPath)
 		{
-			GameObject go = Tapped(args[0]);
+			go = Tapped(args[0]);
 			control = go.GetComponent<dfControl>();
 			for (Transform t = go.transform; t != null && target == null; t = t.parent) target = t.GetComponent(type);
 			args.RemoveAt(0);
@@ -101,11 +102,14 @@ public static class HostInput
 			if (atPath && !holds(target) && target.GetComponent<dfControl>() != null)
 				throw new ArgumentException(typeName + " is not bound at " + words[1]);
 		}
+		// The code shows its cheat buttons only while cheats are enabled.
+		if (methodName.StartsWith("OnClickCheat") && !MonoSingleton<B1GameClient>.Instance.IsCheatEnabled()) throw new ArgumentException("cheats are off: " + words[0]);
+		dfControl own = HandlerControl(target, methodName, methodName.Substring(prefix.Length));
+		if (atPath && own != null && !Bound(target, methodName).Append(own).Any(c => Ancestors(go.transform).Contains(c.transform)))
+			throw new ArgumentException(words[0] + " is bound to " + own.name + ", not at " + words[1]);
 		if (!atPath)
 		{
-			string name = methodName.Substring(prefix.Length);
-			control = ControlFields(type).Where(f => f.Name == name + "Btn" || f.Name == name + "Button" || f.Name == name && typeof(dfButton).IsAssignableFrom(f.FieldType))
-				.Select(f => f.GetValue(target) as dfControl).FirstOrDefault(c => c != null) ?? target.GetComponent<dfControl>();
+			control = own ?? target.GetComponent<dfControl>();
 			if (control != null && !Usable(control.gameObject)) throw new ArgumentException("hidden, disabled or covered: " + words[0]);
 		}
 		MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public)
@@ -122,10 +126,33 @@ public static class HostInput
 			return (object)new dfControlEventArgs();
 		}).ToArray();
 		if (next < args.Count) throw new ArgumentException("a tap takes no argument " + args[next]);
-		object result = method.Invoke(target, values);
-		// The tapped control's Click reaches the bindings the code made at run time too.
+		// The tapped control's Click reaches the bindings of the control too (those the tutorials
+		// make at run time); a handler bound so is called by them alone.
+		object result = atPath && control != null && Bound(target, methodName).Contains(control) ? null : method.Invoke(target, values);
 		if (atPath && control != null) control.DoClick();
 		return result;
+	}
+
+	/// <summary>
+	/// The control the view holds for its handler: the button field (a dfButton, or a control named
+	/// ...Btn or ...Button, check marks aside) whose name without that ending is the longest part of
+	/// the handler's name, in any case; else a control of the view whose Click is bound to it.
+	/// </summary>
+	static dfControl HandlerControl(Component view, string handler, string action)
+	{
+		return ControlFields(view.GetType())
+			.Select(f => (f, key: System.Text.RegularExpressions.Regex.Replace(f.Name, "_?(Btn|Button)$", "")))
+			.Where(x => (x.key != x.f.Name || typeof(dfButton).IsAssignableFrom(x.f.FieldType)) && x.key.Length > 0 && action.IndexOf(x.key, StringComparison.OrdinalIgnoreCase) >= 0)
+			.OrderByDescending(x => x.key.Length).Select(x => x.f.GetValue(view) as dfControl).FirstOrDefault(c => c != null)
+			?? Bound(view, handler).FirstOrDefault(c => Ancestors(c.transform).Contains(view.transform));
+	}
+
+	/// <summary>The controls whose Click a live binding passes to the view's handler.</summary>
+	static System.Collections.Generic.IEnumerable<dfControl> Bound(Component view, string handler)
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(dfEventBinding)).Cast<dfEventBinding>()
+			.Where(b => b.enabled && b.DataTarget?.Component == view && b.DataTarget.MemberName == handler && b.DataSource?.MemberName == "Click")
+			.Select(b => b.DataSource.Component as dfControl).Where(c => c != null);
 	}
 
 	/// <summary>The control fields of a view type and its bases.</summary>
@@ -150,8 +177,10 @@ public static class HostInput
 	/// <summary>Visible and enabled, itself and every parent, and under no block screen the code has put up.</summary>
 	static bool Usable(GameObject go)
 	{
-		return Visible(go, true) && !UnityEngine.Object.FindObjectsOfType(typeof(dfControl)).Cast<dfControl>()
-			.Any(block => HostScenes.BlockScreens.Contains(block.name) && Visible(block.gameObject) && Covers(block.transform, go.transform));
+		// The lobby tutorial's touch screen, while it shows a prompt, waits for a tap anywhere.
+		return Visible(go, true) && !UnityEngine.Object.FindObjectsOfType(typeof(dfControl)).Cast<dfControl>().Where(block => HostScenes.BlockScreens.Contains(block.name))
+			.Concat(UnityEngine.Object.FindObjectsOfType(typeof(B1UILobbySceneTutorialIdentity)).Cast<B1UILobbySceneTutorialIdentity>().Select(view => view.TouchScreen))
+			.Any(block => Visible(block.gameObject) && Covers(block.transform, go.transform));
 	}
 
 	/// <summary>Active and visible (and enabled, where asked), itself and every parent.</summary>

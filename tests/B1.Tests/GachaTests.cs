@@ -69,7 +69,7 @@ public class GachaTests
 		Assert.Equal(300, GameRun.Client.Player.GetCash());
 		Assert.Equal(tickets - 1, TicketCount());
 		Assert.Contains("Popup_RewardBoxResult/GachaBoxSlotPanel/GachaBoxSlot/Icon: sprite", GameRun.Screen());
-		GameRun.Tap("B1UIPopupRewardBoxResultIdentity.OnClickOK");
+		GameRun.Tap("B1UIPopupRewardBoxResultIdentity.OnClickOK", "@UIRoot_Popup/GameScreenPanel/Popup_RewardBoxResult/GachaOKBtn");
 
 		// The free summon plays a rewarded video, then draws; a second try waits out its cool-down.
 		int before = CountOfDrawn();

@@ -246,11 +246,9 @@ public class HeroTests
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_LobbyScene_Home_LeaderSlot");
 		B1CharacterData arthur = Client.CharInven.GetCharacter(1);
 
-		// Evolving needs the top enchant level first.
-		GameRun.Tap("B1UIPopupCharInfoHeroIdentity.OnClickOpenCharEvolvePopup");
+		// Evolving needs the top enchant level first: until then its button is hidden and refused.
+		Assert.Throws<ArgumentException>(() => GameRun.Tap("B1UIPopupCharInfoHeroIdentity.OnClickOpenCharEvolvePopup"));
 		Assert.DoesNotContain("Popup_CharEvolve", GameRun.Screen());
-		Assert.Contains(Notice + "\"Raise the enchant level to the maximum first.\"", GameRun.Screen());
-		GameRun.Tap("B1ButtonEventReceiver.OnClick_PopupNotice_OK");
 
 		// Enchanting with no gold for the orb is refused and keeps the orb.
 		Client.Player.SetGold(0);
@@ -275,8 +273,10 @@ public class HeroTests
 		Assert.Contains(Notice + "\"The hero is already at the maximum.\"", GameRun.Screen());
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_PopupNotice_OK");
 
-		// At the top grade there is no evolving either.
+		// At the top grade there is no evolving either (the reopened popup shows the evolve button).
 		arthur.SetGrade(arthur.GetMaxGrade());
+		GameRun.Tap("B1UIPopupCharInfoIdentity.OnClickClose");
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_LobbyScene_Home_LeaderSlot");
 		GameRun.Tap("B1UIPopupCharInfoHeroIdentity.OnClickOpenCharEvolvePopup");
 		Assert.DoesNotContain("Popup_CharEvolve(Clone)/", GameRun.Screen());
 		Assert.Contains(Notice + "\"This hero is already at the highest grade.\"", GameRun.Screen());
