@@ -67,9 +67,10 @@ public static class HostInput
 	/// Taps `Type.Method` as a player taps a control bound to that handler (a public method named as
 	/// the code names its control handlers): the control at `@Path` (the handler is on that object
 	/// or its nearest parent; only a component with no control of its own, a scene's receiver, may
-	/// stand for a control elsewhere), or else the button the component holds in a field named after
-	/// the handler, or else the component's own control. That control must be visible, enabled and
-	/// not covered by a block screen.
+	/// stand for a control elsewhere; where the component has the handler's own control, the path
+	/// is at it), or else the handler's own control, or else the component's own control. That
+	/// control must be visible, enabled and not covered by a block screen; cheats must be on for a
+	/// cheat handler.
 	/// </summary>
 	public static object Tap(params string[] words)
 	{
@@ -155,12 +156,12 @@ public static class HostInput
 			.Select(b => b.DataSource.Component as dfControl).Where(c => c != null);
 	}
 
-	/// <summary>The control fields of a view type and its bases.</summary>
+	/// <summary>The control fields of a view type and its bases (those it is wired with, not its run-time state).</summary>
 	static System.Collections.Generic.IEnumerable<FieldInfo> ControlFields(Type type)
 	{
 		for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (typeof(dfControl).IsAssignableFrom(f.FieldType)) yield return f;
+				if (typeof(dfControl).IsAssignableFrom(f.FieldType) && !f.IsNotSerialized) yield return f;
 	}
 
 	/// <summary>How the code names its control handlers.</summary>

@@ -147,6 +147,7 @@ public class BattleTests
 		GameRun.Tap("B1GameResultController.OnClickAds", ads);
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_GameScene_PopupNotice_Ok");
 		Assert.Throws<ArgumentException>(() => GameRun.Tap("B1GameResultController.OnClickAds", ads));
+		Assert.Throws<ArgumentException>(() => GameRun.Tap("B1GameResultController.OnClickAds"));
 		Assert.DoesNotContain("AdsPanel", GameRun.Screen());
 
 		GameRun.Tap("B1ButtonEventReceiver.OnClick_RewardScene_GameResult_OK");

@@ -181,6 +181,11 @@ public class ModeTests
 		string screen = GameRun.Screen();
 		Assert.Contains(Daily + "/DayTab" + today + "/TabFG: sprite", screen);
 		Assert.Contains(Daily + "/PlayCountLabel: label \"2/2\"", screen);
+		// Cheats are off: the cheat clears are refused (the stage row has no button for its own).
+		int gold = Client.Player.GetGold();
+		Assert.Throws<ArgumentException>(() => GameRun.Tap("B1UIPopupDailyModeIdentity.OnClickCheatClear", "@" + Daily));
+		Assert.Throws<ArgumentException>(() => GameRun.Tap("B1UIPopupDailyModeStageIdentity.OnClickCheatClear"));
+		Assert.Equal(gold, Client.Player.GetGold());
 		GameRun.Tap("B1UIPopupDailyModeIdentity.OnClickDayOfWeek", "@" + Daily + "/DayTab" + (today + 1) % 7);
 		Assert.Contains(Daily + "/DayTab" + (today + 1) % 7 + "/TabFG: sprite", GameRun.Screen());
 		// Another day's stage can't be started: its Start is disabled.
@@ -208,6 +213,11 @@ public class ModeTests
 		int level = Client.Player.GetLevel(), exp = Client.Player.GetExp();
 		GameRun.Tap("B1UILobbyHomeIdentity.OnClickInfinityMode");
 		Assert.Contains(Infinity + "/InfinityPointCountLabel: label \"0/10\"", GameRun.Screen());
+		// A handler is tapped only at its own button: not the cheat clear nor the hidden login at the popup.
+		int gold = Client.Player.GetGold();
+		Assert.Throws<ArgumentException>(() => GameRun.Tap("B1UIPopupInfinityModeIdentity.OnClickCheatClear", "@" + Infinity));
+		Assert.Throws<ArgumentException>(() => GameRun.Tap("B1UIPopupInfinityModeIdentity.OnClickLogin", "@" + Infinity));
+		Assert.Equal(gold, Client.Player.GetGold());
 
 		GameRun.Tap("B1UIPopupInfinityModeIdentity.OnClickBattleStart");
 		Assert.True(GameRun.RunUntilScene("GameScene", 3f));

@@ -27,9 +27,11 @@ public class TutorialTests
 			string screen = GameRun.Screen();
 			Assert.Contains(Prompt + "TutorialPanel_Top_Desc: label \"" + B1DataNodeHelper.GetSystemMessage(100340) + "\"", screen);
 			Assert.Contains(Prompt + "TutorialPanel_Top_Portrait: sprite Portrait_Knight", screen);
+			// The prompt's touch screen covers the lobby behind it; a tap on it shows the next line.
+			Assert.Throws<ArgumentException>(() => GameRun.Tap("B1ButtonEventReceiver.OnClick_LobbyScene_BottomMenu_TeamManagement", "@UIRoot_LobbyPart/GameScreenPanel/Bottom_Menu/TeamButton"));
 			GameRun.Tap("B1UILobbySceneTutorialIdentity.OnTouchEvent", Touch);
 			Assert.Contains(Prompt + "TutorialPanel_Top_Desc: label \"" + B1DataNodeHelper.GetSystemMessage(100341) + "\"", GameRun.Screen());
-			GameRun.Tap("B1UILobbySceneTutorialIdentity.OnTouchEvent", Touch);
+			GameRun.Tap("B1UILobbySceneTutorialIdentity.OnTouchEvent");
 			Assert.True(Client.Tutorial.GetStoryCompleted(1));
 			// Story 2 waits for stage 0-0-0; the stage tutorial highlights the adventure button.
 			Assert.False(Client.Tutorial.GetStoryCompleted(2));
@@ -38,6 +40,7 @@ public class TutorialTests
 			// Only the highlighted control takes a tap: the touch screen is hidden, and the block
 			// screen covers the rest of the lobby.
 			Assert.Throws<ArgumentException>(() => GameRun.Tap("B1UILobbySceneTutorialIdentity.OnTouchEvent", Touch));
+			Assert.Throws<ArgumentException>(() => GameRun.Tap("B1UILobbySceneTutorialIdentity.OnTouchEvent"));
 			Assert.Throws<ArgumentException>(() => GameRun.Tap("B1ButtonEventReceiver.OnClick_LobbyScene_BottomMenu_Gacha", "@UIRoot_LobbyPart/GameScreenPanel/Bottom_Menu/GachaButton"));
 			Assert.Equal("Home", B1LobbyManager.Instance.CurrentLobbyName);
 
