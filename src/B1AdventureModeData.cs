@@ -625,7 +625,7 @@ public class B1AdventureModeData
         {
             preStageClear = GetStageClear(areaIndex, stageDifficultyIndex, stageIndex - 1);
         }
-        if (preStageClear)
+        if (preStageClear && !alreadyClear)
             return true;
         return false;
     }
