@@ -27,12 +27,11 @@ public class B1AssetBundleManager
     }
 
     /// <summary>
-    /// The lookup key is the url with the version appended. downloadAssetBundle stores entries
-    /// under the bare path, so those entries do not match here.
+    /// The lookup key is the bare url, matching the path under which downloadAssetBundle stores entries.
     /// </summary>
     public AssetBundle getAssetBundle(string url, int version)
     {
-        String keyName = url + version.ToString();
+        String keyName = url;
 
         AssetBundleRef assetBundleRef = null;
         if (dictAssetBundleRefs.TryGetValue(keyName, out assetBundleRef))
