@@ -247,7 +247,7 @@ public class B1CharacterData
         get
         {
             return CharAtk + ItemAtk
-            + ((CharAtk + ItemAtk) * (CharAtkIncPercent + ItemAtkIncPercent + CharBossAtkIncPercent) * 0.01f);
+            + ((CharAtk + ItemAtk) * (CharAtkIncPercent + ItemAtkIncPercent + CharBossAtkIncPercent + ItemBossAtkIncPercent) * 0.01f);
         }
     }
     public float TotalBossAtkIncPercent { get { return CharBossAtkIncPercent + ItemBossAtkIncPercent; } }
@@ -1321,10 +1321,10 @@ public class B1CharacterData
         _activeSkillAtkAdd = B1DataNodeHelper.GetCharacterActiveSkillAtkAdd(GetTableId(), (ushort)activeSkillLevel);
         _activeSkillAtkIncPercent = CharSkillAtkIncPercent + ItemSkillAtkIncPercent;
 
-        // The cool time is built on the previous value of _activeSkillCoolTimeSec, so repeated
-        // updates feed the last result back in. The skill cool-time percent is then applied and
+        // The cool time is built from the skill options starting at 0 on every update. The skill
+        // cool-time percent is then applied and
         // rounded to one decimal. Example: 10 s with 15% gives 8.5 s.
-        _activeSkillCoolTimeSec = B1GlobalHelper.ApplySpecialOptionTypeOnly("Skill", "CoolTime", _activeSkillCoolTimeSec, skillSpecialOptionIds);
+        _activeSkillCoolTimeSec = B1GlobalHelper.ApplySpecialOptionTypeOnly("Skill", "CoolTime", 0f, skillSpecialOptionIds);
         _activeSkillCoolTimeSec = (float)System.Math.Round(_activeSkillCoolTimeSec * (1f - TotalSkillCoolTimeDecPercent * 0.01f), 1);
 
         // 자동 액티브
