@@ -128,9 +128,8 @@ public class B1CharacterInvenData
 
         for (int i = 0; i < _characters.Count; i++)
         {
-            // Reads heroes through the global client inventory, not this instance, while the loop
-            // is bounded by this instance's count.
-            B1CharacterData data = B1GameClient.Instance.CharInven.GetCharacterByInvenIndex(i);
+            // Reads heroes from this instance, bounded by this instance's count.
+            B1CharacterData data = GetCharacterByInvenIndex(i);
             // Once three slots are filled, a new hero replaces the lowest-level slot only if its
             // level is strictly higher; ties keep the earlier hero.
             if (top3List.Count >= 3)
