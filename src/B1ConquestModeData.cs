@@ -852,6 +852,7 @@ public class B1ConquestModeData
 
             //보상에 해당 되는 메인 아이템 타입 정보
             int[] mainRewardItemTypeList = B1DataNodeHelper.GetConquestModeTableMainRewardItemTypeList(conquestStageNode);
+            conquestStageData.mainRewardItemTypeList.Clear();
             conquestStageData.mainRewardItemTypeList.AddRange(mainRewardItemTypeList);
             
             uint[] elixir_TemTableIds = B1DataNodeHelper.GetConquestModeTableSubRewardItemTableIdList(conquestStageNode);
