@@ -205,12 +205,12 @@ public class B1DataContainer
 				return null;
 			}
 			
-			// Every line except the last loses its final character, which strips the '\r' left by
+			// Every line except the last loses a trailing '\r', the one left by
 			// CRLF line endings after splitting on '\n'. For example "10,Sword,3\r" becomes
 			// "10,Sword,3". The last line is kept whole because it has no line break after it.
 			for (int i=0;i < (lines_.Length - 1); ++i)
 			{
-				lines_[i] = lines_[i].Substring(0, lines_[i].Length - 1);
+				lines_[i] = lines_[i].TrimEnd('\r');
 			}
 			
 			// Column names and types are registered before any Make method reads rows, because
