@@ -231,7 +231,7 @@ public static partial class B1DataNodeHelper
     public static uint GetCharacterAutoActiveSkillID(uint ID)
     {
         uint[] characterSkillIds = GetCharacterSkillID(ID);
-        if (characterSkillIds != null && characterSkillIds.Length > 3)
+        if (characterSkillIds != null && characterSkillIds.Length > CHARACTER_TABLE_SKILL_ID_AUTO)
             return characterSkillIds[CHARACTER_TABLE_SKILL_ID_AUTO];
         return 0;
     }
@@ -262,7 +262,7 @@ public static partial class B1DataNodeHelper
     public static float GetCharacterAutoActiveSkillAtkAdd(uint ID, int skillLevel)
     {
         uint[] characterSkillSO = GetCharacterSkillSpecialOptionID(GetCharacterAutoActiveSkillID(ID), skillLevel);
-        if (characterSkillSO != null && characterSkillSO.Length > 0)
+        if (characterSkillSO != null && characterSkillSO.Length > CHARACTER_TABLE_SKILL_SO_ID_ACTIVE_SKILL_ATK_ADD)
             return GetSpecialOptionValue(characterSkillSO[CHARACTER_TABLE_SKILL_SO_ID_ACTIVE_SKILL_ATK_ADD]);
         return 0;
     }
@@ -270,7 +270,7 @@ public static partial class B1DataNodeHelper
 
     public static float GetCharacterAutoActiveSkillAtkAdd(uint[] autoActiveSkillSOIDs)
     {
-        if (autoActiveSkillSOIDs != null && autoActiveSkillSOIDs.Length > 0)
+        if (autoActiveSkillSOIDs != null && autoActiveSkillSOIDs.Length > CHARACTER_TABLE_SKILL_SO_ID_ACTIVE_SKILL_ATK_ADD)
             return GetSpecialOptionValue(autoActiveSkillSOIDs[CHARACTER_TABLE_SKILL_SO_ID_ACTIVE_SKILL_ATK_ADD]);
 
         return 0.0f;
@@ -294,7 +294,7 @@ public static partial class B1DataNodeHelper
     // Phase 0
     public static float GetCharacterAutoActiveSkillPhase0BulletCount(uint[] autoActiveSkillSOIDs)
     {
-        if (autoActiveSkillSOIDs != null && autoActiveSkillSOIDs.Length > 0)
+        if (autoActiveSkillSOIDs != null && autoActiveSkillSOIDs.Length > CHARACTER_TABLE_SKILL_SO_ID_AUTO_SKILL_PHASE_0_BULLET_COUNT)
             return GetSpecialOptionValue(autoActiveSkillSOIDs[CHARACTER_TABLE_SKILL_SO_ID_AUTO_SKILL_PHASE_0_BULLET_COUNT]);
 
         return 0.0f;
@@ -303,7 +303,7 @@ public static partial class B1DataNodeHelper
 
     public static float GetCharacterAutoActiveSkillPhase0BulletRatio(uint[] autoActiveSkillSOIDs)
     {
-        if (autoActiveSkillSOIDs != null && autoActiveSkillSOIDs.Length > 0)
+        if (autoActiveSkillSOIDs != null && autoActiveSkillSOIDs.Length > CHARACTER_TABLE_SKILL_SO_ID_AUTO_SKILL_PHASE_0_BULLET_RATIO)
             return GetSpecialOptionValue(autoActiveSkillSOIDs[CHARACTER_TABLE_SKILL_SO_ID_AUTO_SKILL_PHASE_0_BULLET_RATIO]);
 
         return 0.0f;
@@ -313,7 +313,7 @@ public static partial class B1DataNodeHelper
     // Phase 1
     public static float GetCharacterAutoActiveSkillPhase1BulletCount(uint[] autoActiveSkillSOIDs)
     {
-        if (autoActiveSkillSOIDs != null && autoActiveSkillSOIDs.Length > 0)
+        if (autoActiveSkillSOIDs != null && autoActiveSkillSOIDs.Length > CHARACTER_TABLE_SKILL_SO_ID_AUTO_SKILL_PHASE_1_BULLET_COUNT)
             return GetSpecialOptionValue(autoActiveSkillSOIDs[CHARACTER_TABLE_SKILL_SO_ID_AUTO_SKILL_PHASE_1_BULLET_COUNT]);
 
         return 0.0f;
@@ -322,7 +322,7 @@ public static partial class B1DataNodeHelper
 
     public static float GetCharacterAutoActiveSkillPhase1BulletRatio(uint[] autoActiveSkillSOIDs)
     {
-        if (autoActiveSkillSOIDs != null && autoActiveSkillSOIDs.Length > 0)
+        if (autoActiveSkillSOIDs != null && autoActiveSkillSOIDs.Length > CHARACTER_TABLE_SKILL_SO_ID_AUTO_SKILL_PHASE_1_BULLET_RATIO)
             return GetSpecialOptionValue(autoActiveSkillSOIDs[CHARACTER_TABLE_SKILL_SO_ID_AUTO_SKILL_PHASE_1_BULLET_RATIO]);
 
         return 0.0f;
@@ -332,7 +332,7 @@ public static partial class B1DataNodeHelper
     // Phase 2
     public static float GetCharacterAutoActiveSkillPhase2BulletCount(uint[] autoActiveSkillSOIDs)
     {
-        if (autoActiveSkillSOIDs != null && autoActiveSkillSOIDs.Length > 0)
+        if (autoActiveSkillSOIDs != null && autoActiveSkillSOIDs.Length > CHARACTER_TABLE_SKILL_SO_ID_AUTO_SKILL_PHASE_2_BULLET_COUNT)
             return GetSpecialOptionValue(autoActiveSkillSOIDs[CHARACTER_TABLE_SKILL_SO_ID_AUTO_SKILL_PHASE_2_BULLET_COUNT]);
 
         return 0.0f;
@@ -341,7 +341,7 @@ public static partial class B1DataNodeHelper
 
     public static float GetCharacterAutoActiveSkillPhase2BulletRatio(uint[] autoActiveSkillSOIDs)
     {
-        if (autoActiveSkillSOIDs != null && autoActiveSkillSOIDs.Length > 0)
+        if (autoActiveSkillSOIDs != null && autoActiveSkillSOIDs.Length > CHARACTER_TABLE_SKILL_SO_ID_AUTO_SKILL_PHASE_2_BULLET_RATIO)
             return GetSpecialOptionValue(autoActiveSkillSOIDs[CHARACTER_TABLE_SKILL_SO_ID_AUTO_SKILL_PHASE_2_BULLET_RATIO]);
 
         return 0.0f;
@@ -480,7 +480,7 @@ public static partial class B1DataNodeHelper
         if (ChildNodeIndex < 0)
             return null;
 
-        if (ChildNodeIndex <= charNode.GetChildNodeCount())
+        if (ChildNodeIndex < charNode.GetChildNodeCount())
             return charNode.GetNode(ChildNodeIndex);
 
         return null;
@@ -633,7 +633,7 @@ public static partial class B1DataNodeHelper
 
     public static string GetCharacterSkillType(uint ID)
     {
-        return GetSystemMessage(GetCharacterSkillNameLinkID(ID));
+        return GetSystemMessage(GetCharacterSkillTableTypeLinkID(GetCharacterSkillNode(ID)));
     }
 
 
@@ -1143,7 +1143,9 @@ public static partial class B1DataNodeHelper
 
                     if (kind == selectedItemKind)
                     {
-                        outDataNodes.Add(node);
+                        uint equipCharacterID = GetUIntAttribute(node, "EquipCharacterID");
+                        if (useCharTableIds == null || equipCharacterID == 0 || useCharTableIds.Contains(equipCharacterID))
+                            outDataNodes.Add(node);
                     }
                 }
             }
