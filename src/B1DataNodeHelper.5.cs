@@ -1215,7 +1215,12 @@ public static partial class B1DataNodeHelper
         // Integer division splits 0..100 into optionLevelStep bands. For example, with step 4 the
         // band width is 25, so 60% gives offset 2 and 100% gives offset 4. The percent is clamped
         // first, so values outside 0..100 act like the nearest end.
-        return (uint)(Mathf.Clamp(optionPercent, 0, 100) / (100 / optionLevelStep));
+        int bandWidth = optionLevelStep == 0 ? 0 : 100 / optionLevelStep;
+        if (bandWidth == 0)
+        {
+            return 0;
+        }
+        return (uint)(Mathf.Clamp(optionPercent, 0, 100) / bandWidth);
     }
 
     public static bool IsOptionLevelMax(int optionLevelStep, int optionPercent)
