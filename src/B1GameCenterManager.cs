@@ -354,6 +354,7 @@ public class B1GameCenterManager : MonoSingleton<B1GameCenterManager>
         
         // The data arrives asynchronously in HandleActionDataLoaded, which passes the result to
         // the stored callback.
+        savedGame.ActionDataLoaded -= HandleActionDataLoaded;
         savedGame.ActionDataLoaded += HandleActionDataLoaded;
         savedGame.LoadData();
     }
