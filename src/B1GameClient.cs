@@ -522,8 +522,7 @@ public class B1GameClient : MonoSingleton<B1GameClient>
 								this._selectedRewardItemTableIdList.Add(tableId);
 								// Overwrites the flag for each candidate, so after the loop it
 								// holds the last candidate's value, not the chosen item's. The
-								// chosen item's own GetStackEnable is what decides stacking
-								// further down.
+								// flag is set again for the chosen item further down.
 								addItemStackEnable = B1DataNodeHelper.GetItemStackEnable(tableId);
 								if (addItemStackEnable)
 								{
@@ -540,6 +539,7 @@ public class B1GameClient : MonoSingleton<B1GameClient>
 						int randomIndex = fixedRandomData.GetRandom(0, this._selectedRewardItemTableIdList.Count - 1);
 						addItemTableId = this._selectedRewardItemTableIdList[randomIndex];
 						addItemCount = this._selectedRewardItemCountList[randomIndex];
+						addItemStackEnable = B1DataNodeHelper.GetItemStackEnable(addItemTableId);
 					}
 					B1ItemData addItem = null;
 					// A stackable reward joins the existing stack of that table id. Anything else
@@ -2673,9 +2673,8 @@ public class B1GameClient : MonoSingleton<B1GameClient>
 				B1InfinityModeData.RewardBox.RewardBoxState state = rewardBox.GetState();
 				if (state == B1InfinityModeData.RewardBox.RewardBoxState.Unlocking && rewardBox.startTimeUTC > 0L)
 				{
-					// The box table node is looked up by slot index here, not by the box's table
-					// id.
-					B1DataNode tableNode = B1DataNodeHelper.GetInfinityModeRewardBoxTableRewardBoxNode(B1DataNodeHelper.GetInfinityModeRewardBoxTable(), infinityModeRewardBoxSlotIndex);
+					// The box table node is looked up by the box's table id.
+					B1DataNode tableNode = B1DataNodeHelper.GetInfinityModeRewardBoxTableRewardBoxNode(B1DataNodeHelper.GetInfinityModeRewardBoxTable(), rewardBox.rewardBoxTableId);
 					int reduceTimeSec = B1DataNodeHelper.GetInfinityModeRewardBoxTableAdsReduceTimeSec(tableNode);
 					long reduceTimeTick = (long)reduceTimeSec * 10000000L;
 					rewardBox.startTimeUTC -= reduceTimeTick;
@@ -3671,7 +3670,7 @@ public class B1GameClient : MonoSingleton<B1GameClient>
 						}
 						else
 						{
-							// A failed time request gives no callback on this path.
+							// A failed time request is reported by the outer else branch.
 							evolveCharacter.IncreaseGrade();
 							evolveCharacter.SetEnchantLevel(0);
 							MonoSingleton<B1GameClient>.Instance.Player.DecreaseGold(usePrice);
@@ -3705,6 +3704,10 @@ public class B1GameClient : MonoSingleton<B1GameClient>
 						}
 					}
 				}
+			}
+			else
+			{
+				callback(result);
 			}
 		});
 	}
