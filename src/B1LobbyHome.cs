@@ -1032,7 +1032,7 @@ public class B1LobbyHome : B1LobbyBase
 			// The login handler detaches itself and, when logged in, calls this method again to
 			// send the invite.
 			SPFacebook.OnAuthCompleteAction += OnFacebookLoginCompleted;
-			SPFacebook.Instance.Login(new string[] { "email, public_profile, user_friends" }); // 그냥 첨에 유저로그인시 모든 권한을 주는것으로 함
+			SPFacebook.Instance.Login(new string[] { "email", "public_profile", "user_friends" }); // 그냥 첨에 유저로그인시 모든 권한을 주는것으로 함
 		}
 		else
 		{
