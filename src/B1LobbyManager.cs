@@ -1136,9 +1136,10 @@ public class B1LobbyManager : MonoBehaviour
 
             // This must be set before CurrentPopup is replaced. After that line the previous popup
             // can no longer be reached.
-            LobbyPopup[key].Parent = CurrentPopup;
+            if (LobbyPopup[key] != CurrentPopup)
+                LobbyPopup[key].Parent = CurrentPopup;
 
-            if (CurrentPopup != null)
+            if (CurrentPopup != null && CurrentPopup != LobbyPopup[key])
             {
                 CurrentPopup.Pause(isParentInvisible);
             }
@@ -1416,8 +1417,8 @@ public class B1LobbyManager : MonoBehaviour
     }
     public void PopupEventBlock(bool visible)
     {
-        B1GlobalHelper.SetVisible(POPUPTOP_EVENT_BLOCK, visible);
-        POPUPTOP_EVENT_BLOCK.BringToFront();
+        B1GlobalHelper.SetVisible(POPUP_EVENT_BLOCK, visible);
+        POPUP_EVENT_BLOCK.BringToFront();
     }
     public void BlindActive(bool active)
     {
