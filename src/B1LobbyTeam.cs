@@ -65,7 +65,7 @@ public class B1LobbyTeam : B1LobbyBase
 				uint charTableId = B1LobbyHelper.ItemCharacters[i];
 				GameObject charObj = B1LobbyManager.Instance.GetCharacter(charTableId);
 				if (charObj != null &&
-				    LobbyShowingPlayers.Contains(charObj) == false)
+				    LobbyShowingPlayers.Exists(p => p != null && p.GetSafeComponent<B1LobbyPlayer>() != null && p.GetSafeComponent<B1LobbyPlayer>().TID == charTableId) == false)
 				{
 
 					// The clone, not the shared lobby actor, is what gets parented into a hero
