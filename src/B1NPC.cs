@@ -506,9 +506,9 @@ public class B1NPC : B1CharacterBase
 				if (atk != null && range != null && moveSpeed != null)
 				{
 					// Per-bullet values are applied only when every array matches Bullet.Length.
-					// Otherwise the prefab values stay as they were. BulletRatio must already be
-					// set, and atkSpeed is not null-checked.
-					if (BulletRatio.Length == range.Length && BulletRatio.Length == moveSpeed.Length && BulletRatio.Length == Bullet.Length)
+					// Otherwise, or when BulletRatio or atkSpeed is missing, the prefab values stay
+					// as they were.
+					if (BulletRatio != null && atkSpeed != null && BulletRatio.Length == range.Length && BulletRatio.Length == moveSpeed.Length && BulletRatio.Length == Bullet.Length && atkSpeed.Length >= Bullet.Length && atk.Length >= Bullet.Length)
 					{
 						for (int i = 0; i < Bullet.Length; i++ ) 
 						{	
