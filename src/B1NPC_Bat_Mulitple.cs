@@ -105,9 +105,9 @@ public class B1NPC_Bat_Mulitple : B1NPC
             {
                 break;
             }
-            // The int overload of Random.Range excludes its max, so the last candidate is never
-            // drawn here; with 4 candidates, randIndex is in [i, 2].
-            int randIndex = UnityEngine.Random.Range(validIndex, DestIndexCadidates.Count - 1);
+            // The int overload of Random.Range excludes its max, so passing Count lets every
+            // remaining candidate be drawn; with 4 candidates, randIndex is in [i, 3].
+            int randIndex = UnityEngine.Random.Range(validIndex, DestIndexCadidates.Count);
             int temp = DestIndexCadidates[i];
             DestIndexCadidates[i] = DestIndexCadidates[randIndex];
             DestIndexCadidates[randIndex] = temp;
