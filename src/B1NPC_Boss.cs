@@ -140,6 +140,7 @@ public class B1NPC_Boss : B1NPC
                 B1ObjectHelper.reStartMoveScripts (gameObject);
             }
 
+            Invincible = false;
             Jumping = false;
         }
         else
