@@ -103,7 +103,7 @@ public class B1NPC_Dodogas : B1NPC
 
         // Only unlinked Dodogas search, and they link only to others that are unlinked and ready,
         // so each one has at most one partner on each side.
-        if (_linkTo == null && _linkFrom == null && IsPossibleLink())
+        if (HP > 0.0f && _linkTo == null && _linkFrom == null && IsPossibleLink())
         {
             B1NPC_Dodogas linkCandidate = null;
             B1ObjectManager.Instance.getObjects(B1Enums.ObjectTypeDef.OTD_NPC, _linkCandidates);
@@ -112,7 +112,7 @@ public class B1NPC_Dodogas : B1NPC
                 B1NPC_Dodogas dodogas = _linkCandidates[i] as B1NPC_Dodogas;
                 if(dodogas != null && dodogas != this)
                 {
-                    if(dodogas._linkTo == null && dodogas._linkFrom == null && dodogas.IsPossibleLink())
+                    if(dodogas.HP > 0.0f && dodogas._linkTo == null && dodogas._linkFrom == null && dodogas.IsPossibleLink())
                     {
                         linkCandidate = dodogas;
                         _linkTo = linkCandidate;
