@@ -82,11 +82,11 @@ public class B1NPC_FireFlowerChild : B1NPC
             // the radius can overshoot a bound by one frame's step.
             if (_currentScaleRadius >= _scaleToRadius)
             {
-                _scaleReverse = !_scaleReverse;
+                _scaleReverse = true;
             }
             else if (_currentScaleRadius <= 1.0f)
             {
-                _scaleReverse = !_scaleReverse;
+                _scaleReverse = false;
             }
 
             if (_scaleReverse)
