@@ -118,7 +118,7 @@ public class B1NPC_ObjIntervalSpawnByHit : B1NPC
                     {
                         // HP is split into _maxSpawnObjCount bands; with max HP 100 and count 5,
                         // spawns happen below 80, 60, 40, 20 and the last at death.
-                        float FirstSpawnThresholdRatio = GetMaxHP() / _maxSpawnObjCount * _curSpawnObjCount;
+                        float FirstSpawnThresholdRatio = GetMaxHP() / _maxSpawnObjCount * (_curSpawnObjCount - 1);
                         if (HP < FirstSpawnThresholdRatio)
                         {
                             SpawnObj(nPushForce);
