@@ -79,13 +79,13 @@ public class B1NPC_ObjSpawnToFixedRandomTarget : B1NPC
 		}
 
 		int rand = 0;
-		// Partial shuffle: slot i swaps with an index from rand (equal to i) up to Count-2,
-		// because the int overload of Random.Range excludes its max. The loop stops early when
+		// Partial shuffle: slot i swaps with an index from rand (equal to i) up to Count-1,
+		// since the int overload of Random.Range excludes its max. The loop stops early when
 		// TargetCount exceeds the candidate count.
 		for (int i = 0; i < TargetCount; ++i)
 		{
 			if (DestIndexCadidates.Count <= i ) break;
-			int pick = UnityEngine.Random.Range(rand, DestIndexCadidates.Count-1);
+			int pick = UnityEngine.Random.Range(rand, DestIndexCadidates.Count);
 
 			int orig = DestIndexCadidates[i];
 			DestIndexCadidates[i] = DestIndexCadidates[pick];
@@ -129,6 +129,7 @@ public class B1NPC_ObjSpawnToFixedRandomTarget : B1NPC
 				B1GlobalStaticValue.TempVector3, 
 				Quaternion.identity
 				);
+			if (ins == null) continue;
 			
 			// The pooled object skipped its initial call, so Level is copied before Initialize and
 			// its stats follow this NPC.
