@@ -188,9 +188,9 @@ public class B1ObstacleBase : B1AttackComponent
                 if (null != BulletAtk && null != Range && null != BulletSpeed)
                 {
                     // Per-bullet stats are applied only when the ratio, range, speed and bullet
-                    // counts all match. This also assumes BulletRatio was loaded, because it is
-                    // read without a null check.
-                    if (BulletRatio.Length == Range.Length &&
+                    // counts all match. This also requires BulletRatio to have been loaded.
+                    if (null != BulletRatio &&
+                        BulletRatio.Length == Range.Length &&
                         BulletRatio.Length == BulletSpeed.Length &&
                         BulletRatio.Length == Bullet.Length)
                     {
