@@ -268,6 +268,8 @@ public class B1Player : B1CharacterBase
 							calcPlayBack(0);
 							
 							animController.playAnimation(bulletItem.AttackAnimation, true, PlayBack);
+							StopCoroutine("Attack");
+							StopCoroutine("CheckedAttack");
 							StartCoroutine("CheckedAttack");
 						}
 						
@@ -1077,10 +1079,10 @@ public class B1Player : B1CharacterBase
 			totalDmgDecPercent = Mathf.Clamp(totalDmgDecPercent, 0.0f, 100.0f);
 			totalDmgDecPercent2 = Mathf.Clamp(totalDmgDecPercent2, 0.0f, 100.0f);
 			
-			// These percents are on a 0 to 100 scale, and the Max with 1.0 keeps the factor at
-			// least 1, so these two lines only floor the damage.
-			nDamage = Mathf.Floor(nDamage * Mathf.Max(1.0f - totalDmgDecPercent, 1.0f));
-			nDamage = Mathf.Floor(nDamage * Mathf.Max(1.0f - totalDmgDecPercent2, 1.0f));
+			// These percents are on a 0 to 100 scale, so they are scaled to a fraction and the
+			// factor is kept at least 0.
+			nDamage = Mathf.Floor(nDamage * Mathf.Max(1.0f - totalDmgDecPercent * 0.01f, 0.0f));
+			nDamage = Mathf.Floor(nDamage * Mathf.Max(1.0f - totalDmgDecPercent2 * 0.01f, 0.0f));
 			
 			if (nDamage > 0)
 			{
