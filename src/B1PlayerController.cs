@@ -1029,7 +1029,8 @@ public class B1PlayerController : MonoBehaviour
 
             // The single effect on the leader is toggled rather than released, and it is reused by
             // later buffs.
-            _atkSpeedupDurationEffect.SetActive(_atkSpeedupDurationEffectEnable);
+            if (null != _atkSpeedupDurationEffect)
+                _atkSpeedupDurationEffect.SetActive(_atkSpeedupDurationEffectEnable);
 
             if (false == _atkSpeedupDurationEffectEnable)
             {
