@@ -1331,7 +1331,7 @@ public class B1PlayerMoveController : MonoBehaviour
 	{
 		// An index outside the deployed range gives a zero offset, so that member clusters onto
 		// the anchor.
-		if(Offsets.Count <= DeployIndex)
+		if(!Offsets.ContainsKey(DeployIndex))
 		{
 			return Vector3.zero;
 		}
