@@ -698,8 +698,9 @@ public partial class B1PopupCharInfo : B1PopupBase
 		{
 			// 이미 선택한 아이템이 링크된 레벨인지 확인
 			List<B1ItemData> tempItemList = B1GlobalStaticValue.TempItemList;
-			// TempItemList is a shared static list that is appended to here without being cleared
-			// first, so it may still hold items from an earlier call when the matching runs.
+			// TempItemList is a shared static list, so it is cleared before being filled and holds
+			// only the current picks when the matching runs.
+			tempItemList.Clear();
 			tempItemList.AddRange(_evolveResourceItemList);
 
 			for (int i = 0; i < _popupCharInfoIendity.PopupItemEvolveIdentity.EvolveResourceItemSlotList.Length; ++i)
