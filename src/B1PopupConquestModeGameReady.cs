@@ -646,6 +646,11 @@ public class B1PopupConquestModeGameReady : B1PopupBase
 				// Each character object is parented to its own grid cell and placed near the
 				// cell's bottom, on the top overlay layer so it draws above the popup.
 				dfControl charSlotPanel = GetCharSlotPanel(charTableId);
+				if (charSlotPanel == null)
+				{
+					characterObject.SetActive(false);
+					continue;
+				}
 				Vector3 characterPosition = (Vector3)_identity.CharChangeScrollPanel.GetManager().GUIToWorldPoint(charSlotPanel, 0.5f, 0.9f);
 				characterObject.transform.parent = charSlotPanel.transform;
 				characterObject.transform.position = characterPosition;
