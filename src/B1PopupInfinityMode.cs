@@ -1066,10 +1066,11 @@ public class B1PopupInfinityMode : B1PopupBase
 			_leaderBoardLoaded = true;
 
 			GK_Leaderboard leaderBoard = result.Leaderboard;
-			// A missing leaderboard is only logged, and the next line still dereferences it.
+			// A missing leaderboard is logged and the rest of the handler is skipped.
 			if (leaderBoard == null)
 			{
 				B1DebugHelper.LogError("Leader boards loaded : infinity_mode not found in leader boards list");
+				return;
 			}
 
 			GK_TimeSpan TimeSpan = GK_TimeSpan.ALL_TIME;
@@ -1255,14 +1256,14 @@ public class B1PopupInfinityMode : B1PopupBase
 		}
 		GameCenterManager.OnScoresListLoaded -= ActionScoreRequestReceivedTopList_GameCenter;
 		// A visible rank panel is enough to take this branch even if the result failed. In that
-		// case result.Leaderboard may be null when it is read below.
+		// case result.Leaderboard may be null, and no scores are read from it.
 		if (_identity.MyRankInfoSlotIdentity.Panel.IsVisible || (result.IsSucceeded && result.Leaderboard != null))
 		{
 			_TopListLoaded = true;
 			_rankList.Clear();
 			GK_TimeSpan TimeSpan = GK_TimeSpan.ALL_TIME;
 			GK_CollectionType Collection = GK_CollectionType.FRIENDS;
-			for (int i = 1; i <= 10; ++i)
+			for (int i = 1; result.Leaderboard != null && i <= 10; ++i)
 			{
 				GK_Score score = result.Leaderboard.GetScore(i, TimeSpan, Collection);
 				if (score != null)
