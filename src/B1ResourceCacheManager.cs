@@ -98,8 +98,7 @@ public class B1ResourceCacheManager
             timeCachStart = Time.realtimeSinceStartup;
 
             // The entry is added before the count is checked. If the count ends up 0 or less, it
-            // stays with a null Obj, and the InitialObject and Clear calls that iterate Obj will
-            // throw on it.
+            // is removed again before returning false.
             ResourceCache[ObjectName] = new CachePersistant();
             if (ObjectCount == -1)
             {
@@ -158,6 +157,7 @@ public class B1ResourceCacheManager
                 ResourceCache[ObjectName].PureObj.SetActive(false);
                 return true;
             }
+            ResourceCache.Remove(ObjectName);
             
         }
         return false;
@@ -195,6 +195,9 @@ public class B1ResourceCacheManager
         {
             foreach (GameObject res in ResourceCache[ObjectName].Obj)
             {
+                if (res == null)
+                    continue;
+
                 if (false == res.activeInHierarchy && false == res.activeSelf)
                 {
                     res.SetActive(true);
