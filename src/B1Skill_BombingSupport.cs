@@ -43,7 +43,7 @@ public class B1Skill_BombingSupport : B1ObjectStatus
 
     /// <summary>
     /// Fills the candidates with 0..n-1 and partly shuffles the first BulletCount entries, so the
-    /// targets differ. Random.Range with ints excludes its upper bound, so the last entry is never
+    /// targets differ. Random.Range with ints excludes its upper bound, so Count lets any entry be
     /// picked as a swap source.
     /// </summary>
     public override void Initialize()
@@ -68,7 +68,7 @@ public class B1Skill_BombingSupport : B1ObjectStatus
         {
             if (this.DestIndexCadidates.Count <= i)
                 break;
-            int r = Random.Range(0, this.DestIndexCadidates.Count - 1);
+            int r = Random.Range(0, this.DestIndexCadidates.Count);
             int temp = this.DestIndexCadidates[i];
             this.DestIndexCadidates[i] = this.DestIndexCadidates[r];
             this.DestIndexCadidates[r] = temp;
@@ -108,6 +108,7 @@ public class B1Skill_BombingSupport : B1ObjectStatus
                 {
                     B1GlobalStaticValue.TempVector3 = Destinations[this.DestIndexCadidates[destIndex]];
                     B1GlobalStaticValue.TempVector3.z = transform.position.z;
+                    this._destPosTemp = B1GlobalStaticValue.TempVector3;
 
                     GameObject bulletObj = B1ObjectManager.Instance.InitialObject(Bullet.Obj, B1GlobalStaticValue.TempVector3, Quaternion.identity);
                     destIndex++;
@@ -119,8 +120,8 @@ public class B1Skill_BombingSupport : B1ObjectStatus
                             bulletStatus.Parent = Parent;
                             bulletStatus.Atk = Atk;
 
-                            // The bullet spawns at the destination and is then moved to
-                            // _destPosTemp, which is zero unless set elsewhere.
+                            // The bullet spawns at the destination and is then placed at
+                            // _destPosTemp, which holds that same destination.
                             bulletStatus.GetCachedTransform().position = this._destPosTemp;
                         }
                     }
