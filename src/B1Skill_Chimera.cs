@@ -89,7 +89,8 @@ public class B1Skill_Chimera : B1Bullet_NPC
                 // Moves outward along the rotated offset, so a zero Bullet.Offset leaves no usable
                 // direction.
                 moveBase.MoveDir = newOffset.normalized;
-                moveBase.MoveSpeed += bulletNpcData.LinkMoveSpeed;
+                if (bulletNpcData != null)
+                    moveBase.MoveSpeed += bulletNpcData.LinkMoveSpeed;
             }
 
             if (bulletNpcData != null)
