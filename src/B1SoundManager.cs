@@ -100,7 +100,13 @@ class B1SoundManager : MonoSingleton<B1SoundManager>
             else
             {
                 // Unmuting replays the last BGM by name; PlaySound skips it when that name is
-                // already playing, and does nothing after StopBGM because the name is then empty.
+                // already playing, so a playing track gets its volume back here. Nothing happens
+                // after StopBGM because the name is then empty.
+                B1SoundData bgmData = null;
+                if (bgmAudioSource != null && bgmAudioSource.isPlaying && !string.IsNullOrEmpty(lastBGMName) && PlaySoundList.TryGetValue(lastBGMName, out bgmData))
+                {
+                    bgmAudioSource.volume = bgmData.Volume * globalVolume;
+                }
                 PlaySound(lastBGMName);
             }
         }
@@ -283,6 +289,19 @@ class B1SoundManager : MonoSingleton<B1SoundManager>
                     break;
 
                 case B1Enums.SoundType.SOUND_EFFECT:
+                    break;
+
+                case B1Enums.SoundType.SOUND_EFFECTLOOP:
+                    if (loopeffAudioSource != null)
+                    {
+                        foreach (AudioSource curItem in loopeffAudioSource)
+                        {
+                            if (curItem.clip == soundData.Sound)
+                            {
+                                curItem.Stop();
+                            }
+                        }
+                    }
                     break;
             }
         }
