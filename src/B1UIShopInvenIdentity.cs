@@ -330,9 +330,8 @@ public class B1UIShopInvenIdentity : UnityEngine.MonoBehaviour, IDFVirtualScroll
             _accumTimeSec -= 1;
 
             int curRemainCoolTimeSecsAdsVideo = MonoSingleton<B1GameClient>.Instance.Shop.GetRemainCoolTimeSecsAdsVideo(_tableId);
-            // Only exactly zero counts as expired here, while UpdateUI also counted negative
-            // values. A negative value goes to the timer branch.
-            bool isExpired = (curRemainCoolTimeSecsAdsVideo == 0);
+            // Zero or below counts as expired here, as in UpdateUI.
+            bool isExpired = (curRemainCoolTimeSecsAdsVideo <= 0);
 
             if (isExpired)
             {
