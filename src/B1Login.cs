@@ -373,8 +373,8 @@ public class B1Login : MonoBehaviour
 		else
 		{
 			SPFacebook.OnAuthCompleteAction += OnFacebookLoginCompleted;
-			// The permissions go in as one comma-separated string, not as three array entries.
-			Singleton<SPFacebook>.Instance.Login(new string[] { "email, public_profile, user_friends" });
+			// The permissions go in as three array entries.
+			Singleton<SPFacebook>.Instance.Login(new string[] { "email", "public_profile", "user_friends" });
 		}
 	}
 
