@@ -309,6 +309,14 @@ public class ModeTests
 		Client.TryInfinityModeRewardBoxBuy(r => code = r);
 		Assert.Equal(B1GameResultCode.InfinityMode_NotExist_EmptyRewardBoxSlot, code);
 		Assert.Equal(10, Client.InfinityMode.GetInfinityPoint());
+
+		// An ad moves an unlocking box's start back by its own row's reduce time, in the last slot too.
+		GameRun.Tap("B1UILobbyHomeIdentity.OnClickInfinityMode");
+		GameRun.Tap("B1UIPopupInfinityModeRewardBoxIdentity.OnClickRewardBox", "@" + Infinity + "/RewardBoxSlot3/RewardBox(Clone)");
+		GameRun.Tap("B1UIPopupInfinityModeRewardBoxInfoIdentity.OnClickUnlockStartOrOpen");
+		long start = Client.InfinityMode.GetRewardBox(3).startTimeUTC;
+		GameRun.Tap("B1UIPopupInfinityModeRewardBoxInfoIdentity.OnClickReduceTime");
+		Assert.Equal(start - 600 * TimeSpan.TicksPerSecond, Client.InfinityMode.GetRewardBox(3).startTimeUTC);
 	}
 
 	[Fact]
