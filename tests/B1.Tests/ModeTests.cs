@@ -268,6 +268,11 @@ public class ModeTests
 
 		GameRun.Tap("B1UIPopupInfinityModeRewardBoxIdentity.OnClickRewardBox", "@" + Infinity + "/RewardBoxSlot0/RewardBox(Clone)");
 		Assert.Equal("Popup_InfinityModeRewardBoxInfo", B1LobbyManager.Instance.CurrentPopupName);
+		// A second tap on the box while its info shows opens the same popup again; one close still closes it.
+		GameRun.Tap("B1UIPopupInfinityModeRewardBoxIdentity.OnClickRewardBox", "@" + Infinity + "/RewardBoxSlot0/RewardBox(Clone)");
+		GameRun.Tap("B1UIPopupInfinityModeRewardBoxInfoIdentity.OnClickClose");
+		Assert.Equal("Popup_InfinityMode", B1LobbyManager.Instance.CurrentPopupName);
+		GameRun.Tap("B1UIPopupInfinityModeRewardBoxIdentity.OnClickRewardBox", "@" + Infinity + "/RewardBoxSlot0/RewardBox(Clone)");
 		GameRun.Tap("B1UIPopupInfinityModeRewardBoxInfoIdentity.OnClickRewardList");
 		Assert.Contains(RewardList + "/RewardListScroll/RewardListSlot0/RewardDesc: label \"Gold X100 ~ X300\"", GameRun.Screen());
 		GameRun.Tap("B1UIPopupInfinityModeRewardListIdentity.OnClickInfinityModeRewardBox", "@" + RewardList + "/RewardBoxIcon1");
