@@ -65,7 +65,8 @@ public class B1DataNodeType
     /// <summary>
     /// System message ids (language-file terms) passed to B1DataNodeHelper.GetSystemMessage(uint).
     /// Labels shared with other screens use their ids: 301/305/306/307/309 as in
-    /// B1PopupCharInfo.6, 1206-1208 as in B1PopupCharInfo.8, 103 (confirm), 713 (notice title).
+    /// B1PopupCharInfo.HeroStatItemLevelUp, 1206-1208 as in B1PopupCharInfo.CharGrowth, 103
+    /// (confirm), 713 (notice title).
     /// </summary>
     public static class SystemStringTableMessageType
     {

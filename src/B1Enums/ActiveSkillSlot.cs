@@ -3,7 +3,7 @@ namespace B1Enums
 	/// <summary>
 	/// Positions in the character table's SkillID list, passed uncast to
 	/// B1CharacterData.GetSkillTableID(int). They match CHARACTER_TABLE_SKILL_ID_ACTIVE (0) and
-	/// CHARACTER_TABLE_SKILL_ID_AUTO (4) in B1DataNodeHelper.4.cs.
+	/// CHARACTER_TABLE_SKILL_ID_AUTO (4) in B1DataNodeHelper.CharacterSkill.cs.
 	/// </summary>
 	public static class ActiveSkillSlot
 	{
