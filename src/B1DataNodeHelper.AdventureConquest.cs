@@ -545,10 +545,9 @@ public static partial class B1DataNodeHelper
 	}
 
 	/// <summary>
-	/// This overload takes a node and reads AutoClearTicketCount. The index overload reads
-	/// Ads_CashCount instead.
+	/// The tickets one auto clear of the stage spends (AutoClearTicketCount).
 	/// </summary>
-	public static int GetAdventureModeAdsCashCount(B1DataNode stageDataNode)
+	public static int GetAdventureModeAutoClearTicketCount(B1DataNode stageDataNode)
 	{
 		return GetIntAttribute(stageDataNode, "AutoClearTicketCount");
 	}

@@ -1235,7 +1235,7 @@ public class B1GameClient : MonoSingleton<B1GameClient>
 					callback(B1GameResultCode.AdventureMode_AutoClearRankCountShortage, null);
 					return;
 				}
-				int requireTicketCountPerClear = B1DataNodeHelper.GetAdventureModeAdsCashCount(stageNode);
+				int requireTicketCountPerClear = B1DataNodeHelper.GetAdventureModeAutoClearTicketCount(stageNode);
 				uint ticketItemTableId = B1DataNodeHelper.GetAdventureModeTableAutoClearTicketItemTableId(stageNode);
 				B1ItemData itemData = MonoSingleton<B1GameClient>.Instance.ItemInven.GetStackableItemByTableId(ticketItemTableId);
 				if (itemData == null || itemData.GetStackCount() < requireTicketCountPerClear)
