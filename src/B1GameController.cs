@@ -1314,19 +1314,19 @@ public class B1GameController : MonoBehaviour
                 uint MissionRewardType_Gold = 1u;
                 uint MissionRewardType_Key = 2u;
                 uint MissionRewardType_CharacterExp = 3u;
-                if ((long)((ulong)MissionRewardType_Gold) == missionRewardType)
+                if (MissionRewardType_Gold == missionRewardType)
                 {
                     this.popupPauseIdentity.MissionRankRewardIcon.SpriteName = "icon_gold";
                 }
                 else
                 {
-                    if ((long)((ulong)MissionRewardType_Key) == missionRewardType)
+                    if (MissionRewardType_Key == missionRewardType)
                     {
                         this.popupPauseIdentity.MissionRankRewardIcon.SpriteName = "icon_key";
                     }
                     else
                     {
-                        if ((long)((ulong)MissionRewardType_CharacterExp) == missionRewardType)
+                        if (MissionRewardType_CharacterExp == missionRewardType)
                         {
                             this.popupPauseIdentity.MissionRankRewardIcon.SpriteName = string.Empty;
                         }

@@ -563,13 +563,13 @@ public class B1GameResultController : MonoBehaviour
 
 			GameScoreLabel.IsVisible = true;
 			if (B1SceneDataBridge.Instance.infinityModeGameScoreBest) {
-				string text1 = B1DataNodeHelper.GetSystemMessage(1173);
-				string text2 = B1DataNodeHelper.GetSystemMessage(1174);
+				string bestScoreTitle = B1DataNodeHelper.GetSystemMessage(1173);
+				string scoreUnit = B1DataNodeHelper.GetSystemMessage(1174);
 
-				GameScoreLabel.Text = B1StringHelper.StrBuilder.Append(text1).Append("\n").Append(B1SceneDataBridge.Instance.gameScore).Append(text2).ToString();
+				GameScoreLabel.Text = B1StringHelper.StrBuilder.Append(bestScoreTitle).Append("\n").Append(B1SceneDataBridge.Instance.gameScore).Append(scoreUnit).ToString();
 			} else {
-				string text2 = B1DataNodeHelper.GetSystemMessage(1174);
-				GameScoreLabel.Text = B1StringHelper.StrBuilder.Append(B1SceneDataBridge.Instance.gameScore).Append(text2).ToString();
+				string scoreUnit = B1DataNodeHelper.GetSystemMessage(1174);
+				GameScoreLabel.Text = B1StringHelper.StrBuilder.Append(B1SceneDataBridge.Instance.gameScore).Append(scoreUnit).ToString();
 			}
 			
 		} else if (B1SceneDataBridge.Instance.startGameMode == B1Enums.GameMode.GAMEMODE_DAILY) {
