@@ -366,9 +366,9 @@ public class B1Player : B1CharacterBase
 	{
 		while (true)
 		{
-			// Fire once per attack-animation loop: wait until the track time within the loop
-			// reaches the fire point (FireRateCorrectionFrame at 30 fps, less 1/48 s of lead),
-			// then fire, then wait until the loop wraps past that point before arming again.
+			// Fire once per attack-animation loop: wait until the loop wraps to before the fire
+			// point (FireRateCorrectionFrame at 30 fps, less 1/48 s of lead), start Fire, which
+			// waits for the fire point itself, then wait until the track passes that point.
 			while(Skel != null && (Skel.state.GetCurrent(0) != null && Skel.state.GetCurrent(0).TrackTime % attackAnimDuration >= FireRateCorrectionTime - 0.020833334f ))
 				yield return B1GlobalStaticValue.frameWait;
 			
