@@ -42,14 +42,14 @@ public class B1PopupAdventureModeGameReady : B1PopupBase
 		}
 		// The cheat clear button is shown only when the client reports cheats enabled.
 		this._gameReadyIdentity.CheatClearButton.gameObject.SetActive(MonoSingleton<B1GameClient>.Instance.IsCheatEnabled());
-		B1UIInvenSlotRowIdenty safeComponent = B1ObjectHelper.GetSafeComponent<B1UIInvenSlotRowIdenty>(this._gameReadyIdentity.DropItemScrollPanel.VirtualScrollingTile);
-		safeComponent.SetItemTableIdBase();
-		for (int i = 0; i < safeComponent.InvenSlotPanelList.Length; i++)
+		B1UIInvenSlotRowIdenty dropItemSlotRow = B1ObjectHelper.GetSafeComponent<B1UIInvenSlotRowIdenty>(this._gameReadyIdentity.DropItemScrollPanel.VirtualScrollingTile);
+		dropItemSlotRow.SetItemTableIdBase();
+		for (int i = 0; i < dropItemSlotRow.InvenSlotPanelList.Length; i++)
 		{
 			// Each slot's tooltip binding is pointed at this popup's tooltip, so hovering a drop
 			// item shows it here.
-			dfEventBinding component = safeComponent.InvenSlotPanelList[i].GetComponent<dfEventBinding>();
-			component.DataTarget.Component = this._gameReadyIdentity.DropItemToolTip;
+			dfEventBinding slotEventBinding = dropItemSlotRow.InvenSlotPanelList[i].GetComponent<dfEventBinding>();
+			slotEventBinding.DataTarget.Component = this._gameReadyIdentity.DropItemToolTip;
 		}
 		// Each time the popup opens, auto replay is turned off and the auto-skill check is
 		// cleared. UpdateUIStageInfo turns the check back on when the buff is active.
@@ -118,8 +118,8 @@ public class B1PopupAdventureModeGameReady : B1PopupBase
 		int stagePlayCount = MonoSingleton<B1GameClient>.Instance.AdventureMode.GetStagePlayCount((int)this._areaIndex, (int)this._stageDifficultyIndex, (int)this._stageIndex);
 		// The remaining play count is clamped at 0, so a play count above the maximum still counts
 		// as no plays left. For example, max 3 with 5 played gives 0, not -2.
-		int num = Math.Max(adventureModePlayCountMax - stagePlayCount, 0);
-		if (num <= 0)
+		int remainPlayCount = Math.Max(adventureModePlayCountMax - stagePlayCount, 0);
+		if (remainPlayCount <= 0)
 		{
 			// With no plays left, the start is replaced by the reset offer instead of a failed
 			// request.
@@ -143,8 +143,8 @@ public class B1PopupAdventureModeGameReady : B1PopupBase
 		B1LobbyManager.Instance.LoadingActive(true);
 		// The auto-skill choice is read from the check mark's visibility at the moment of the
 		// request, not when the battle scene loads.
-		bool isVisible = this._gameReadyIdentity.AutoSkillCheck.IsVisible;
-		MonoSingleton<B1GameClient>.Instance.TryAdventureModeStageStart((int)this._areaIndex, (int)this._stageDifficultyIndex, (int)this._stageIndex, isVisible, delegate(B1GameResultCode result)
+		bool autoSkillChecked = this._gameReadyIdentity.AutoSkillCheck.IsVisible;
+		MonoSingleton<B1GameClient>.Instance.TryAdventureModeStageStart((int)this._areaIndex, (int)this._stageDifficultyIndex, (int)this._stageIndex, autoSkillChecked, delegate(B1GameResultCode result)
 		{
 			B1LobbyManager.Instance.PopupTopEventBlock(false);
 			B1LobbyManager.Instance.LoadingActive(false);
@@ -190,8 +190,8 @@ public class B1PopupAdventureModeGameReady : B1PopupBase
 		}
 		int adventureModePlayCountMax = B1DataNodeHelper.GetAdventureModePlayCountMax((int)this._areaIndex, (int)this._stageDifficultyIndex, (int)this._stageIndex);
 		int stagePlayCount = MonoSingleton<B1GameClient>.Instance.AdventureMode.GetStagePlayCount((int)this._areaIndex, (int)this._stageDifficultyIndex, (int)this._stageIndex);
-		int num = Math.Max(adventureModePlayCountMax - stagePlayCount, 0);
-		if (num <= 0)
+		int remainPlayCount = Math.Max(adventureModePlayCountMax - stagePlayCount, 0);
+		if (remainPlayCount <= 0)
 		{
 			this.OnClickPlayCountReset();
 			return;
@@ -203,8 +203,8 @@ public class B1PopupAdventureModeGameReady : B1PopupBase
 		}
 		// The shield cost is checked on the client only on the auto replay path. A normal start
 		// leaves this check to the request.
-		int num2 = (int)B1DataNodeHelper.GetAdventureModeShield(this._areaIndex, this._stageDifficultyIndex, this._stageIndex);
-		if (MonoSingleton<B1GameClient>.Instance.Player.GetShield() < num2)
+		int shieldCost = (int)B1DataNodeHelper.GetAdventureModeShield(this._areaIndex, this._stageDifficultyIndex, this._stageIndex);
+		if (MonoSingleton<B1GameClient>.Instance.Player.GetShield() < shieldCost)
 		{
 			B1LobbyManager.Instance.OpenPopupNotice(B1GameResultCode.Player_ShieldShortage, null, null);
 			return;
@@ -239,16 +239,16 @@ public class B1PopupAdventureModeGameReady : B1PopupBase
 		B1LobbyManager.Instance.LoadingActive(true);
 		// Auto replay runs 5 battles, or 10 when the double flag is set. The " X 5" and " X 10"
 		// label in UpdateUIStageInfo uses the same rule, so change both together.
-		int num = 5;
+		int autoReplayCount = 5;
 		if (MonoSingleton<B1GameClient>.Instance.Player.GetAutoReplayDoubleEnabeld())
 		{
-			num = 10;
+			autoReplayCount = 10;
 		}
 		// The replay count is stored before the start request, so it is set even if the request
 		// then fails.
-		MonoSingleton<B1GameClient>.Instance.AdventureMode.SetAutoReplayCount(num);
-		bool isVisible = this._gameReadyIdentity.AutoSkillCheck.IsVisible;
-		MonoSingleton<B1GameClient>.Instance.TryAdventureModeStageStart((int)this._areaIndex, (int)this._stageDifficultyIndex, (int)this._stageIndex, isVisible, delegate(B1GameResultCode result)
+		MonoSingleton<B1GameClient>.Instance.AdventureMode.SetAutoReplayCount(autoReplayCount);
+		bool autoSkillChecked = this._gameReadyIdentity.AutoSkillCheck.IsVisible;
+		MonoSingleton<B1GameClient>.Instance.TryAdventureModeStageStart((int)this._areaIndex, (int)this._stageDifficultyIndex, (int)this._stageIndex, autoSkillChecked, delegate(B1GameResultCode result)
 		{
 			B1LobbyManager.Instance.PopupTopEventBlock(false);
 			B1LobbyManager.Instance.LoadingActive(false);
@@ -319,100 +319,95 @@ public class B1PopupAdventureModeGameReady : B1PopupBase
 			return;
 		}
 		B1DataNode adventureModeStageNode = B1DataNodeHelper.GetAdventureModeStageNode(this._areaIndex, this._stageDifficultyIndex, this._stageIndex);
-		string text = B1DataNodeHelper.GetAdventureModeStageName(this._areaIndex, this._stageDifficultyIndex, this._stageIndex);
-		string text2;
+		string stageName = B1DataNodeHelper.GetAdventureModeStageName(this._areaIndex, this._stageDifficultyIndex, this._stageIndex);
+		string difficultyPrefix;
 		// Difficulty 0, 1 and 2 each have their own prefix. Any other value falls back to the
 		// prefix for 0.
 		if (this._stageDifficultyIndex == 0u)
 		{
-			text2 = B1DataNodeHelper.GetSystemMessage(9554u);
+			difficultyPrefix = B1DataNodeHelper.GetSystemMessage(9554u);
 		}
 		else if (this._stageDifficultyIndex == 1u)
 		{
-			text2 = B1DataNodeHelper.GetSystemMessage(9555u);
+			difficultyPrefix = B1DataNodeHelper.GetSystemMessage(9555u);
 		}
 		else if (this._stageDifficultyIndex == 2u)
 		{
-			text2 = B1DataNodeHelper.GetSystemMessage(9556u);
+			difficultyPrefix = B1DataNodeHelper.GetSystemMessage(9556u);
 		}
 		else
 		{
-			text2 = B1DataNodeHelper.GetSystemMessage(9554u);
+			difficultyPrefix = B1DataNodeHelper.GetSystemMessage(9554u);
 		}
-		string newValue = text2;
-		text = B1StringHelper.StrBuilder.Append(newValue).Append(" ").Append(text).ToString();
-		this._gameReadyIdentity.StageName.Text = text;
+		stageName = B1StringHelper.StrBuilder.Append(difficultyPrefix).Append(" ").Append(stageName).ToString();
+		this._gameReadyIdentity.StageName.Text = stageName;
 		this.UpdateUIPlayCount(adventureModeStageNode);
 		this.UpdateUIAutoClearTicketCount(adventureModeStageNode);
 		int stageRankStyle = MonoSingleton<B1GameClient>.Instance.AdventureMode.GetStageRankStyle((int)this._areaIndex, (int)this._stageDifficultyIndex, (int)this._stageIndex);
-		bool rankClearByRankStyle = MonoSingleton<B1GameClient>.Instance.AdventureMode.GetRankClearByRankStyle(stageRankStyle, 0);
-		bool rankClearByRankStyle2 = MonoSingleton<B1GameClient>.Instance.AdventureMode.GetRankClearByRankStyle(stageRankStyle, 1);
-		bool rankClearByRankStyle3 = MonoSingleton<B1GameClient>.Instance.AdventureMode.GetRankClearByRankStyle(stageRankStyle, 2);
+		bool rank1Cleared = MonoSingleton<B1GameClient>.Instance.AdventureMode.GetRankClearByRankStyle(stageRankStyle, 0);
+		bool rank2Cleared = MonoSingleton<B1GameClient>.Instance.AdventureMode.GetRankClearByRankStyle(stageRankStyle, 1);
+		bool rank3Cleared = MonoSingleton<B1GameClient>.Instance.AdventureMode.GetRankClearByRankStyle(stageRankStyle, 2);
 		// A cleared rank is drawn white at full opacity. An uncleared one is drawn black at 0.8.
-		this._gameReadyIdentity.Rank1Icon.Color = ((!rankClearByRankStyle) ? Color.black : Color.white);
-		this._gameReadyIdentity.Rank2Icon.Color = ((!rankClearByRankStyle2) ? Color.black : Color.white);
-		this._gameReadyIdentity.Rank3Icon.Color = ((!rankClearByRankStyle3) ? Color.black : Color.white);
-		this._gameReadyIdentity.Rank1Icon.Opacity = ((!rankClearByRankStyle) ? 0.8f : 1f);
-		this._gameReadyIdentity.Rank2Icon.Opacity = ((!rankClearByRankStyle2) ? 0.8f : 1f);
-		this._gameReadyIdentity.Rank3Icon.Opacity = ((!rankClearByRankStyle3) ? 0.8f : 1f);
-		uint uintAttribute = B1DataNodeHelper.GetUIntAttribute(adventureModeStageNode, "Rank1Type");
-		uint uintAttribute2 = B1DataNodeHelper.GetUIntAttribute(adventureModeStageNode, "Rank2Type");
-		uint uintAttribute3 = B1DataNodeHelper.GetUIntAttribute(adventureModeStageNode, "Rank3Type");
-		int intAttribute = B1DataNodeHelper.GetIntAttribute(adventureModeStageNode, "Rank1Goal");
-		int intAttribute2 = B1DataNodeHelper.GetIntAttribute(adventureModeStageNode, "Rank2Goal");
-		int intAttribute3 = B1DataNodeHelper.GetIntAttribute(adventureModeStageNode, "Rank3Goal");
-		uint uintAttribute4 = B1DataNodeHelper.GetUIntAttribute(adventureModeStageNode, "Rank1DescLinkID");
-		uint uintAttribute5 = B1DataNodeHelper.GetUIntAttribute(adventureModeStageNode, "Rank2DescLinkID");
-		uint uintAttribute6 = B1DataNodeHelper.GetUIntAttribute(adventureModeStageNode, "Rank3DescLinkID");
+		this._gameReadyIdentity.Rank1Icon.Color = ((!rank1Cleared) ? Color.black : Color.white);
+		this._gameReadyIdentity.Rank2Icon.Color = ((!rank2Cleared) ? Color.black : Color.white);
+		this._gameReadyIdentity.Rank3Icon.Color = ((!rank3Cleared) ? Color.black : Color.white);
+		this._gameReadyIdentity.Rank1Icon.Opacity = ((!rank1Cleared) ? 0.8f : 1f);
+		this._gameReadyIdentity.Rank2Icon.Opacity = ((!rank2Cleared) ? 0.8f : 1f);
+		this._gameReadyIdentity.Rank3Icon.Opacity = ((!rank3Cleared) ? 0.8f : 1f);
+		uint rank1Type = B1DataNodeHelper.GetUIntAttribute(adventureModeStageNode, "Rank1Type");
+		uint rank2Type = B1DataNodeHelper.GetUIntAttribute(adventureModeStageNode, "Rank2Type");
+		uint rank3Type = B1DataNodeHelper.GetUIntAttribute(adventureModeStageNode, "Rank3Type");
+		int rank1Goal = B1DataNodeHelper.GetIntAttribute(adventureModeStageNode, "Rank1Goal");
+		int rank2Goal = B1DataNodeHelper.GetIntAttribute(adventureModeStageNode, "Rank2Goal");
+		int rank3Goal = B1DataNodeHelper.GetIntAttribute(adventureModeStageNode, "Rank3Goal");
+		uint rank1DescLinkId = B1DataNodeHelper.GetUIntAttribute(adventureModeStageNode, "Rank1DescLinkID");
+		uint rank2DescLinkId = B1DataNodeHelper.GetUIntAttribute(adventureModeStageNode, "Rank2DescLinkID");
+		uint rank3DescLinkId = B1DataNodeHelper.GetUIntAttribute(adventureModeStageNode, "Rank3DescLinkID");
 		// Each goal text is formatted with its goal number from the stage table.
-		string text3 = B1GlobalHelper.HandleFormat(B1DataNodeHelper.GetSystemMessage(uintAttribute4), new string[]
+		string rank1GoalDesc = B1GlobalHelper.HandleFormat(B1DataNodeHelper.GetSystemMessage(rank1DescLinkId), new string[]
 		{
-			intAttribute.ToString()
+			rank1Goal.ToString()
 		});
-		string text4 = B1GlobalHelper.HandleFormat(B1DataNodeHelper.GetSystemMessage(uintAttribute5), new string[]
+		string rank2GoalDesc = B1GlobalHelper.HandleFormat(B1DataNodeHelper.GetSystemMessage(rank2DescLinkId), new string[]
 		{
-			intAttribute2.ToString()
+			rank2Goal.ToString()
 		});
-		string text5 = B1GlobalHelper.HandleFormat(B1DataNodeHelper.GetSystemMessage(uintAttribute6), new string[]
+		string rank3GoalDesc = B1GlobalHelper.HandleFormat(B1DataNodeHelper.GetSystemMessage(rank3DescLinkId), new string[]
 		{
-			intAttribute3.ToString()
+			rank3Goal.ToString()
 		});
-		this._gameReadyIdentity.Rank1GoalDesc.Text = text3;
-		this._gameReadyIdentity.Rank2GoalDesc.Text = text4;
-		this._gameReadyIdentity.Rank3GoalDesc.Text = text5;
+		this._gameReadyIdentity.Rank1GoalDesc.Text = rank1GoalDesc;
+		this._gameReadyIdentity.Rank2GoalDesc.Text = rank2GoalDesc;
+		this._gameReadyIdentity.Rank3GoalDesc.Text = rank3GoalDesc;
 		uint adventureModeStageMonsterLevel = B1DataNodeHelper.GetAdventureModeStageMonsterLevel(this._areaIndex, this._stageDifficultyIndex, this._stageIndex);
-		string systemMessage = B1DataNodeHelper.GetSystemMessage(9703u);
-		this._gameReadyIdentity.MonsterLevelLabel.Text = B1StringHelper.StrBuilder.Append(systemMessage).Append(adventureModeStageMonsterLevel).ToString();
+		string monsterLevelPrefix = B1DataNodeHelper.GetSystemMessage(9703u);
+		this._gameReadyIdentity.MonsterLevelLabel.Text = B1StringHelper.StrBuilder.Append(monsterLevelPrefix).Append(adventureModeStageMonsterLevel).ToString();
 		bool stageMissionClear = MonoSingleton<B1GameClient>.Instance.AdventureMode.GetStageMissionClear((int)this._areaIndex, (int)this._stageDifficultyIndex, (int)this._stageIndex);
-		int intAttribute4 = B1DataNodeHelper.GetIntAttribute(adventureModeStageNode, "MissionGoal");
-		int intAttribute5 = B1DataNodeHelper.GetIntAttribute(adventureModeStageNode, "MissionRewardCount");
-		int intAttribute6 = B1DataNodeHelper.GetIntAttribute(adventureModeStageNode, "MissionRewardType");
-		uint uintAttribute7 = B1DataNodeHelper.GetUIntAttribute(adventureModeStageNode, "MissionDescLinkID");
-		string newValue2 = B1GlobalHelper.HandleFormat(B1DataNodeHelper.GetSystemMessage(uintAttribute7), new string[]
+		int missionGoal = B1DataNodeHelper.GetIntAttribute(adventureModeStageNode, "MissionGoal");
+		int missionRewardCount = B1DataNodeHelper.GetIntAttribute(adventureModeStageNode, "MissionRewardCount");
+		int missionRewardType = B1DataNodeHelper.GetIntAttribute(adventureModeStageNode, "MissionRewardType");
+		uint missionDescLinkId = B1DataNodeHelper.GetUIntAttribute(adventureModeStageNode, "MissionDescLinkID");
+		string missionGoalDesc = B1GlobalHelper.HandleFormat(B1DataNodeHelper.GetSystemMessage(missionDescLinkId), new string[]
 		{
-			intAttribute4.ToString()
+			missionGoal.ToString()
 		});
-		uint num = 1u;
-		uint num2 = 2u;
-		uint num3 = 3u;
 		// Reward type 1 shows gold, 2 shows key and 3 shows no icon. Any other value leaves the
 		// icon from the previously shown stage.
-		if ((long)intAttribute6 == (long)((ulong)num))
+		if (missionRewardType == 1)
 		{
 			this._gameReadyIdentity.MissionRewardIcon.SpriteName = "icon_gold";
 		}
-		else if ((long)intAttribute6 == (long)((ulong)num2))
+		else if (missionRewardType == 2)
 		{
 			this._gameReadyIdentity.MissionRewardIcon.SpriteName = "icon_key";
 		}
-		else if ((long)intAttribute6 == (long)((ulong)num3))
+		else if (missionRewardType == 3)
 		{
 			this._gameReadyIdentity.MissionRewardIcon.SpriteName = string.Empty;
 		}
-		this._gameReadyIdentity.MissionRewardCountLabel.Text = B1StringHelper.StrBuilder.Append("x").Append(intAttribute5).ToString();
-		this._gameReadyIdentity.MissionGoalDesc.Text = newValue2;
-		string systemMessage2 = B1DataNodeHelper.GetSystemMessage(1225u);
-		this._gameReadyIdentity.MissionTitle.Text = systemMessage2;
+		this._gameReadyIdentity.MissionRewardCountLabel.Text = B1StringHelper.StrBuilder.Append("x").Append(missionRewardCount).ToString();
+		this._gameReadyIdentity.MissionGoalDesc.Text = missionGoalDesc;
+		this._gameReadyIdentity.MissionTitle.Text = B1DataNodeHelper.GetSystemMessage(1225u);
 		this._gameReadyIdentity.MissionRewardCheckIcon.IsVisible = stageMissionClear;
 		this._rewardItemGradeRatio.Clear();
 		this._rewardBoxItemIdList.Clear();
@@ -420,29 +415,26 @@ public class B1PopupAdventureModeGameReady : B1PopupBase
 		B1DataNodeHelper.GetAdventureModeRewardBoxItemIdList((int)this._areaIndex, (int)this._stageDifficultyIndex, (int)this._stageIndex, this._rewardBoxItemIdList);
 		this.UpdateUIDropItemList(this._rewardBoxItemIdList, this._gameReadyIdentity.DropItemScrollPanel);
 		// This must match the count that RequestAdventureModeAutoReplayBattleStartAsync sets.
-		string text6 = " X 5";
+		string autoReplayCountText = " X 5";
 		if (MonoSingleton<B1GameClient>.Instance.Player.GetAutoReplayDoubleEnabeld())
 		{
-			text6 = " X 10";
+			autoReplayCountText = " X 10";
 		}
 		if (MonoSingleton<B1GameClient>.Instance.Player.GetAutoReplayBuffEnabled())
 		{
-			string text7 = B1StringHelper.StrBuilder.Append(B1DataNodeHelper.GetSystemMessage(1378u)).Append(text6).ToString();
-			this._gameReadyIdentity.AutoReplayLabel.Text = text7;
+			this._gameReadyIdentity.AutoReplayLabel.Text = B1StringHelper.StrBuilder.Append(B1DataNodeHelper.GetSystemMessage(1378u)).Append(autoReplayCountText).ToString();
 		}
 		else
 		{
 			// Without the buff, the label adds an ad icon to show that starting auto replay plays
 			// an ad.
-			string text8 = B1StringHelper.StrBuilder.Append(B1DataNodeHelper.GetSystemMessage(1378u)).Append(text6).Append("\n[sprite Icon_Ad]").ToString();
-			this._gameReadyIdentity.AutoReplayLabel.Text = text8;
+			this._gameReadyIdentity.AutoReplayLabel.Text = B1StringHelper.StrBuilder.Append(B1DataNodeHelper.GetSystemMessage(1378u)).Append(autoReplayCountText).Append("\n[sprite Icon_Ad]").ToString();
 		}
 		if (MonoSingleton<B1GameClient>.Instance.Player.GetAutoSkillBuffEnabled())
 		{
 			// With the auto-skill buff, a message replaces the gold price and the check starts on.
 			// Without it, the stage's gold price is shown.
-			string systemMessage3 = B1DataNodeHelper.GetSystemMessage(1379u);
-			this._gameReadyIdentity.AutoSkillPriceLabel.Text = systemMessage3;
+			this._gameReadyIdentity.AutoSkillPriceLabel.Text = B1DataNodeHelper.GetSystemMessage(1379u);
 			this._gameReadyIdentity.AutoSkillCheck.IsVisible = true;
 		}
 		else
@@ -450,12 +442,12 @@ public class B1PopupAdventureModeGameReady : B1PopupBase
 			int adventureModeTableAutoSkillGold = B1DataNodeHelper.GetAdventureModeTableAutoSkillGold(adventureModeStageNode);
 			this._gameReadyIdentity.AutoSkillPriceLabel.Text = adventureModeTableAutoSkillGold.ToString();
 		}
-		uint uintAttribute8 = B1DataNodeHelper.GetUIntAttribute(adventureModeStageNode, "Shield");
-		string systemMessage4 = B1DataNodeHelper.GetSystemMessage(9702u);
-		this._gameReadyIdentity.StartLabel.Text = B1StringHelper.StrBuilder.Append(systemMessage4).Append("\n[sprite icon_shield]X").Append(uintAttribute8).ToString();
-		string systemMessage5 = B1DataNodeHelper.GetSystemMessage(9720u);
-		int intAttribute7 = B1DataNodeHelper.GetIntAttribute(adventureModeStageNode, "AutoClearTicketCount");
-		this._gameReadyIdentity.AutoClearBtnLabel.Text = B1StringHelper.StrBuilder.Append(systemMessage5).Append("\n[sprite Icon_AutoClearTicket]X").Append(intAttribute7).ToString();
+		uint shieldCost = B1DataNodeHelper.GetUIntAttribute(adventureModeStageNode, "Shield");
+		string startText = B1DataNodeHelper.GetSystemMessage(9702u);
+		this._gameReadyIdentity.StartLabel.Text = B1StringHelper.StrBuilder.Append(startText).Append("\n[sprite icon_shield]X").Append(shieldCost).ToString();
+		string autoClearText = B1DataNodeHelper.GetSystemMessage(9720u);
+		int autoClearTicketCost = B1DataNodeHelper.GetIntAttribute(adventureModeStageNode, "AutoClearTicketCount");
+		this._gameReadyIdentity.AutoClearBtnLabel.Text = B1StringHelper.StrBuilder.Append(autoClearText).Append("\n[sprite Icon_AutoClearTicket]X").Append(autoClearTicketCost).ToString();
 	}
 
 	public void UpdateUIPlayCount(B1DataNode stageDataNode = null)
@@ -468,22 +460,22 @@ public class B1PopupAdventureModeGameReady : B1PopupBase
 		{
 			stageDataNode = B1DataNodeHelper.GetAdventureModeStageNode(this._areaIndex, this._stageDifficultyIndex, this._stageIndex);
 		}
-		int num = (int)B1DataNodeHelper.GetUIntAttribute(stageDataNode, "PlayCountMax");
+		int playCountMax = (int)B1DataNodeHelper.GetUIntAttribute(stageDataNode, "PlayCountMax");
 		int stagePlayCount = MonoSingleton<B1GameClient>.Instance.AdventureMode.GetStagePlayCount((int)this._areaIndex, (int)this._stageDifficultyIndex, (int)this._stageIndex);
-		string text = null;
+		string playCountText = null;
 		// At zero plays left, the count is drawn in red and the plus icon is shown to offer a
 		// reset. For example, max 5 with 2 played shows 3/5.
-		int num2 = Math.Max(num - stagePlayCount, 0);
-		if (num2 > 0)
+		int remainPlayCount = Math.Max(playCountMax - stagePlayCount, 0);
+		if (remainPlayCount > 0)
 		{
-			text = B1StringHelper.StrBuilder.Append(num2).Append("/").Append(num).ToString();
+			playCountText = B1StringHelper.StrBuilder.Append(remainPlayCount).Append("/").Append(playCountMax).ToString();
 		}
 		else
 		{
-			text = B1StringHelper.StrBuilder.Append("[color #ff0000]").Append(num2).Append("[/color]").Append("/").Append(num).ToString();
+			playCountText = B1StringHelper.StrBuilder.Append("[color #ff0000]").Append(remainPlayCount).Append("[/color]").Append("/").Append(playCountMax).ToString();
 		}
-		this._gameReadyIdentity.PlayChanceCountLabel.Text = text;
-		this._gameReadyIdentity.PlayChangePlusIcon.IsVisible = (num2 <= 0);
+		this._gameReadyIdentity.PlayChanceCountLabel.Text = playCountText;
+		this._gameReadyIdentity.PlayChangePlusIcon.IsVisible = (remainPlayCount <= 0);
 	}
 
 	public void UpdateUIAutoClearTicketCount(B1DataNode stageDataNode = null)
@@ -496,39 +488,39 @@ public class B1PopupAdventureModeGameReady : B1PopupBase
 		{
 			stageDataNode = B1DataNodeHelper.GetAdventureModeStageNode(this._areaIndex, this._stageDifficultyIndex, this._stageIndex);
 		}
-		int num = 0;
+		int ticketCount = 0;
 		uint adventureModeTableAutoClearTicketItemTableId = B1DataNodeHelper.GetAdventureModeTableAutoClearTicketItemTableId(stageDataNode);
-		B1ItemData stackableItemByTableId = MonoSingleton<B1GameClient>.Instance.ItemInven.GetStackableItemByTableId(adventureModeTableAutoClearTicketItemTableId);
+		B1ItemData ticketItem = MonoSingleton<B1GameClient>.Instance.ItemInven.GetStackableItemByTableId(adventureModeTableAutoClearTicketItemTableId);
 		// If the ticket item is missing from the inventory, the count shows 0.
-		if (stackableItemByTableId != null)
+		if (ticketItem != null)
 		{
-			num = stackableItemByTableId.GetStackCount();
+			ticketCount = ticketItem.GetStackCount();
 		}
-		this._gameReadyIdentity.AutoClearTicketCountLabel.Text = num.ToString();
+		this._gameReadyIdentity.AutoClearTicketCountLabel.Text = ticketCount.ToString();
 	}
 
 	public void UpdateUIDropItemList(List<uint> itemObjectIds, dfScrollPanel slotRowPanel)
 	{
-		int num = 5;
-		int num2 = 0;
-		List<List<uint>> list = new List<List<uint>>();
+		int itemCountPerRow = 5;
+		int rowIndex = 0;
+		List<List<uint>> rows = new List<List<uint>>();
 		for (int i = 0; i < itemObjectIds.Count; i++)
 		{
 			// Items are packed into rows of 5 for the virtual scroller. For example, 12 ids give
 			// rows of 5, 5 and 2, and an empty list gives no rows.
-			num2 = i / num;
-			if (num2 >= list.Count)
+			rowIndex = i / itemCountPerRow;
+			if (rowIndex >= rows.Count)
 			{
-				list.Add(new List<uint>());
+				rows.Add(new List<uint>());
 			}
-			list[num2].Add(itemObjectIds[i]);
+			rows[rowIndex].Add(itemObjectIds[i]);
 		}
-		B1UIInvenSlotRowIdenty safeComponent = B1ObjectHelper.GetSafeComponent<B1UIInvenSlotRowIdenty>(slotRowPanel.VirtualScrollingTile);
-		safeComponent.SetItemTableIdBase();
+		B1UIInvenSlotRowIdenty slotRow = B1ObjectHelper.GetSafeComponent<B1UIInvenSlotRowIdenty>(slotRowPanel.VirtualScrollingTile);
+		slotRow.SetItemTableIdBase();
 		// The scroll is reset before the new rows are virtualized, so a new stage opens at the
 		// top.
 		slotRowPanel.ScrollToTop();
-		slotRowPanel.Virtualize<List<uint>>(list);
+		slotRowPanel.Virtualize<List<uint>>(rows);
 	}
 
 	public void OnClickPlayCountReset()
@@ -627,18 +619,18 @@ public class B1PopupAdventureModeGameReady : B1PopupBase
 				B1LobbyManager.Instance.OpenPopup("Popup_ItemList", false);
 				B1PopupItemList b1PopupItemList = B1LobbyManager.Instance.GetPopup("Popup_ItemList") as B1PopupItemList;
 				B1DataNode adventureModeStageNode = B1DataNodeHelper.GetAdventureModeStageNode((int)this._areaIndex, (int)this._stageDifficultyIndex, (int)this._stageIndex);
-				uint num = 22601u;
-				uint num2 = 23001u;
+				uint goldItemTableId = 22601u;
+				uint expItemTableId = 23001u;
 				int adventureModeStageTotalGold = B1DataNodeHelper.GetAdventureModeStageTotalGold(adventureModeStageNode);
 				int adventureModePlayerExp = (int)B1DataNodeHelper.GetAdventureModePlayerExp(this._areaIndex, this._stageDifficultyIndex, this._stageIndex);
 				// These two entries exist only for display and are built locally from the stage
 				// table's gold and exp.
-				B1ItemData key = new B1ItemData(num, MonoSingleton<B1GameClient>.Instance.GameData.GetFixedRandomData());
-				B1ItemData key2 = new B1ItemData(num2, MonoSingleton<B1GameClient>.Instance.GameData.GetFixedRandomData());
+				B1ItemData goldItem = new B1ItemData(goldItemTableId, MonoSingleton<B1GameClient>.Instance.GameData.GetFixedRandomData());
+				B1ItemData expItem = new B1ItemData(expItemTableId, MonoSingleton<B1GameClient>.Instance.GameData.GetFixedRandomData());
 				// Each insert goes at index 0, so exp ends up first and gold second, ahead of the
 				// server's items.
-				rewardItems.Insert(0, new KeyValuePair<B1ItemData, int>(key, adventureModeStageTotalGold));
-				rewardItems.Insert(0, new KeyValuePair<B1ItemData, int>(key2, adventureModePlayerExp));
+				rewardItems.Insert(0, new KeyValuePair<B1ItemData, int>(goldItem, adventureModeStageTotalGold));
+				rewardItems.Insert(0, new KeyValuePair<B1ItemData, int>(expItem, adventureModePlayerExp));
 				b1PopupItemList.SetRewardViewInfo(rewardItems, delegate
 				{
 					// The level-up flag is cleared before the notice opens, so the notice shows
