@@ -28,20 +28,20 @@ public class B1GachaData
 		{
 			if (B1GameData.CurrentGameDataVersion <= 1)
 			{
-				long num = reader.ReadInt64();
-				long num2 = reader.ReadInt64();
-				int num3 = reader.ReadInt32();
+				_ = reader.ReadInt64();
+				_ = reader.ReadInt64();
+				_ = reader.ReadInt32();
 				gachaCount = reader.ReadInt32();
 				fixedRandomData = new B1FixedRandomData();
 			}
 			else if (B1GameData.CurrentGameDataVersion <= 3)
 			{
-				long num4 = reader.ReadInt64();
-				long num5 = reader.ReadInt64();
-				int num6 = reader.ReadInt32();
+				_ = reader.ReadInt64();
+				_ = reader.ReadInt64();
+				_ = reader.ReadInt32();
 				gachaCount = reader.ReadInt32();
-				int num7 = reader.ReadInt32();
-				int num8 = reader.ReadInt32();
+				_ = reader.ReadInt32();
+				_ = reader.ReadInt32();
 				fixedRandomData = new B1FixedRandomData();
 			}
 			else if (B1GameData.CurrentGameDataVersion <= 10)
@@ -110,26 +110,26 @@ public class B1GachaData
 		{
 			_currentTimeUtc = reader.ReadInt64();
 			_nextDailyResetTimeUTC = reader.ReadInt64();
-			int num = reader.ReadInt32();
+			int sectionCount = reader.ReadInt32();
 			_gachaSections = new Dictionary<uint, GachaSection>();
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < sectionCount; i++)
 			{
-				uint key = reader.ReadUInt32();
-				GachaSection value = new GachaSection(reader);
-				_gachaSections.Add(key, value);
+				uint gachaTableId = reader.ReadUInt32();
+				GachaSection section = new GachaSection(reader);
+				_gachaSections.Add(gachaTableId, section);
 			}
 		}
 		else
 		{
 			// Newer saves store the section count as a char, matching SaveData. The stored times
 			// are not read and start at 0, so UpdateTime recomputes the reset time.
-			int num2 = reader.ReadChar();
+			int sectionCount = reader.ReadChar();
 			_gachaSections = new Dictionary<uint, GachaSection>();
-			for (int j = 0; j < num2; j++)
+			for (int j = 0; j < sectionCount; j++)
 			{
-				uint key2 = reader.ReadUInt32();
-				GachaSection value2 = new GachaSection(reader);
-				_gachaSections.Add(key2, value2);
+				uint gachaTableId = reader.ReadUInt32();
+				GachaSection section = new GachaSection(reader);
+				_gachaSections.Add(gachaTableId, section);
 			}
 		}
 		LoadFromTable();
@@ -155,10 +155,10 @@ public class B1GachaData
 			while (enumerator.MoveNext())
 			{
 				KeyValuePair<uint, GachaSection> current = enumerator.Current;
-				uint key = current.Key;
-				GachaSection value = current.Value;
-				writer.Write(key);
-				value.SaveData(writer);
+				uint gachaTableId = current.Key;
+				GachaSection section = current.Value;
+				writer.Write(gachaTableId);
+				section.SaveData(writer);
 			}
 		}
 	}
@@ -201,25 +201,24 @@ public class B1GachaData
 					uint gachaTableFreeGachaItemTableId = B1DataNodeHelper.GetGachaTableFreeGachaItemTableId(node);
 
 					// Holding the free-draw item is enough to raise the notice.
-					bool flag = MonoSingleton<B1GameClient>.Instance.ItemInven.GetStackableItemByTableId(gachaTableFreeGachaItemTableId) == null;
-					if (!flag)
+					if (MonoSingleton<B1GameClient>.Instance.ItemInven.GetStackableItemByTableId(gachaTableFreeGachaItemTableId) != null)
 					{
 						_gachaNotice = true;
 						break;
 					}
 
 					int gachaTablePriceType = B1DataNodeHelper.GetGachaTablePriceType(node);
-					if (gachaTablePriceType == 3)
+					if (gachaTablePriceType == (int)PriceType.Ads)
 					{
 						uint gachaTableID = B1DataNodeHelper.GetGachaTableID(node);
 						long lastGachaTimeUtc = GetLastGachaTimeUtc(gachaTableID);
-						long ticks = UnbiasedTime.Instance.UtcNow().Ticks;
+						long nowTicks = UnbiasedTime.Instance.UtcNow().Ticks;
 						long gachaTableAdsCoolTimeSec = B1DataNodeHelper.GetGachaTableAdsCoolTimeSec(node);
 						// The cooldown is in seconds and ticks are 100 ns, so a 300 s cooldown
 						// adds 3,000,000,000 ticks. An ID with no section reports last time 0, so
 						// it counts as ready.
-						long num = lastGachaTimeUtc + gachaTableAdsCoolTimeSec * 10000000;
-						if (ticks >= num)
+						long adsReadyTicks = lastGachaTimeUtc + gachaTableAdsCoolTimeSec * 10000000;
+						if (nowTicks >= adsReadyTicks)
 						{
 							_gachaNotice = true;
 							break;
@@ -234,9 +233,6 @@ public class B1GachaData
 	public void UpdateTime(long timeNowUtc)
 	{
 		_currentTimeUtc = timeNowUtc;
-		int hour = 0;
-		int minute = 0;
-		int second = 0;
 		// This runs only once and gives the next local midnight as UTC ticks. For example, at
 		// 15:30 local it gives 00:00 local the following day.
 		if (_nextDailyResetTimeUTC == 0L)
@@ -244,8 +240,8 @@ public class B1GachaData
 			DateTime dateTime = new DateTime(_currentTimeUtc, DateTimeKind.Utc);
 			dateTime = dateTime.ToLocalTime();
 			dateTime = dateTime.AddDays(1.0);
-			DateTime value = new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, hour, minute, second, DateTimeKind.Local);
-			_nextDailyResetTimeUTC = value.ToUniversalTime().Ticks;
+			DateTime nextMidnightLocal = new DateTime(dateTime.Year, dateTime.Month, dateTime.Day, 0, 0, 0, DateTimeKind.Local);
+			_nextDailyResetTimeUTC = nextMidnightLocal.ToUniversalTime().Ticks;
 		}
 		B1DataNode gachaTable = B1DataNodeHelper.GetGachaTable();
 		// Every table ID gets a section here, so later Set and Increase calls find one. Sections
@@ -253,60 +249,58 @@ public class B1GachaData
 		for (int i = 0; i < gachaTable.GetChildNodeCount(); i++)
 		{
 			B1DataNode node = gachaTable.GetNode(i);
-			uint uIntAttribute = B1DataNodeHelper.GetUIntAttribute(node, "ID");
-			GachaSection value2 = null;
-			_gachaSections.TryGetValue(uIntAttribute, out value2);
-			if (value2 == null)
+			uint gachaTableId = B1DataNodeHelper.GetUIntAttribute(node, "ID");
+			GachaSection section = null;
+			_gachaSections.TryGetValue(gachaTableId, out section);
+			if (section == null)
 			{
-				value2 = new GachaSection();
-				_gachaSections.Add(uIntAttribute, value2);
+				section = new GachaSection();
+				_gachaSections.Add(gachaTableId, section);
 			}
 		}
 	}
 
 	public int GetGachaTryCount(uint gachaTableId)
 	{
-		int result = 0;
-		GachaSection value = null;
-		if (_gachaSections.TryGetValue(gachaTableId, out value))
+		GachaSection section = null;
+		if (_gachaSections.TryGetValue(gachaTableId, out section))
 		{
-			return value.gachaCount;
+			return section.gachaCount;
 		}
-		return result;
+		return 0;
 	}
 
 	public void IncreaseGachaTryCount(uint gachaTableId)
 	{
-		GachaSection value = null;
+		GachaSection section = null;
 		// Unknown IDs are ignored; UpdateTime creates the sections.
-		if (_gachaSections.TryGetValue(gachaTableId, out value))
+		if (_gachaSections.TryGetValue(gachaTableId, out section))
 		{
-			value.gachaCount++;
+			section.gachaCount++;
 		}
 	}
 
 	public bool IsFreeGacha(uint gachaTableId)
 	{
-		bool result = false;
-		return result;
+		return false;
 	}
 
 	public B1FixedRandomData GetGachaSectionFixedRandomData(uint gachaTableId)
 	{
-		GachaSection value = null;
-		if (_gachaSections.TryGetValue(gachaTableId, out value))
+		GachaSection section = null;
+		if (_gachaSections.TryGetValue(gachaTableId, out section))
 		{
-			return value.fixedRandomData;
+			return section.fixedRandomData;
 		}
 		return null;
 	}
 
 	public bool SetLastGachaTimeUtc(uint gachaTableId, long lastGachaTimeUtc)
 	{
-		GachaSection value = null;
-		if (_gachaSections.TryGetValue(gachaTableId, out value))
+		GachaSection section = null;
+		if (_gachaSections.TryGetValue(gachaTableId, out section))
 		{
-			value.lastGachaTimeUtc = lastGachaTimeUtc;
+			section.lastGachaTimeUtc = lastGachaTimeUtc;
 			return true;
 		}
 		return false;
@@ -314,10 +308,10 @@ public class B1GachaData
 
 	public long GetLastGachaTimeUtc(uint gachaTableId)
 	{
-		GachaSection value = null;
-		if (_gachaSections.TryGetValue(gachaTableId, out value))
+		GachaSection section = null;
+		if (_gachaSections.TryGetValue(gachaTableId, out section))
 		{
-			return value.lastGachaTimeUtc;
+			return section.lastGachaTimeUtc;
 		}
 		return 0L;
 	}
