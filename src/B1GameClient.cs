@@ -364,8 +364,9 @@ public class B1GameClient : MonoSingleton<B1GameClient>
 			if (result == B1GameResultCode.Success)
 			{
 				// Rejects the draw before anything is cleared, so the result of the last draw
-				// stays readable after a full-inventory refusal.
-				if (MonoSingleton<B1GameClient>.Instance.ItemInven.IsItemInvenFull())
+				// stays readable after a full-inventory refusal. passInvenMax (a reward's draw)
+				// skips the check.
+				if (!passInvenMax && MonoSingleton<B1GameClient>.Instance.ItemInven.IsItemInvenFull())
 				{
 					callback(B1GameResultCode.Gacha_ItemInvenMax, null);
 					return;

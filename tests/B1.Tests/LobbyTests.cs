@@ -249,6 +249,17 @@ public class LobbyTests
 		GameRun.Tap("B1UIPopupAttendanceIdentity.OnClickConsecutiveLoginReward");
 		Assert.Contains(B1DataNodeHelper.GetSystemMessage(1394), GameRun.Screen());
 		Assert.Equal(gold, player.GetGold());
+		GameRun.Tap("B1ButtonEventReceiver.OnClick_PopupNotice_OK");
+
+		// The fourth day's reward is a summon: it lands in the bag even when the bag is full.
+		B1ItemInvenData bag = GameRun.Client.ItemInven;
+		typeof(B1AttendanceData).GetField("_consecutiveLoginDayCount", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(GameRun.Client.Attendance, 4);
+		typeof(B1AttendanceData).GetField("_consecutiveLoginRewardAcquired", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(GameRun.Client.Attendance, false);
+		while (!bag.IsItemInvenFull())
+			bag.AddItem(new B1ItemData(40101, GameRun.Client.GameData.GetFixedRandomData()), false);
+		int items = bag.GetOccupyItemCount();
+		GameRun.Tap("B1UIPopupAttendanceIdentity.OnClickConsecutiveLoginReward");
+		Assert.Equal(items + 1, bag.GetOccupyItemCount());
 	}
 
 	[Fact]
