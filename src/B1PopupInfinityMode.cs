@@ -268,9 +268,9 @@ public class B1PopupInfinityMode : B1PopupBase
 
 		B1DataNode infinityModeTableNode = B1DataNodeHelper.GetInfinityModeTableStageNode(0);
 		int shieldCost = B1DataNodeHelper.GetInfinityModeTableShieldCount(infinityModeTableNode);
-		// Shields are taken locally before the ad and the server request. A skipped ad or a failed
-		// start below doesn't return them in this code.
-		bool bRet = B1GameClient.Instance.Player.UseShield(shieldCost, milliSec);
+		// Shields are only checked here, as UseShield would pass them: the start request takes them,
+		// so a skipped ad costs none.
+		bool bRet = curShield >= shieldCost || B1GameClient.Instance.Shop.HasInfinityShieldPackage();
 		if (bRet == false)
 		{
 			B1LobbyManager.Instance.OpenPopupNotice(B1GameResultCode.Player_ShieldShortage);

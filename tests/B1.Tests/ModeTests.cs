@@ -245,6 +245,13 @@ public class ModeTests
 			GameRun.Tap("B1UILobbyHomeIdentity.OnClickLeaderBoard", "@UIRoot_LobbyPart/GameScreenPanel/Home/GPGSPanel/LeaderBoardButton");
 			Assert.Contains("leaderboard YOUR_GOOGLE_PLAY_LEADERBOARD_ID: 1. local_player " + score, log.Text);
 		}
+
+		// Auto replay, after its ad, takes the stage's shields once.
+		GameRun.Tap("B1UILobbyHomeIdentity.OnClickInfinityMode");
+		int shield = Client.Player.GetShield();
+		GameRun.Tap("B1UIPopupInfinityModeIdentity.OnClickAutoReplayBattleStart");
+		Assert.True(GameRun.RunUntilScene("GameScene", 3f));
+		Assert.Equal(shield - B1DataNodeHelper.GetInfinityModeTableShieldCount(B1DataNodeHelper.GetInfinityModeTableStageNode(0)), Client.Player.GetShield());
 	}
 
 	[Fact]
