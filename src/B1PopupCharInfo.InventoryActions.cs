@@ -751,12 +751,16 @@ public partial class B1PopupCharInfo : B1PopupBase
     public void DoItemSell()
     {
         // The block and loader are turned on before the null check. If the selection is gone, the
-        // method returns with both still on.
+        // method turns both off again and returns.
         B1LobbyManager.Instance.PopupEventBlock(true);
         B1LobbyManager.Instance.LoadingActive(true);
 
         if (B1LobbyManager.Instance.SelectedItemObjet == null)
+        {
+            B1LobbyManager.Instance.PopupEventBlock(false);
+            B1LobbyManager.Instance.LoadingActive(false);
             return;
+        }
         MonoSingleton<B1GameClient>.Instance.TryItemSell(B1LobbyManager.Instance.SelectedItemObjet, delegate(B1GameResultCode result)
             {
                 B1LobbyManager.Instance.PopupEventBlock(false);
@@ -789,7 +793,11 @@ public partial class B1PopupCharInfo : B1PopupBase
         B1LobbyManager.Instance.LoadingActive(true);
 
         if (B1LobbyManager.Instance.SelectedItemObjet == null)
+        {
+            B1LobbyManager.Instance.PopupEventBlock(false);
+            B1LobbyManager.Instance.LoadingActive(false);
             return;
+        }
         // Works like DoItemSell, but sends the sell-with-lower-grades request, and a network error
         // retries this same variant.
         MonoSingleton<B1GameClient>.Instance.TryItemSellByBelow(B1LobbyManager.Instance.SelectedItemObjet, delegate (B1GameResultCode result)
