@@ -866,12 +866,12 @@ public class B1Destroy_Range : B1DestroyBase
 		// Only x and y count toward the travelled distance.
 		if (Mathf.Sqrt(Mathf.Pow(_thisTransform.position.x - startPosition.x, 2) + Mathf.Pow(_thisTransform.position.y - startPosition.y, 2)) > Range) 
 		{
-			if (null != CallbackDestroy)
+			// _despawn ensures the callback runs and the release or fade starts only once per
+			// Initialize, even though the range check keeps passing on later frames.
+			if (_despawn && null != CallbackDestroy)
 			{
 				CallbackDestroy(this);
 			}
-			// _despawn ensures the release or fade starts only once per Initialize, even though
-			// the range check keeps passing on later frames.
 			if (_despawn)
 			{
 				_despawn = false;
