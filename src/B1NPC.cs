@@ -629,8 +629,7 @@ public class B1NPC : B1CharacterBase
 			if (!B1ObjectHelper.gGameController.AllBossDeath)
 				B1GlobalHelper.ScoreObject._combo++;
 
-			// Adds the serialized score field, not the table-loaded Score property.
-			B1GlobalHelper.ScoreObject._score += score;
+			B1GlobalHelper.ScoreObject._score += Score;
 		}
 		
 		_deathNoticed = true;
