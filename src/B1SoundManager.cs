@@ -45,18 +45,20 @@ class B1SoundManager : MonoSingleton<B1SoundManager>
     private bool isLoopEffMute = false;
 
     /// <summary>
-    /// Only the pool lists are emptied; the AudioSource components stay on the GameObject and are
-    /// no longer reused.
+    /// The pooled AudioSource components are destroyed, so none keeps playing untracked, and the
+    /// pool lists are emptied.
     /// </summary>
     public void Clear()
     {
         if (onceAudioSource != null)
         {
+            onceAudioSource.ForEach(Destroy);
             onceAudioSource.Clear();
         }
 
         if (loopeffAudioSource != null)
         {
+            loopeffAudioSource.ForEach(Destroy);
             loopeffAudioSource.Clear();
         }
     }
