@@ -75,11 +75,11 @@ public static class B1GlobalHelper
             int maxValue = 0;
             int maxValueIndex = -1;
 
-            // maxValueIndex is found from weights before this round's share is added, and
-            // already-picked entries are still among the candidates.
+            // maxValueIndex is found from weights before this round's share is added. This
+            // round's pick is left out; entries picked before are already 0.
             for (int j = 0; j < Ratio.Length; j++)
             {
-                if (maxValue < Ratio[j])
+                if (maxValue < Ratio[j] && j != index)
                 {
                     maxValue = Ratio[j];
                     maxValueIndex = j;
@@ -99,8 +99,7 @@ public static class B1GlobalHelper
                 }
             }
 
-            // The leftover goes to the largest entry, which can be an entry that was already
-            // zeroed.
+            // The leftover goes to the largest entry that has not been picked.
             if (maxValueIndex > -1)
             {
                 Ratio[maxValueIndex] += modValue;
